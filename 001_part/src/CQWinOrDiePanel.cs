@@ -1,0 +1,46 @@
+using System.Collections;
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// Win or death panel: the look-ad button opens the tip panel for the current level.
+/// </summary>
+public class CQWinOrDiePanel : MonoBehaviour
+{
+    [Inject]
+    LevelManager _lm;
+
+    private bool canLoadAd = true;
+    public GameObject LookADButton;
+    public GameObject TipPanel;
+    private void OnEnable()
+    {
+        TipPanel.SetActive(false);
+        try
+        {
+            // Resources.Load returns null for a missing asset rather than throwing, so this branch
+            // is the one normally reached.
+            Resources.Load<TipInfo>("Tips/" + _lm.nowlevel);
+
+            LookADButton.SetActive(true);
+        }
+        catch
+        {
+            LookADButton.SetActive(false);
+        }
+    }
+    private void Awake()
+    {
+    }
+
+    IEnumerator WaitForThreeMin()
+    {
+        yield return new WaitForSeconds(300f);
+    }
+    public void OnLookADButtonClicked()
+    {
+        TipPanel.SetActive(true);
+    }
+
+
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using Zenject;
+
+public class ChangeGameLanguage : MonoBehaviour
+{
+
+    public GameLanguageManager.SupportedLanguage supportedLanguage;
+    public void ChangeGameLanguageOnClicked()
+    {
+        GameObject go = GameObject.Find("SceneCanvas");
+        GameObject cvd = GameObject.Find("UICanvas");
+        GameLanguageManager.CurrentLanguage = this.supportedLanguage;
+        go.SetActive(false);
+        cvd.SetActive(false);
+        go.SetActive(true);
+        cvd.SetActive(true);
+    }
+}
