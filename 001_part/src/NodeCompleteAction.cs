@@ -36,6 +36,6 @@ public abstract class NodeCompleteAction : MonoBehaviour, INodeControllerCompone
     public IObservable<Unit> GetObservable()
     {
         // Cold observable; each subscription starts a new run.
-        return Observable.FromCoroutine(a => StartAction(a));
+        return Observable.FromCoroutine<Unit>(a => StartAction(a));
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UniRx;
+using Cysharp.Threading.Tasks;
 using UnityEngine;
 
 public class StepAction: NodeCompleteAction

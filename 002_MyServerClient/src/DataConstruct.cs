@@ -9,6 +9,12 @@ namespace MyServerClient
         public string SIGN;
     }
 
+    public struct MessageRequestFormat
+    {
+        public int REQUEST_ID;
+        public string REQUEST_CONTENT;
+    }
+
     public struct MySocketResponse
     {
         public int RESPONSE_ID;

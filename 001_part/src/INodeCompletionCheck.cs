@@ -1,0 +1,7 @@
+/*
+ * A condition that NodeController evaluates before it runs its completion actions.
+ */
+public interface INodeCompletionCheck : INodeControllerComponent
+{
+    bool Check();
+}

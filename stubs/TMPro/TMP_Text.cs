@@ -1,0 +1,12 @@
+// Stand-in for TextMesh Pro: TMP_Text holding its text.
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_Text : MaskableGraphic
+    {
+        public string text { get; set; } = "";
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+}
