@@ -1,8 +1,11 @@
-// Shared by the tests: each test starts a fresh run of the engine stand-in with its own save folder.
+// Shared by the tests: each test starts a fresh run of the engine stand-in with its own save folder,
+// and the game server's address points at this machine, where nothing listens unless a test starts it.
 using System;
 using System.IO;
+using MyServerClient;
 using UnityEngine;
 using Xunit;
+using Zenject;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -14,7 +17,29 @@ public abstract class EngineTest : IDisposable
     {
         EngineHost.Reset();
         Application.persistentDataPath = SaveFolder;
+        ClientController.ServerAddress = "127.0.0.1";
+        ClientController.ServerPort = 1;
         EngineHost.Boot(typeof(CommandHandler).Assembly);
+    }
+
+    /// <summary>The project context with the shipped GameSettingsInstaller, as the game starts.</summary>
+    protected static GameSettingsInstaller RunProject()
+    {
+        var installer = Resources.Load<GameSettingsInstaller>("Installers/GameSettingsInstaller");
+        ProjectContext.Run(installer);
+        return installer;
+    }
+
+    /// <summary>Loads a scene whose objects <paramref name="build"/> makes, with a SceneContext running the installers.</summary>
+    protected static void LoadScene(Action build, params ScriptableObjectInstallerBase[] installers)
+    {
+        EngineHost.RegisterScene(7, "TestScene", () =>
+        {
+            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
+            context.ScriptableObjectInstallers.AddRange(installers);
+            build();
+        });
+        EngineHost.LoadScene(7);
     }
 
     public virtual void Dispose()

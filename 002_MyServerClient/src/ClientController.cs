@@ -47,6 +47,12 @@ namespace MyServerClient
         /// all reqeusts will keep in this queue
         /// </summary>
         private static Queue<Request> RequestLine = new Queue<Request>();
+
+        /// <summary>
+        /// the game server's address and port
+        /// </summary>
+        public static string ServerAddress = "203.0.113.10";
+        public static int ServerPort = 11111;
         #endregion
 
         #region requesting related
@@ -154,7 +160,7 @@ namespace MyServerClient
         {
             MD5Key = null;
 
-            Ping pg = new Ping("203.0.113.10");
+            Ping pg = new Ping(ServerAddress);
 
             SpinWait.SpinUntil(()=>pg.isDone);
 
@@ -170,7 +176,7 @@ namespace MyServerClient
             Task.Run(() =>
             {
                 connectDone.Reset();
-                var s = NetworkController.ConnectToServer(ConnectToServerCallback, "203.0.113.10", 11111);
+                var s = NetworkController.ConnectToServer(ConnectToServerCallback, ServerAddress, ServerPort);
                 if (s == null)
                 {
                     Debug.LogError(1);

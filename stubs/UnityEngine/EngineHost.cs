@@ -31,7 +31,7 @@ namespace UnityEngine
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static bool IsQuitting { get; internal set; }
 
-        /// <summary>Once per process: the main-thread context and the RuntimeInitializeOnLoadMethod(BeforeSceneLoad) methods.</summary>
+        /// <summary>Once per run: the main-thread context and the RuntimeInitializeOnLoadMethod(BeforeSceneLoad) methods.</summary>
         public static void Boot(params Assembly[] assemblies)
         {
             SynchronizationContext.SetSynchronizationContext(Context);
@@ -136,6 +136,8 @@ namespace UnityEngine
             Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1;
             Resources.Clear();
             IsQuitting = false;
+            Application.ClearQuitting();
+            booted = false;
         }
 
         static void RunPosted()

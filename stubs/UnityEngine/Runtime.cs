@@ -118,6 +118,7 @@ namespace UnityEngine
     public static class Application
     {
         public static event Action quitting;
+        internal static void ClearQuitting() => quitting = null;
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static string dataPath => AppContext.BaseDirectory;
