@@ -16,5 +16,6 @@ public class GameSceneInstaller : ScriptableObjectInstaller<GameSceneInstaller>
         Container.BindInterfacesAndSelfTo<TeachLevelManager>().AsSingle().WithArguments(TutorialLevel, NomalLevel, LevelInfo).NonLazy();
         // Single LevelManager, created at once so Initialize runs.
         Container.BindInterfacesAndSelfTo<LevelManager>().AsSingle().NonLazy();
+        Container.Bind<GameSceneManager>().FromComponentInHierarchy().AsSingle();
     }
 }
