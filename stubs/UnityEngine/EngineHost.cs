@@ -372,11 +372,16 @@ namespace UnityEngine
             invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
         internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
 
+        // Due invokes run in time order; a repeating one faster than the frame runs as often as its rate says.
         static void RunInvokes()
         {
-            foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
+            while (true)
             {
-                if (!invokes.Remove(inv) || inv.owner.destroyed) continue;
+                var due = invokes.Where(i => i.at <= Time.time).OrderBy(i => i.at).Take(1).ToList();
+                if (due.Count == 0) return;
+                var inv = due[0];
+                invokes.Remove(inv);
+                if (inv.owner.destroyed) continue;
                 if (inv.repeat >= 0) invokes.Add((inv.owner, inv.method, inv.at + Math.Max(inv.repeat, 1e-4f), inv.repeat));
                 var m = FindMethod(inv.owner.GetType(), inv.method, null);
                 if (m != null) Guard(() => m.Invoke(inv.owner, null));
