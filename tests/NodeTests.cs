@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class NodeTests : GameSceneTest
+{
+    static NodeController With<T>(Action<T> set) where T : Component
+    {
+        var n = Node(typeof(T).Name, typeof(T));
+        set(n.GetComponent<T>());
+        return n;
+    }
+
+    // J24: a complete node runs its actions (after StartDelay) with its parallel nodes, then its complete children;
+    // an incomplete one runs its incomplete children; CheckOnStart, CheckOnEnable; the node's ExecuteType.
+    [Fact]
+    public void Node_graph_runs_actions_then_children()
+    {
+        StartProject();
+        GameObject a = Marker("a"), p = Marker("p"), c = Marker("c"), i = Marker("i"), gate = Marker("gate"),
+            s = Marker("s"), e = Marker("e"), b = Marker("b");
+        NodeController node = null, onEnable = null, busy = null;
+        LoadScene(() =>
+        {
+            node = Shows("node", a, 0.5f);
+            node.NodeHasClickEvent = true;
+            node.gameObject.AddComponent<ActivationCheck>().ActiveGo = new List<GameObject> { gate };
+            node.GetComponent<ActivationCheck>().InactiveGo = new List<GameObject>();
+            node.ParallelActingNodes.Add(new NodeController.ParallelNode { Controller = Shows("par", p), ActingOnComplete = true });
+            node.CompleteChildNodes.Add(Shows("child", c));
+            node.IncompleteChildNodes.Add(Shows("other", i));
+            Shows("start", s).CheckOnStart = true;
+            onEnable = Shows("enable", e);
+            onEnable.CheckOnEnable = true;
+            onEnable.gameObject.SetActive(false);
+            busy = Shows("busy", b);
+            busy.NodeHasClickEvent = true;
+            busy.ExecuteType = CommandHandler.ExecuteType.DontExecuteWhenActionExist;
+        });
+        EngineHost.Steps(5);
+        Assert.True(s.activeSelf);
+        Assert.False(e.activeSelf);
+        onEnable.gameObject.SetActive(true);
+        EngineHost.Steps(5);
+        Assert.True(e.activeSelf);
+
+        Click(node);
+        EngineHost.Steps(5);
+        Assert.Equal((true, false, false, false), (i.activeSelf, a.activeSelf, p.activeSelf, c.activeSelf));
+
+        gate.SetActive(true);
+        Click(node);
+        Click(busy);
+        EngineHost.Steps(5);
+        Assert.True(p.activeSelf && node.IsActing);
+        Assert.True(EngineHost.StepUntil(() => a.activeSelf, 2));
+        Assert.False(c.activeSelf);
+        EngineHost.Steps(5);
+        Assert.True(c.activeSelf);
+        Assert.False(node.IsActing || b.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // J24: a click counts only on a node with a click event, not while the bag is operated, only on the node's
+    // page when it checks the page, and on a CQGetItem node only while the bag has room.
+    [Fact]
+    public void Clicks_are_gated_by_bag_and_page()
+    {
+        StartProject();
+        GameObject m = Marker("m"), g = Marker("g");
+        NodeController node = null, item = null;
+        BagCon bag = null;
+        LoadGameScene(gsm =>
+        {
+            var game = new GameObject("Game").transform;
+            bag = new GameObject("Bag").AddComponent<BagCon>();
+            bag.transform.SetParent(game);
+            bag.bagRoot = new GameObject("BagRoot").transform;
+            foreach (var slot in new[] { "i1", "i2", "i3", "i4", "i5" }) new GameObject(slot, typeof(Image)).transform.SetParent(bag.bagRoot);
+            var move = new GameObject("MoveCon").AddComponent<GameMoveCon>();
+            move.transform.SetParent(game);
+            move.gameRoot = new GameObject("GameRoot").transform;
+            move.leftBtn = new GameObject("Left");
+            move.rightBtn = new GameObject("Right");
+            move.nc = new NodeController[3];
+            node = Shows("node", m);
+            node.checkPage = true;
+            node.usePageIndex = 2;
+            item = Shows("item", g);
+            item.gameObject.AddComponent<CQGetItem>();
+            item.NodeHasClickEvent = true;
+        });
+        Click(node);
+        node.NodeHasClickEvent = true;
+        Click(node);
+        bag.gmc.nowMoveIndex = 2;
+        bag.isCon = true;
+        Click(node);
+        bag.items.AddRange(new[] { 1, 2, 3, 4 });
+        bag.isCon = false;
+        Click(item);
+        EngineHost.Steps(5);
+        Assert.False(m.activeSelf || g.activeSelf);
+        Click(node);
+        EngineHost.Steps(5);
+        Assert.True(m.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // J24, J25: each completion check as its node sees it; a node wants all its checks or any, none is complete.
+    [Fact]
+    public void Completion_checks()
+    {
+        StartProject();
+        Checkpoint done = Cp("done"), open = Cp("open", 2);
+        done.Check(1);
+        GameObject parent = Marker("parent"), on = new GameObject("on"), off = Marker("off");
+        on.transform.SetParent(parent.transform);
+        var act = With<ActivationCheck>(k => { k.ActiveGo = new List<GameObject> { on }; k.InactiveGo = new List<GameObject> { off }; });
+        Assert.True(act.IsComplete);
+        var exclude = With<ExcludeConditionCheck>(k => k.Controllers = new List<NodeController> { act });
+        Assert.False(exclude.IsComplete);
+        off.SetActive(true);
+        Assert.False(act.IsComplete);
+        Assert.True(exclude.IsComplete);
+
+        var all = With<CheckpointCheck>(k => k.checkpoints = new List<Checkpoint> { done, open });
+        var any = With<CheckpointCheck>(k => { k.checkpoints = new List<Checkpoint> { done, open }; k.检测未完成 = true; });
+        Assert.Equal((false, true), (all.IsComplete, any.IsComplete));
+        open.Check(1);
+        open.Check(2);
+        Assert.Equal((true, false), (all.IsComplete, any.IsComplete));
+
+        var two = Node("two", typeof(ActivationCheck), typeof(CheckpointCheck));
+        two.GetComponent<ActivationCheck>().ActiveGo = new List<GameObject> { off, parent };
+        two.GetComponent<CheckpointCheck>().checkpoints = new List<Checkpoint> { done };
+        Assert.True(two.IsComplete);
+        two.NeedAllComplete = true;
+        Assert.False(two.IsComplete);
+        Assert.True(Node("none").IsComplete);
+
+        var tmp = new GameObject("tmp").AddComponent<TMP_Text>();
+        var text = With<TextCheck>(k => { k.tmpText = tmp; k.CorrectText = "1234"; });
+        tmp.text = "1234";
+        Assert.True(text.IsComplete);
+        text.GetComponent<TextCheck>().text = new GameObject("text").AddComponent<Text>();
+        Assert.False(text.IsComplete);
+
+        var sprite = new Sprite();
+        var renderer = new GameObject("renderer").AddComponent<SpriteRenderer>();
+        var image = With<SpriteCheck>(k => { k.spriteRenderer = renderer; k.CorrectSprite = sprite; });
+        renderer.sprite = sprite;
+        Assert.True(image.IsComplete);
+        image.GetComponent<SpriteCheck>().image = new GameObject("image").AddComponent<Image>();
+        Assert.False(image.IsComplete);
+
+        var target = new GameObject("target").transform;
+        var cross = new GameObject("cross").transform;
+        target.localPosition = new Vector3(10, 10);
+        cross.localPosition = new Vector3(13.5f, 6.5f);
+        var aim = With<miaoZhunCheck>(k => { k.targetItem = target; k.crosshair = cross; k.x = 4; k.y = 4; });
+        Assert.True(aim.IsComplete);
+        cross.localPosition = new Vector3(14, 10);
+        Assert.False(aim.IsComplete);
+    }
+
+    // J26: clicks recorded by AddClickOrderAction in a MaxCount window, checked whole, as a prefix and by
+    // include/exclude; ClearClickOrderAction empties the record.
+    [Fact]
+    public void Click_order()
+    {
+        StartProject();
+        var buttons = new List<NodeController>();
+        NodeController clear = null;
+        ClickOrderCheck order = null;
+        FollowClickOrderCheck follow = null;
+        IncludeExcludeClickOrderCheck some = null, every = null;
+        LoadScene(() =>
+        {
+            order = new GameObject("order").AddComponent<ClickOrderCheck>();
+            foreach (var name in new[] { "A", "B", "C" })
+            {
+                var n = Node(name, typeof(AddClickOrderAction));
+                n.NodeHasClickEvent = true;
+                n.GetComponent<AddClickOrderAction>().clickOrderCheck = order;
+                buttons.Add(n);
+            }
+            clear = Node("clear", typeof(ClearClickOrderAction));
+            clear.GetComponent<ClearClickOrderAction>().clickOrderCheck = order;
+            order.CorrectOrder = new List<GameObject> { buttons[0].gameObject, buttons[1].gameObject };
+            order.MaxCount = 2;
+            follow = new GameObject("follow").AddComponent<FollowClickOrderCheck>();
+            follow.clickOrderCheck = order;
+            IncludeExcludeClickOrderCheck Includes(bool all)
+            {
+                var k = new GameObject("includes").AddComponent<IncludeExcludeClickOrderCheck>();
+                (k.clickOrderCheck, k.NeedIncludeAll) = (order, all);
+                k.IncludeGos = new List<GameObject> { buttons[0].gameObject, buttons[1].gameObject };
+                k.ExcludeGos = new List<GameObject> { buttons[2].gameObject };
+                return k;
+            }
+            (some, every) = (Includes(false), Includes(true));
+        });
+        void Press(params int[] which)
+        {
+            foreach (var w in which)
+            {
+                Click(buttons[w]);
+                EngineHost.Steps(3);
+            }
+        }
+        (bool, bool, bool, bool) State() => (order.Check(), follow.Check(), some.Check(), every.Check());
+
+        Press(1);
+        Assert.Equal((false, false, true, false), State());
+        Press(0, 1);
+        Assert.Equal(new[] { "A", "B" }, order.CurrentOrder);
+        Assert.Equal((true, true, true, true), State());
+        Press(2);
+        Assert.Equal((false, false, false, false), State());
+        Run(clear);
+        Assert.Equal((false, true, true, false), State());
+        Press(0);
+        Assert.Equal((false, true, true, false), State());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
