@@ -1,6 +1,7 @@
 // Shared by the save, node and checkpoint tests: the project started with its save tables read, the game
 // scene's GameSceneManager with its roots and panels as the scene holds them, nodes, ids and checkpoints.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -57,8 +58,8 @@ public abstract class GameSceneTest : EngineTest
     protected static NodeController Shows(string name, GameObject marker, float delay = 0)
     {
         var n = Node(name, typeof(ActivationAction));
-        n.GetComponent<ActivationAction>().ActivateGos.Add(marker);
-        n.GetComponent<ActivationAction>().StartDelay = delay;
+        var a = n.GetComponent<ActivationAction>();
+        (a.ActivateGos, a.StartDelay) = (new List<GameObject> { marker }, delay);
         return n;
     }
 
