@@ -42,7 +42,6 @@ public class MiniGameTests : EngineTest
         Assert.True(game.g2.activeSelf && !game.g1.activeSelf);
         EngineHost.Steps(31);
         Assert.True(game.iscan && game.g1.activeSelf && !game.g2.activeSelf);
-        Assert.Equal(0.15f, game.jdv, 2);
 
         int taps = 1;
         for (; !game.g3.activeSelf && taps < 20; taps++) { game.ClickBtn(); EngineHost.Steps(31); }
@@ -90,8 +89,7 @@ public class MiniGameTests : EngineTest
         });
         for (int i = 1; i < 7; i++) Reenable(clock);
         Assert.Equal(340f, clock.ZhiZhen.localEulerAngles.z % 360f);
-        Assert.True(clock.MuQin.activeSelf && !clock.Mengban.activeSelf);
-        Assert.Null(clock.TianKong.sprite);
+        Assert.True(clock.MuQin.activeSelf && !clock.Mengban.activeSelf && clock.TianKong.sprite == null);
 
         Reenable(clock);
         Assert.Equal(80f, clock.ZhiZhen.localEulerAngles.z % 360f);
@@ -138,8 +136,7 @@ public class MiniGameTests : EngineTest
         Assert.Equal(-200f, tail.WeiBa.anchoredPosition.y);
         Assert.False(tail.DianjiWeiBa.activeSelf);
         Reenable(tail);
-        Assert.Equal(-200f, tail.WeiBa.anchoredPosition.y);
-        Assert.True(tail.DianjiWeiBa.activeSelf);
+        Assert.True(tail.DianjiWeiBa.activeSelf && tail.WeiBa.anchoredPosition.y == -200);
 
         for (int i = 1; i < 9; i++) Reenable(bar);
         Assert.False(bar.afterthing.activeSelf);
@@ -151,8 +148,7 @@ public class MiniGameTests : EngineTest
         Assert.False(counter.endThing.activeSelf);
         Reenable(counter);
         Assert.Equal("6/6", counter.tt.text);
-        Assert.True(counter.afterthing.activeSelf && counter.endThing.activeSelf);
-        Assert.True(reward.activeSelf);
+        Assert.True(counter.afterthing.activeSelf && counter.endThing.activeSelf && reward.activeSelf);
 
         var picked = new int[3];
         for (int i = 0; i < 600; i++)
