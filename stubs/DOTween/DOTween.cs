@@ -49,6 +49,8 @@ namespace DG.Tweening
         internal readonly List<Tween> items = new List<Tween>();
         internal override bool Goto(float t)
         {
+            // A loop that has passed ends all its tweens first, as DOTween completes a loop before the next.
+            if (duration > 0 && (int)(t / duration) > (int)(elapsed / duration)) foreach (var i in items) i.Goto(i.duration);
             elapsed = t;
             int loop = duration <= 0 ? 0 : (int)(t / duration);
             bool done = loops >= 0 && (duration <= 0 || loop >= loops);
@@ -190,13 +192,14 @@ namespace DG.Tweening
         }
 
         float startTime, startPosition;
-        void Play(float dir) { direction = dir; startTime = Time.time; startPosition = Position; }
+        bool killed;    // a killed tween is gone: the component's later calls find nothing to play
+        void Play(float dir) { if (killed) return; direction = dir; startTime = Time.time; startPosition = Position; }
 
         public void DOPlay() => Play(1);
         public void DOPlayForward() => Play(1);
         public void DOPlayBackwards() => Play(-1);
-        public void DORewind() { direction = 0; Position = 0; }
-        public void DORestart() { Position = 0; Play(1); }
-        public void DOKill() => direction = 0;
+        public void DORewind() { if (killed) return; direction = 0; Position = 0; }
+        public void DORestart() { if (killed) return; Position = 0; Play(1); }
+        public void DOKill() { direction = 0; killed = true; }
     }
 }

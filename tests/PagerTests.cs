@@ -1,0 +1,133 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+public class ScenePagerTests : EngineTest
+{
+    // J36: GameMoveCon starts on the middle page; its buttons move one page (click sound, not while moving,
+    // not past the ends) and run the page's node; ChangeGameMoveIndex pages by message to MoveCon and
+    // CQAniMoveMap jumps to a page in its own time without the page's node.
+    [Fact]
+    public void Buttons_and_actions_move_between_three_pages()
+    {
+        var g = new GameScene();
+        NodeController next = null, toMap = null;
+        int firstPageRuns = 0;
+        g.Extra = () =>
+        {
+            g.MoveCon.gameRoot.localPosition = new Vector3(300, 0, 0);
+            g.MoveCon.nc[0] = GameScene.Counter("Page0", () => firstPageRuns++);
+            next = GameScene.Make<NodeController>("Next");
+            next.gameObject.AddComponent<ChangeGameMoveIndex>().moveCount = 1;
+            toMap = GameScene.Make<NodeController>("ToMap");
+            var map = toMap.gameObject.AddComponent<CQAniMoveMap>();
+            map.moveTo = 0; map.time = 0.2f;
+        };
+        RunProject();
+        LoadScene(g.Build, g.Installer);
+        EngineHost.Steps(30);
+        Assert.Equal(0f, g.MoveCon.gameRoot.localPosition.x);
+
+        g.MoveCon.MoveBtn(-1);
+        EngineHost.Step();
+        var click = g.Sound.GetComponents<AudioSource>()[1];
+        Assert.True(click.isPlaying && click.clip == g.Sound.acs[0]);
+        g.MoveCon.MoveBtn(1);
+        EngineHost.Steps(30);
+        Assert.Equal((0, 640f), (g.MoveCon.nowMoveIndex, g.MoveCon.gameRoot.localPosition.x));
+        Assert.True(!g.MoveCon.leftBtn.activeSelf && g.MoveCon.rightBtn.activeSelf);
+        Assert.Equal(1, firstPageRuns);
+        g.MoveCon.MoveBtn(-1);
+        Assert.Equal(0, g.MoveCon.nowMoveIndex);
+
+        next.CheckCompletion();
+        EngineHost.Steps(30);
+        next.CheckCompletion();
+        EngineHost.Steps(30);
+        Assert.Equal((2, -640f), (g.MoveCon.nowMoveIndex, g.MoveCon.gameRoot.localPosition.x));
+        Assert.True(g.MoveCon.leftBtn.activeSelf && !g.MoveCon.rightBtn.activeSelf);
+
+        toMap.CheckCompletion();
+        EngineHost.Steps(20);
+        Assert.Equal((0, 640f), (g.MoveCon.nowMoveIndex, g.MoveCon.gameRoot.localPosition.x));
+        Assert.Equal(1, firstPageRuns);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
+
+public class SelectPagerTests : EngineTest
+{
+    // J37: a swipe longer than l turns a page (left: next, right: back), pages slide and fade, arrows hide at
+    // the ends, the spot marker follows and a text index reads "*" as the page; on enable it turns toward
+    // the page of the level played (five a page).
+    [Fact]
+    public void Swipes_arrows_index_and_the_played_levels_page()
+    {
+        var g = new GameScene();
+        PageHuaDong pager = null;
+        CanvasGroup[] pages = new CanvasGroup[3];
+        Transform spots = null;
+        Text label = null;
+        g.Extra = () =>
+        {
+            pager = GameScene.Make<PageHuaDong>("Pages", g.Gsm.selectPanel.transform);
+            pager.pageSize = 3; pager.l = 100;
+            for (int i = 0; i < 3; i++)
+            {
+                pages[i] = GameScene.Make<CanvasGroup>("Page" + i, pager.transform);
+                pages[i].gameObject.SetActive(i == 0);
+            }
+            pager.LeftArrow = new GameObject("LeftArrow");
+            pager.RightArrow = new GameObject("RightArrow");
+            pager.IndexGameObject = spots = GameScene.Make<Transform>("Spots");
+            for (int i = 0; i < 4; i++) GameScene.Make<Transform>("Spot" + i, spots).localPosition = new Vector3(i * 10, 0, 0);
+            pager.indexGameObjectType = PageHuaDong.IndexGameObjectType.Spot;
+            label = GameScene.Make<Text>("Label", GameScene.Make<Transform>("PageText"));
+            pager.page = ScriptableObject.CreateInstance<MultiLanguageText>();
+            foreach (var f in typeof(MultiLanguageText).GetFields()) f.SetValue(pager.page, "Page *");
+        };
+        RunProject();
+        LoadScene(g.Build, g.Installer);
+        EngineHost.Steps(30);
+        Assert.False(pager.LeftArrow.activeSelf);
+        Assert.Equal(Vector3.zero, spots.GetChild(3).position);
+        void Swipe(float fromX, float toX)
+        {
+            Input.mousePosition = new Vector3(fromX, 900);
+            Input.SetMouseButton(0, true);
+            EngineHost.Step();
+            Input.mousePosition = new Vector3(toX, 900);
+            Input.SetMouseButton(0, false);
+            EngineHost.Steps(30);
+        }
+
+        Swipe(600, 550);
+        Assert.Equal(0, pager.nowPage);
+        Swipe(600, 300);
+        Assert.Equal(1, pager.nowPage);
+        Assert.True(pages[1].gameObject.activeSelf && pages[1].alpha == 1 && pages[1].transform.localPosition.x == 0);
+        Assert.True(pages[0].alpha == 0 && pages[0].transform.localPosition.x == -640);
+        Assert.True(pager.LeftArrow.activeSelf && pager.RightArrow.activeSelf);
+        Assert.Equal(new Vector3(10, 0, 0), spots.GetChild(3).position);
+        Swipe(300, 600);
+        Assert.Equal((0, 640f, 1f), (pager.nowPage, pages[1].transform.localPosition.x, pages[0].alpha));
+        pager.MoveAction(true);
+        Assert.Equal(0, pager.nowPage);
+
+        pager.MoveAction(false);
+        pager.MoveAction(false);
+        Assert.Equal(2, pager.nowPage);
+        Assert.False(pager.RightArrow.activeSelf);
+        pager.indexGameObjectType = PageHuaDong.IndexGameObjectType.Text;
+        pager.IndexGameObject = label.transform.parent;
+        pager.MoveAction(false);
+        Assert.Equal((2, "Page 3"), (pager.nowPage, label.text));
+
+        Object.FindObjectOfType<SceneContext>().Container.Resolve<LevelManager>().nowlevel = 7;
+        g.Gsm.selectPanel.SetActive(false);
+        g.Gsm.selectPanel.SetActive(true);
+        Assert.Equal((1, "Page 2"), (pager.nowPage, label.text));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
