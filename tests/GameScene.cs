@@ -1,9 +1,8 @@
 // The game scene's objects as the item-bar, pager and action tests need them: GameSceneManager and its roots,
 // "Game" with MoveCon and the bag (slots i1..i5, pickup popup), CQ's item sprites, the sound controller and the
-// scene camera. Build() runs inside LoadScene with Installer; Extra adds a test's own objects to the scene.
+// scene camera. Build() runs inside LoadScene with Installer; Extra adds a test's own objects.
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -20,21 +19,18 @@ public class GameScene
 
     public GameScene()
     {
-        Installer.LevelInfo = ScriptableObject.CreateInstance<SceneInfo>();
         RemoveAds.ID = ScriptableObject.CreateInstance<IDRecorder>();
-        RemoveAds.ID.ID = "RemoveAds";
-        RemoveAds.ID.IsUnique = true;
-        RemoveAds.ChecksCount = 1;
+        (RemoveAds.ID.ID, RemoveAds.ID.IsUnique, RemoveAds.ChecksCount) = ("RemoveAds", true, 1);
     }
 
     public static T Make<T>(string name, Transform parent = null) where T : Component
     {
         var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent);
+        go.transform.SetParent(parent);
         return go.transform as T ?? go.AddComponent<T>();
     }
 
-    /// <summary>A node whose completion counts itself, through a UnityEventAction.</summary>
+    /// <summary>A node that runs onRun through a UnityEventAction.</summary>
     public static NodeController Counter(string name, Action onRun)
     {
         var node = Make<NodeController>(name);
@@ -51,17 +47,15 @@ public class GameScene
     public void Build()
     {
         Make<Camera>("SceneCamera", Make<Transform>("SceneCanvas"));
+        Installer.LevelInfo = ScriptableObject.CreateInstance<SceneInfo>();
         Installer.TutorialLevel = Installer.NomalLevel = new GameObject("LevelPrefab");
         Installer.TutorialLevel.SetActive(false);
         Gsm = Make<GameSceneManager>("GameSceneManager");
         foreach (var root in new[] { "SceneRoot", "FeatureRoot", "UIRoot" })
-            typeof(GameSceneManager).GetField(root, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Gsm, Make<Transform>(root, Gsm.transform).gameObject);
-        Gsm.BackHome = Make<Transform>("BackHome", Gsm.transform);
-        Gsm.selectPanel = Make<Transform>("SelectPanel", Gsm.transform).gameObject;
-        Gsm.gamePanel = Make<Transform>("GamePanel", Gsm.transform).gameObject;
-        Gsm.winOrDieRoot = Make<Transform>("WinOrDie", Gsm.transform).gameObject;
-        Gsm.color1 = new Color[2];
-        Gsm.removeAds = RemoveAds;
+            typeof(GameSceneManager).GetField(root, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Gsm, new GameObject(root));
+        Gsm.BackHome = Make<Transform>("BackHome");
+        (Gsm.selectPanel, Gsm.gamePanel, Gsm.winOrDieRoot) = (new GameObject("Select"), new GameObject("Game"), new GameObject("WinOrDie"));
+        (Gsm.color1, Gsm.removeAds) = (new Color[2], RemoveAds);
         var cq = Make<CQ>("CQ");
         cq.items = Enumerable.Range(0, 10).Select(i => new Sprite { name = "item" + i }).ToArray();
         cq.itemts = cq.endts = new TextAsset("");
@@ -69,10 +63,8 @@ public class GameScene
         Sound.acs = new[] { Clip("click"), Clip("pickup") };
         var game = Make<Transform>("Game");
         MoveCon = Make<GameMoveCon>("MoveCon", game);
-        MoveCon.gameRoot = Make<Transform>("Map", game);
-        MoveCon.leftBtn = Make<Transform>("Left", game).gameObject;
-        MoveCon.rightBtn = Make<Transform>("Right", game).gameObject;
-        MoveCon.nc = new NodeController[3];
+        (MoveCon.gameRoot, MoveCon.nc) = (Make<Transform>("Map", game), new NodeController[3]);
+        (MoveCon.leftBtn, MoveCon.rightBtn) = (new GameObject("Left"), new GameObject("Right"));
         Bag = Make<BagCon>("Bag", game);
         Bag.bagRoot = Make<Transform>("Slots", Bag.transform);
         foreach (var name in new[] { "i1", "i2", "i3", "i4", "i5" })

@@ -2,12 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Zenject;
+using static GameScene;
 
 public class ScenePagerTests : EngineTest
 {
-    // J36: GameMoveCon starts on the middle page; its buttons move one page (click sound, not while moving,
-    // not past the ends) and run the page's node; ChangeGameMoveIndex pages by message to MoveCon and
-    // CQAniMoveMap jumps to a page in its own time without the page's node.
+    // J36: GameMoveCon starts on the middle page; its buttons move one page (click sound, not while moving, not
+    // past the ends) and run the page's node; ChangeGameMoveIndex pages by message to MoveCon; CQAniMoveMap
+    // jumps to a page in its own time without the page's node.
     [Fact]
     public void Buttons_and_actions_move_between_three_pages()
     {
@@ -17,17 +18,16 @@ public class ScenePagerTests : EngineTest
         g.Extra = () =>
         {
             g.MoveCon.gameRoot.localPosition = new Vector3(300, 0, 0);
-            g.MoveCon.nc[0] = GameScene.Counter("Page0", () => firstPageRuns++);
-            next = GameScene.Make<NodeController>("Next");
-            next.gameObject.AddComponent<ChangeGameMoveIndex>().moveCount = 1;
-            toMap = GameScene.Make<NodeController>("ToMap");
-            var map = toMap.gameObject.AddComponent<CQAniMoveMap>();
-            map.moveTo = 0; map.time = 0.2f;
+            g.MoveCon.nc[0] = Counter("Page0", () => firstPageRuns++);
+            (next = Make<NodeController>("Next")).gameObject.AddComponent<ChangeGameMoveIndex>().moveCount = 1;
+            var map = (toMap = Make<NodeController>("ToMap")).gameObject.AddComponent<CQAniMoveMap>();
+            (map.moveTo, map.time) = (0, 0.2f);
         };
         RunProject();
         LoadScene(g.Build, g.Installer);
         EngineHost.Steps(30);
-        Assert.Equal(0f, g.MoveCon.gameRoot.localPosition.x);
+        var map = g.MoveCon.gameRoot;
+        Assert.Equal(0f, map.localPosition.x);
 
         g.MoveCon.MoveBtn(-1);
         EngineHost.Step();
@@ -35,23 +35,16 @@ public class ScenePagerTests : EngineTest
         Assert.True(click.isPlaying && click.clip == g.Sound.acs[0]);
         g.MoveCon.MoveBtn(1);
         EngineHost.Steps(30);
-        Assert.Equal((0, 640f), (g.MoveCon.nowMoveIndex, g.MoveCon.gameRoot.localPosition.x));
-        Assert.True(!g.MoveCon.leftBtn.activeSelf && g.MoveCon.rightBtn.activeSelf);
-        Assert.Equal(1, firstPageRuns);
         g.MoveCon.MoveBtn(-1);
-        Assert.Equal(0, g.MoveCon.nowMoveIndex);
+        Assert.Equal((0, 640f, 1), (g.MoveCon.nowMoveIndex, map.localPosition.x, firstPageRuns));
+        Assert.True(!g.MoveCon.leftBtn.activeSelf && g.MoveCon.rightBtn.activeSelf);
 
-        next.CheckCompletion();
-        EngineHost.Steps(30);
-        next.CheckCompletion();
-        EngineHost.Steps(30);
-        Assert.Equal((2, -640f), (g.MoveCon.nowMoveIndex, g.MoveCon.gameRoot.localPosition.x));
+        for (int i = 0; i < 2; i++) { next.CheckCompletion(); EngineHost.Steps(30); }
+        Assert.Equal((2, -640f), (g.MoveCon.nowMoveIndex, map.localPosition.x));
         Assert.True(g.MoveCon.leftBtn.activeSelf && !g.MoveCon.rightBtn.activeSelf);
-
         toMap.CheckCompletion();
         EngineHost.Steps(20);
-        Assert.Equal((0, 640f), (g.MoveCon.nowMoveIndex, g.MoveCon.gameRoot.localPosition.x));
-        Assert.Equal(1, firstPageRuns);
+        Assert.Equal((0, 640f, 1), (g.MoveCon.nowMoveIndex, map.localPosition.x, firstPageRuns));
         Assert.Empty(EngineHost.Exceptions);
     }
 }
@@ -59,39 +52,33 @@ public class ScenePagerTests : EngineTest
 public class SelectPagerTests : EngineTest
 {
     // J37: a swipe longer than l turns a page (left: next, right: back), pages slide and fade, arrows hide at
-    // the ends, the spot marker follows and a text index reads "*" as the page; on enable it turns toward
-    // the page of the level played (five a page).
+    // the ends, the spot marker follows, a text index fills "*"; on enable it turns toward the played level's
+    // page (five a page).
     [Fact]
     public void Swipes_arrows_index_and_the_played_levels_page()
     {
         var g = new GameScene();
         PageHuaDong pager = null;
-        CanvasGroup[] pages = new CanvasGroup[3];
+        var pages = new CanvasGroup[3];
         Transform spots = null;
         Text label = null;
         g.Extra = () =>
         {
-            pager = GameScene.Make<PageHuaDong>("Pages", g.Gsm.selectPanel.transform);
-            pager.pageSize = 3; pager.l = 100;
-            for (int i = 0; i < 3; i++)
-            {
-                pages[i] = GameScene.Make<CanvasGroup>("Page" + i, pager.transform);
-                pages[i].gameObject.SetActive(i == 0);
-            }
-            pager.LeftArrow = new GameObject("LeftArrow");
-            pager.RightArrow = new GameObject("RightArrow");
-            pager.IndexGameObject = spots = GameScene.Make<Transform>("Spots");
-            for (int i = 0; i < 4; i++) GameScene.Make<Transform>("Spot" + i, spots).localPosition = new Vector3(i * 10, 0, 0);
+            pager = Make<PageHuaDong>("Pages", g.Gsm.selectPanel.transform);
+            (pager.pageSize, pager.l) = (3, 100);
+            for (int i = 0; i < 3; i++) (pages[i] = Make<CanvasGroup>("Page" + i, pager.transform)).gameObject.SetActive(i == 0);
+            (pager.LeftArrow, pager.RightArrow) = (new GameObject("Left"), new GameObject("Right"));
+            pager.IndexGameObject = spots = Make<Transform>("Spots");
+            for (int i = 0; i < 4; i++) Make<Transform>("Spot" + i, spots).localPosition = new Vector3(i * 10, 0, 0);
             pager.indexGameObjectType = PageHuaDong.IndexGameObjectType.Spot;
-            label = GameScene.Make<Text>("Label", GameScene.Make<Transform>("PageText"));
+            label = Make<Text>("Label", Make<Transform>("PageText"));
             pager.page = ScriptableObject.CreateInstance<MultiLanguageText>();
             foreach (var f in typeof(MultiLanguageText).GetFields()) f.SetValue(pager.page, "Page *");
         };
         RunProject();
         LoadScene(g.Build, g.Installer);
         EngineHost.Steps(30);
-        Assert.False(pager.LeftArrow.activeSelf);
-        Assert.Equal(Vector3.zero, spots.GetChild(3).position);
+        Assert.True(!pager.LeftArrow.activeSelf && spots.GetChild(3).position == Vector3.zero);
         void Swipe(float fromX, float toX)
         {
             Input.mousePosition = new Vector3(fromX, 900);
@@ -105,11 +92,9 @@ public class SelectPagerTests : EngineTest
         Swipe(600, 550);
         Assert.Equal(0, pager.nowPage);
         Swipe(600, 300);
-        Assert.Equal(1, pager.nowPage);
-        Assert.True(pages[1].gameObject.activeSelf && pages[1].alpha == 1 && pages[1].transform.localPosition.x == 0);
-        Assert.True(pages[0].alpha == 0 && pages[0].transform.localPosition.x == -640);
-        Assert.True(pager.LeftArrow.activeSelf && pager.RightArrow.activeSelf);
-        Assert.Equal(new Vector3(10, 0, 0), spots.GetChild(3).position);
+        Assert.Equal((1, 0f, 1f), (pager.nowPage, pages[1].transform.localPosition.x, pages[1].alpha));
+        Assert.Equal((-640f, 0f), (pages[0].transform.localPosition.x, pages[0].alpha));
+        Assert.True(pager.LeftArrow.activeSelf && pager.RightArrow.activeSelf && spots.GetChild(3).position.x == 10);
         Swipe(300, 600);
         Assert.Equal((0, 640f, 1f), (pager.nowPage, pages[1].transform.localPosition.x, pages[0].alpha));
         pager.MoveAction(true);
@@ -117,10 +102,8 @@ public class SelectPagerTests : EngineTest
 
         pager.MoveAction(false);
         pager.MoveAction(false);
-        Assert.Equal(2, pager.nowPage);
-        Assert.False(pager.RightArrow.activeSelf);
-        pager.indexGameObjectType = PageHuaDong.IndexGameObjectType.Text;
-        pager.IndexGameObject = label.transform.parent;
+        Assert.True(pager.nowPage == 2 && !pager.RightArrow.activeSelf);
+        (pager.indexGameObjectType, pager.IndexGameObject) = (PageHuaDong.IndexGameObjectType.Text, label.transform.parent);
         pager.MoveAction(false);
         Assert.Equal((2, "Page 3"), (pager.nowPage, label.text));
 

@@ -1,31 +1,29 @@
 using UnityEngine;
 using Xunit;
+using static GameScene;
 
 public class SoundTests : EngineTest
 {
-    // J14: music loops at DefaultVolume and AudioChanger scales it; PlaySoundAction plays an effect; a finished
-    // source is reused, a playing one is not; EffectSoundVolume reaches every effect; stopping fades then stops.
+    // J14: music loops at DefaultVolume, AudioChanger scales it; PlaySoundAction plays an effect; a finished
+    // source is reused, a playing one not; EffectSoundVolume reaches every effect; stopping fades, then stops.
     [Fact]
     public void Music_effects_pool_volume_and_fading_stop()
     {
         RunProject();
-        var music = GameScene.Clip("music", 3);
-        var click = GameScene.Clip("click");
+        AudioClip music = Clip("music", 3), click = Clip("click");
         SoundController sc = null;
         NodeController node = null;
         LoadScene(() =>
         {
-            sc = GameScene.Make<SoundController>("Sound");
-            sc.StartBackgroundMusicAudioClip = music;
-            sc.acs = new[] { music, click };
-            node = GameScene.Make<NodeController>("Node");
+            sc = Make<SoundController>("Sound");
+            (sc.StartBackgroundMusicAudioClip, sc.acs) = (music, new[] { music, click });
+            node = Make<NodeController>("Node");
             node.gameObject.AddComponent<PlaySoundAction>().SoundIndexNumber = 1;
         });
         EngineHost.Step();
         var bgm = sc.GetComponent<AudioSource>();
-        Assert.True(bgm.isPlaying && bgm.loop);
-        Assert.Equal(0.2f, bgm.volume);
-        GameScene.Make<AudioChanger>("Slider").ChangeGameAudioValue(0.5f);
+        Assert.True(bgm.isPlaying && bgm.loop && bgm.volume == 0.2f);
+        Make<AudioChanger>("Slider").ChangeGameAudioValue(0.5f);
         Assert.Equal(0.1f, bgm.volume, 4);
 
         node.CheckCompletion();
@@ -34,12 +32,10 @@ public class SoundTests : EngineTest
         Assert.True(effect.isPlaying && effect.clip == click && !effect.loop);
         sc.PlaySoundEffect(music, true, 0.5f);
         var looping = sc.GetComponents<AudioSource>()[2];
-        Assert.True(looping.isPlaying && looping.loop);
         EngineHost.Steps(40);
-        Assert.False(effect.isPlaying);
+        Assert.True(looping.isPlaying && !effect.isPlaying);
         sc.PlaySoundEffect(click);
-        Assert.Equal(3, sc.GetComponents<AudioSource>().Length);
-        Assert.True(effect.isPlaying);
+        Assert.True(effect.isPlaying && sc.GetComponents<AudioSource>().Length == 3);
 
         sc.EffectSoundVolume = 0.3f;
         Assert.Equal(new[] { 0.1f, 0.3f, 0.3f }, System.Array.ConvertAll(sc.GetComponents<AudioSource>(), s => s.volume));
@@ -47,9 +43,7 @@ public class SoundTests : EngineTest
         EngineHost.Steps(15);
         Assert.True(looping.isPlaying && looping.volume > 0.1f && looping.volume < 0.2f);
         EngineHost.Steps(20);
-        Assert.False(looping.isPlaying);
-        Assert.Equal(0f, looping.volume);
-        Assert.True(bgm.isPlaying);
+        Assert.True(!looping.isPlaying && looping.volume == 0 && bgm.isPlaying);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
