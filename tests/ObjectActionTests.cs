@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static GameScene;
+
+public class ObjectActionTests : EngineTest
+{
+    // J29: a node runs its object actions at once and ends with the slowest (the timed show, in ms); the
+    // second run takes each switch's other branch (colour kept, animator resumed and turned on).
+    [Fact]
+    public void Node_runs_object_actions_and_ends_after_the_timed_ones()
+    {
+        RunProject();
+        NodeController node = null;
+        Animator ani = null; Image img = null; Text text = null; TMP_Text tmp = null; Transform target = null;
+        GameObject shown = null, hidden = null;
+        CQHideComponet hide = null; CQChageUiColor color = null; CQPlayStopAni pause = null;
+        int invoked = 0;
+        LoadScene(() =>
+        {
+            (ani, img, target, text, tmp) = (Make<Animator>("A"), Make<Image>("I"), Make<Transform>("T"), Make<Text>("X"), Make<TMP_Text>("P"));
+            text.text = tmp.text = "123";
+            (shown, hidden) = (new GameObject("Shown"), new GameObject("Hidden"));
+            shown.SetActive(false);
+            var go = (node = Counter("Node", () => invoked++)).gameObject;
+            (hide = go.AddComponent<CQHideComponet>()).hideAni = new[] { ani };
+            var pos = go.AddComponent<CQSetPos>(); (pos.target, pos.pos) = (target, new Vector3(5, 6, 0));
+            color = go.AddComponent<CQChageUiColor>(); (color.image, color.toColor, color.on) = (img, new Color(1, 0, 0), true);
+            var tri = go.AddComponent<CQplayTriAni>(); (tri.ani, tri.triname) = (ani, "Open");
+            (pause = go.AddComponent<CQPlayStopAni>()).ani = ani;
+            var clear = go.AddComponent<ClearTextAction>(); (clear.text, clear.tmpText) = (new List<Text> { text }, new List<TMP_Text> { tmp });
+            var on = go.AddComponent<TempActiveAction>(); (on.gos, on.InactiveDelay) = (new[] { shown }, 300);
+            var off = go.AddComponent<TempDisableAction>(); (off.gos, off.InactiveDelay) = (new[] { hidden }, 100);
+        });
+        EngineHost.Step();
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        node.CheckCompletion();
+        EngineHost.Steps(2);
+        Assert.True(shown.activeSelf && !hidden.activeSelf && node.IsActing);
+        Assert.True(!ani.enabled && ani.speed == 0 && ani.SetTriggers[0] == "Open");
+        Assert.True(img.color == color.toColor && img.raycastTarget);
+        Assert.Equal((5f, "", "", 1), (target.localPosition.x, text.text, tmp.text, invoked));
+        Assert.True(EngineHost.StepUntil(() => !node.IsActing));
+        Assert.InRange(clock.ElapsedMilliseconds, 295, 3000);
+        Assert.True(hidden.activeSelf && !shown.activeSelf);
+
+        img.color = Color.white;
+        (color.on, pause.on, hide.hideAni, hide.showAni) = (false, true, null, new[] { ani });
+        node.CheckCompletion();
+        Assert.True(EngineHost.StepUntil(() => invoked == 2 && !node.IsActing));
+        Assert.True(img.color == Color.white && !img.raycastTarget && ani.enabled && ani.speed == 1);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // J29: DisableMenuClickEvent turns the SetBtn/TipBtn nodes off and on, CqConOff/On stop and allow scene
+    // paging, and RemoveAdsAction hides its ad button at start once ads were removed.
+    [Fact]
+    public void Menu_clicks_scene_moving_and_removed_ads()
+    {
+        var g = new GameScene();
+        NodeController lockNode = null, unlockNode = null, setBtn = null, tipBtn = null;
+        GameObject ads = null;
+        g.Extra = () =>
+        {
+            (setBtn, tipBtn) = (Make<NodeController>("SetBtn"), Make<NodeController>("TipBtn"));
+            lockNode = Make<NodeController>("Lock");
+            lockNode.gameObject.AddComponent<DisableMenuClickEvent>().EnableOrDisable = false;
+            lockNode.gameObject.AddComponent<CqConOff>();
+            unlockNode = Make<NodeController>("Unlock");
+            unlockNode.gameObject.AddComponent<DisableMenuClickEvent>().EnableOrDisable = true;
+            unlockNode.gameObject.AddComponent<CqConOn>();
+            Make<RemoveAdsAction>("RemoveAds").AdsTrControl = (ads = new GameObject("NoAds")).transform;
+        };
+        RunProject();
+        EngineHost.Step();
+        g.RemoveAds.Check(1);
+        LoadScene(g.Build, g.Installer);
+        EngineHost.Steps(30);
+        Assert.False(ads.activeSelf);
+
+        lockNode.CheckCompletion();
+        EngineHost.Steps(3);
+        g.MoveCon.MoveBtn(1);
+        Assert.False(setBtn.enabled || tipBtn.enabled || g.Bag.ismove || g.MoveCon.nowMoveIndex != 1);
+        unlockNode.CheckCompletion();
+        EngineHost.Steps(3);
+        g.MoveCon.MoveBtn(1);
+        Assert.True(setBtn.enabled && tipBtn.enabled && g.Bag.ismove && g.MoveCon.nowMoveIndex == 2);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}

@@ -1,0 +1,96 @@
+using DG.Tweening;
+using UnityEngine;
+using Xunit;
+using static GameScene;
+using Mode = PlayDoTweenAnimationAction.Type;
+
+public class TweenActionTests : EngineTest
+{
+    // J31: PlayDoTweenAnimationAction plays each DOTweenAnimation of Go in its mode and holds the node for the
+    // longest delay + duration; Reset rewinds, Backword plays back, Kill stops an animation for good.
+    [Fact]
+    public void Dotween_animation_modes_and_the_wait()
+    {
+        RunProject();
+        NodeController node = null, killer = null;
+        PlayDoTweenAnimationAction play = null;
+        DOTweenAnimation slow = null, fast = null;
+        LoadScene(() =>
+        {
+            var go = new GameObject("Door");
+            (slow = go.AddComponent<DOTweenAnimation>()).delay = 0.1f;
+            slow.duration = 0.3f;
+            (fast = go.AddComponent<DOTweenAnimation>()).duration = 0.05f;
+            (play = (node = Make<NodeController>("Play")).gameObject.AddComponent<PlayDoTweenAnimationAction>()).Go = go;
+            (killer = Make<NodeController>("Kill")).ExecuteType = CommandHandler.ExecuteType.FreeAction;
+            var kill = killer.gameObject.AddComponent<PlayDoTweenAnimationAction>();
+            (kill.Go, kill.PlayType) = (go, Mode.Kill);
+        });
+        EngineHost.Step();
+        long Run(Mode mode)
+        {
+            play.PlayType = mode;
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            node.CheckCompletion();
+            Assert.True(EngineHost.StepUntil(() => !node.IsActing));
+            return clock.ElapsedMilliseconds;
+        }
+
+        Assert.InRange(Run(Mode.Forward), 395, 3000);
+        Assert.True(fast.Position == 1 && EngineHost.StepUntil(() => slow.Position == 1));
+        Run(Mode.Backword);
+        Assert.True(EngineHost.StepUntil(() => slow.Position == 0 && fast.Position == 0));
+        Run(Mode.Restart);
+        Assert.True(EngineHost.StepUntil(() => slow.Position == 1));
+        Run(Mode.Reset);
+        Assert.Equal((0f, 0f), (slow.Position, fast.Position));
+
+        play.PlayType = Mode.Forward;
+        node.CheckCompletion();
+        EngineHost.StepUntil(() => slow.Position > 0.3f);
+        killer.CheckCompletion();
+        EngineHost.Steps(2);
+        float stoppedAt = slow.Position;
+        Assert.True(EngineHost.StepUntil(() => !node.IsActing && !killer.IsActing));
+        Run(Mode.Forward);
+        EngineHost.Steps(30);
+        Assert.True(slow.Position == stoppedAt && stoppedAt < 1);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // J31: DorvorioScreenVibrate shakes the scene camera and puts it back; g6_fly loops its path (a passed
+    // loop ends its flip) until stopDotweenAction kills the sequence where it stands.
+    [Fact]
+    public void Screen_shake_and_fly_loop_stopped()
+    {
+        RunProject();
+        Transform cam = null, rocket = null;
+        NodeController shake = null, stop = null;
+        LoadScene(() =>
+        {
+            (cam = Make<Camera>("SceneCamera", Make<Transform>("SceneCanvas")).transform).localPosition = new Vector3(0, 0, -10);
+            var fly = Make<g6_fly>("Rocket");
+            (rocket = fly.transform).localPosition = new Vector3(306, 0, 0);
+            (shake = Make<NodeController>("Shake")).gameObject.AddComponent<DorvorioScreenVibrate>().druation = 0.5f;
+            (stop = Make<NodeController>("Stop")).gameObject.AddComponent<stopDotweenAction>().fly = fly;
+        });
+        EngineHost.Step();
+        shake.CheckCompletion();
+        EngineHost.Steps(10);
+        Assert.True(cam.localPosition != new Vector3(0, 0, -10) && cam.localPosition.z == -10);
+        EngineHost.Steps(60);
+        Assert.Equal(new Vector3(0, 0, -10), cam.localPosition);
+        Assert.True(rocket.localPosition.x == -94 && rocket.localScale.x < 1);
+        EngineHost.Steps(50);
+        Assert.True(rocket.localScale.x == -1 && rocket.localPosition.x > -94);
+        EngineHost.Steps(40);
+        Assert.True(rocket.localScale.x == 1 && rocket.localPosition.x < 306);
+
+        stop.CheckCompletion();
+        EngineHost.Steps(2);
+        var stoppedAt = rocket.localPosition;
+        EngineHost.Steps(60);
+        Assert.Equal(stoppedAt, rocket.localPosition);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
