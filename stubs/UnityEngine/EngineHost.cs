@@ -135,6 +135,7 @@ namespace UnityEngine
             activeScene = new Scene(-1, "Host");
             Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1;
             Resources.Clear();
+            Input.Reset();
             IsQuitting = false;
             Application.ClearQuitting();
             booted = false;

@@ -78,6 +78,7 @@ namespace UnityEngine
             held[button] = pressed;
         }
         internal static void EndFrame() { Array.Clear(down, 0, 3); Array.Clear(up, 0, 3); }
+        internal static void Reset() { EndFrame(); Array.Clear(held, 0, 3); mousePosition = Vector3.zero; }
     }
 
     public static class Screen
