@@ -19,6 +19,8 @@ public abstract class EngineTest : IDisposable
         Application.persistentDataPath = SaveFolder;
         ClientController.ServerAddress = "127.0.0.1";
         ClientController.ServerPort = 1;
+        TimeHandler.TimeUrl = "http://127.0.0.1:1/";
+        TimeHandler.BackupTimeUrl = "http://127.0.0.1:1/time5a";
         EngineHost.Boot(typeof(CommandHandler).Assembly);
     }
 

@@ -57,6 +57,7 @@ public class GameSettingsInstaller : ScriptableObjectInstaller<GameSettingsInsta
         Container.BindInterfacesAndSelfTo<GameLanguageManager>().AsSingle().WithArguments(Gamelanguage).NonLazy();
 
         Container.BindInterfacesAndSelfTo<MessageManager>().AsSingle();
+        Container.BindInterfacesAndSelfTo<TimeHandler>().AsSingle();
     }
     [System.Serializable]
     public class SQLSettings

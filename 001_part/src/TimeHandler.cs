@@ -11,11 +11,18 @@ public class TimeHandler : IInitializable
 
     private DateTime GameStartTime;
 
+    /// <summary>
+    /// The two network-time sources: a page whose Date header gives the time, and the backup whose text
+    /// past its first two characters is milliseconds since 1970.
+    /// </summary>
+    public static string TimeUrl = "http://www.microsoft.com";
+    public static string BackupTimeUrl = "http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1";
+
     public void Initialize()
     {
         // Network time comes from the HTTP Date header of this page, which is RFC 1123 formatted
         // in GMT.
-        var myHttpWebRequest = (HttpWebRequest)WebRequest.Create("http://www.microsoft.com");
+        var myHttpWebRequest = (HttpWebRequest)WebRequest.Create(TimeUrl);
         myHttpWebRequest.Method = "GET";
         myHttpWebRequest.Accept = "text/html, application/xhtml+xml, */*";
         myHttpWebRequest.UserAgent = "Mozilla/5.0 (compatible; MSIE 10.0; Windows NT 6.1; Trident/6.0)";
@@ -49,7 +56,7 @@ public class TimeHandler : IInitializable
 
     private void BackupGetTimeMethod()
     {
-        _ch.ExecuteCommand(ObservableWWW.Get("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1")
+        _ch.ExecuteCommand(ObservableWWW.Get(BackupTimeUrl)
             .Timeout(TimeSpan.FromSeconds(10))
             .Do(a =>
             {

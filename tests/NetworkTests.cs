@@ -1,0 +1,130 @@
+// J06 network time, J09 the game-server client, J10 the ad manager's start, against the stand-ins of
+// stubs/GameServer started in-process on free ports of this machine.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using GameServerStandIn;
+using MyServerClient;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+public class NetworkTests : EngineTest
+{
+    static readonly string ShippedData = Path.Combine(AppContext.BaseDirectory, "GameServerData.json");
+
+    // ClientController's state outlives a run of the engine: each test starts and ends with no request or
+    // connection attempt still going (the attempt with no server gives up only after the request has).
+    static bool ClientIdle() => new[] { "requesting", "startConnect" }.All(n => !(bool)typeof(ClientController).GetField(n, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+
+    public NetworkTests() => EngineHost.StepUntil(ClientIdle, 15);
+
+    public override void Dispose()
+    {
+        EngineHost.StepUntil(ClientIdle, 15);
+        base.Dispose();
+    }
+
+    static string Shipped(string name) => JObject.Parse(File.ReadAllText(ShippedData))[name].ToString(Formatting.None);
+
+    static object Field(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+    static void Ask(string name, Action<MySocketResponse> ok, Action fail, Action noConnection = null) =>
+        ClientController.SendRequest(new MySocketRequest { REQUEST_ID = 8, REQUEST_CONTENT = JsonConvert.SerializeObject(new MessageRequestFormat { REQUEST_CONTENT = name }) }, fail, ok, noConnection);
+
+    // J06: the time comes from the first source's Date header, else from the backup's milliseconds.
+    [Theory, InlineData(true), InlineData(false)]
+    public void Time_from_the_first_source_else_the_backup(bool firstUp)
+    {
+        using var time = new TimeServer(0);
+        if (firstUp) TimeHandler.TimeUrl = time.PageUrl; else TimeHandler.BackupTimeUrl = time.Time5aUrl;
+        var before = DateTime.Now.AddSeconds(-1);
+        RunProject();
+        var handler = ProjectContext.Container.Resolve<TimeHandler>();
+        Assert.True(EngineHost.StepUntil(() => (DateTime)Field(handler, "GameStartTime") != default));
+        Assert.InRange((DateTime)Field(handler, "GameStartTime"), before, DateTime.Now.AddSeconds(1));
+    }
+
+    // J06: both sources failing give the two-choice message; Retry checks again, Quit quits.
+    [Fact]
+    public void Both_sources_failing_ask_to_retry_or_quit()
+    {
+        RunProject();
+        MessageController dialog = null;
+        LoadScene(() =>
+        {
+            dialog = new GameObject("Message").AddComponent<MessageController>();
+            Text text(string n) => new GameObject(n).AddComponent<Text>();
+            (dialog.MessageText, dialog.Button1Text, dialog.Button2Text) = (text("M"), text("A"), text("B"));
+            (dialog.Button1, dialog.Button2) = (new GameObject("A").AddComponent<Button>(), new GameObject("B").AddComponent<Button>());
+        });
+        EngineHost.Step();
+        Assert.True(EngineHost.StepUntil(() => dialog.gameObject.activeSelf));
+        Assert.Equal(("网络连接失败……", "退出", "重试"), (dialog.MessageText.text, dialog.Button1Text.text, dialog.Button2Text.text));
+        dialog.Button2.onClick.Invoke();
+        Assert.False(dialog.gameObject.activeSelf);
+        Assert.True(EngineHost.StepUntil(() => dialog.gameObject.activeSelf));
+        dialog.Button1.onClick.Invoke();
+        Assert.True(EngineHost.IsQuitting);
+    }
+
+    // J09: signed requests go to the server one at a time and verified replies come back in turn; when the
+    // client's key is not the one the server made, the reply fails verification and goes to onRequestFail.
+    [Fact]
+    public void Requests_are_signed_sent_in_turn_and_replies_verified()
+    {
+        using var server = new GameServer(0, ShippedData);
+        ClientController.ServerPort = server.Port;
+        var got = new List<string>();
+        foreach (var name in new[] { "HSQLB_ADPROB_IOS", "HSQLB_CROSSPROMOTION_IOS", "UNKNOWN" })
+            Ask(name, r => got.Add(r.RESPONSE_ID + r.RESPONSE_CONTENT), () => got.Add("fail"));
+        Assert.True(EngineHost.StepUntil(() => got.Count == 3, 15));
+        Assert.Equal(new[] { "1" + Shipped("HSQLB_ADPROB_IOS"), "1" + Shipped("HSQLB_CROSSPROMOTION_IOS"), "0" }, got);
+
+        typeof(ClientController).Assembly.GetType("MyServerClient.NetworkController")
+            .GetField("MD5Key", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "0");
+        Ask("HSQLB_ADPROB_IOS", r => got.Add("verified"), () => got.Add("fail"));
+        Assert.True(EngineHost.StepUntil(() => got.Count == 4));
+        Assert.Equal("fail", got[3]);
+    }
+
+    // J09: with nothing listening the request ends in onConnectionFail.
+    [Fact]
+    public void No_server_gives_connection_fail()
+    {
+        string got = null;
+        Ask("HSQLB_ADPROB_IOS", _ => got = "success", () => got = "fail", () => got = "connection");
+        Assert.True(EngineHost.StepUntil(() => got != null, 15));
+        Assert.Equal("connection", got);
+    }
+
+    // J10: Awake takes the ad weights from the server into the weight and counter maps and the "AdProb"
+    // cache, then cross-promotion keeps the server's settings; when the server knows neither, the cached
+    // weights are used and no cross-promotion settings are kept.
+    [Theory, InlineData(true), InlineData(false)]
+    public void Ad_weights_from_the_server_else_the_cache(bool known)
+    {
+        var data = Path.Combine(SaveFolder, "data.json");
+        Directory.CreateDirectory(SaveFolder);
+        File.WriteAllText(data, known ? File.ReadAllText(ShippedData) : "{}");
+        using var server = new GameServer(0, data);
+        ClientController.ServerPort = server.Port;
+        const string cache = "{\"Banner\":{\"Cached\":2.0}}";
+        PlayerPrefs.SetString("AdProb", cache);
+        CrossPromotionHander.Settings = "old";
+
+        var ads = new GameObject("AdvertismentManager").AddComponent<AdvertismentManager>();
+        Assert.True(EngineHost.StepUntil(() => CrossPromotionHander.Settings != "old", 15));
+        var weights = known ? Shipped("HSQLB_ADPROB_IOS") : cache;
+        Assert.Equal(weights, JsonConvert.SerializeObject(Field(ads, "idealProbDic")));
+        Assert.Equal(Regex.Replace(weights, "[0-9.]+", "0"), JsonConvert.SerializeObject(Field(ads, "adCounterDic")));
+        Assert.Equal(weights, PlayerPrefs.GetString("AdProb"));
+        Assert.Equal(known ? Shipped("HSQLB_CROSSPROMOTION_IOS") : null, CrossPromotionHander.Settings);
+    }
+}
