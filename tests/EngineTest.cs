@@ -13,14 +13,17 @@ public abstract class EngineTest : IDisposable
 {
     protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
+    /// <summary>The network-time stand-in (stubs/GameServer), one for the whole run: TimeHandler asks it.</summary>
+    static readonly GameServerStandIn.TimeServer TimeSources = new GameServerStandIn.TimeServer(0);
+
     protected EngineTest()
     {
         EngineHost.Reset();
         Application.persistentDataPath = SaveFolder;
         ClientController.ServerAddress = "127.0.0.1";
         ClientController.ServerPort = 1;
-        TimeHandler.TimeUrl = "http://127.0.0.1:1/";
-        TimeHandler.BackupTimeUrl = "http://127.0.0.1:1/time5a";
+        TimeHandler.TimeUrl = TimeSources.PageUrl;
+        TimeHandler.BackupTimeUrl = TimeSources.Time5aUrl;
         EngineHost.Boot(typeof(CommandHandler).Assembly);
     }
 

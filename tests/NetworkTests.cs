@@ -1,9 +1,9 @@
 // J06 network time, J09 the game-server client, J10 the ad manager's start, against the stand-ins of
-// stubs/GameServer started in-process on free ports of this machine.
+// stubs/GameServer on free ports of this machine (the time sources: the one EngineTest starts, or none).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using GameServerStandIn;
@@ -20,8 +20,9 @@ public class NetworkTests : EngineTest
     static readonly string ShippedData = Path.Combine(AppContext.BaseDirectory, "GameServerData.json");
 
     // ClientController's state outlives a run of the engine: each test starts and ends with no request or
-    // connection attempt still going (the attempt with no server gives up only after the request has).
-    static bool ClientIdle() => new[] { "requesting", "startConnect" }.All(n => !(bool)typeof(ClientController).GetField(n, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+    // connection attempt still going or queued (the attempt with no server gives up only after the request has).
+    static object Client(string name) => typeof(ClientController).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+    static bool ClientIdle() => !(bool)Client("requesting") && !(bool)Client("startConnect") && ((ICollection)Client("RequestLine")).Count == 0;
 
     public NetworkTests() => EngineHost.StepUntil(ClientIdle, 15);
 
@@ -30,6 +31,8 @@ public class NetworkTests : EngineTest
         EngineHost.StepUntil(ClientIdle, 15);
         base.Dispose();
     }
+
+    const string Dead = "http://127.0.0.1:1/";
 
     static string Shipped(string name) => JObject.Parse(File.ReadAllText(ShippedData))[name].ToString(Formatting.None);
 
@@ -42,8 +45,7 @@ public class NetworkTests : EngineTest
     [Theory, InlineData(true), InlineData(false)]
     public void Time_from_the_first_source_else_the_backup(bool firstUp)
     {
-        using var time = new TimeServer(0);
-        if (firstUp) TimeHandler.TimeUrl = time.PageUrl; else TimeHandler.BackupTimeUrl = time.Time5aUrl;
+        if (firstUp) TimeHandler.BackupTimeUrl = Dead; else TimeHandler.TimeUrl = Dead;
         var before = DateTime.Now.AddSeconds(-1);
         RunProject();
         var handler = ProjectContext.Container.Resolve<TimeHandler>();
@@ -55,6 +57,7 @@ public class NetworkTests : EngineTest
     [Fact]
     public void Both_sources_failing_ask_to_retry_or_quit()
     {
+        TimeHandler.TimeUrl = TimeHandler.BackupTimeUrl = Dead;
         RunProject();
         MessageController dialog = null;
         LoadScene(() =>
@@ -120,7 +123,7 @@ public class NetworkTests : EngineTest
         CrossPromotionHander.Settings = "old";
 
         var ads = new GameObject("AdvertismentManager").AddComponent<AdvertismentManager>();
-        Assert.True(EngineHost.StepUntil(() => CrossPromotionHander.Settings != "old", 15));
+        Assert.True(EngineHost.StepUntil(() => Field(ads, "adCounterDic") != null && CrossPromotionHander.Settings != "old", 15));
         var weights = known ? Shipped("HSQLB_ADPROB_IOS") : cache;
         Assert.Equal(weights, JsonConvert.SerializeObject(Field(ads, "idealProbDic")));
         Assert.Equal(Regex.Replace(weights, "[0-9.]+", "0"), JsonConvert.SerializeObject(Field(ads, "adCounterDic")));

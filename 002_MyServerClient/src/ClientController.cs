@@ -264,8 +264,10 @@ namespace MyServerClient
 
                 socketState.CallBackFunction = ss =>
                 {
-                    requesting = false;
                     sr.OnReceive(ss);
+                    // Freed after the reply is read on the main thread, so the next request's reply
+                    // can't join this one in the socket's buffer.
+                    ClientDispatcher.RunOnMainThread(() => requesting = false);
                 };
                 NetworkController.Send(socketState, req.request);
                 NetworkController.StartReceive(socketState);
