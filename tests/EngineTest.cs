@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using MyServerClient;
+using UniRx;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -27,11 +28,15 @@ public abstract class EngineTest : IDisposable
         EngineHost.Boot(typeof(CommandHandler).Assembly);
     }
 
-    /// <summary>The project context with the shipped GameSettingsInstaller, as the game starts.</summary>
+    /// <summary>The project context with the shipped GameSettingsInstaller, as the game starts; steps
+    /// frames until the commands its services queued (save tables, network time) have run.</summary>
     protected static GameSettingsInstaller RunProject()
     {
         var installer = Resources.Load<GameSettingsInstaller>("Installers/GameSettingsInstaller");
         ProjectContext.Run(installer);
+        bool queueRan = false;
+        ProjectContext.Container.Resolve<CommandHandler>().ExecuteCommand(Observable.ReturnUnit().Do(_ => queueRan = true), CommandHandler.ExecuteType.AddToQueue);
+        Assert.True(EngineHost.StepUntil(() => queueRan, 20));
         return installer;
     }
 

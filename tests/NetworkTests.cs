@@ -58,7 +58,7 @@ public class NetworkTests : EngineTest
     public void Both_sources_failing_ask_to_retry_or_quit()
     {
         TimeHandler.TimeUrl = TimeHandler.BackupTimeUrl = Dead;
-        RunProject();
+        ProjectContext.Run(Resources.Load<GameSettingsInstaller>("Installers/GameSettingsInstaller"));
         MessageController dialog = null;
         LoadScene(() =>
         {
