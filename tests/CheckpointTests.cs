@@ -96,12 +96,12 @@ public class CheckpointTests : GameSceneTest
         ActivationRecorder door = null, box = null, lamp = null;
         GameObject pair = null, adverse = null;
         NodeController open = null, hideBox = null, clearSlot = null, clearAll = null;
-        Action<GameSceneManager> build = gsm =>
+        Action build = () =>
         {
             T Recorder<T>(string name, string root, IDRecorder id, bool byDefault) where T : ActivationRecorder
             {
                 var r = new GameObject(name).AddComponent<T>();
-                r.transform.SetParent(gsm.transform.Find(root));
+                r.transform.SetParent(Gsm.transform.Find(root));
                 (r.ID, r.DefaultActivation, r.PairGos, r.AdverseGos) = (id, byDefault, new GameObject[0], new GameObject[0]);
                 return r;
             }

@@ -72,20 +72,8 @@ public class NodeTests : GameSceneTest
         StartProject();
         GameObject m = Marker("m"), g = Marker("g");
         NodeController node = null, item = null;
-        BagCon bag = null;
-        LoadGameScene(gsm =>
+        LoadGameScene(() =>
         {
-            var game = new GameObject("Game").transform;
-            bag = new GameObject("Bag").AddComponent<BagCon>();
-            bag.transform.SetParent(game);
-            bag.bagRoot = new GameObject("BagRoot").transform;
-            foreach (var slot in new[] { "i1", "i2", "i3", "i4", "i5" }) new GameObject(slot, typeof(Image)).transform.SetParent(bag.bagRoot);
-            var move = new GameObject("MoveCon").AddComponent<GameMoveCon>();
-            move.transform.SetParent(game);
-            move.gameRoot = new GameObject("GameRoot").transform;
-            move.leftBtn = new GameObject("Left");
-            move.rightBtn = new GameObject("Right");
-            move.nc = new NodeController[3];
             node = Shows("node", m);
             node.checkPage = true;
             node.usePageIndex = 2;
@@ -96,11 +84,11 @@ public class NodeTests : GameSceneTest
         Click(node);
         node.NodeHasClickEvent = true;
         Click(node);
-        bag.gmc.nowMoveIndex = 2;
-        bag.isCon = true;
+        Bag.gmc.nowMoveIndex = 2;
+        Bag.isCon = true;
         Click(node);
-        bag.items.AddRange(new[] { 1, 2, 3, 4 });
-        bag.isCon = false;
+        Bag.items.AddRange(new[] { 1, 2, 3, 4 });
+        Bag.isCon = false;
         Click(item);
         EngineHost.Steps(5);
         Assert.False(m.activeSelf || g.activeSelf);

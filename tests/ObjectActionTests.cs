@@ -3,12 +3,11 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static GameScene;
 
-public class ObjectActionTests : EngineTest
+public class ObjectActionTests : GameSceneTest
 {
-    // J29: a node runs its object actions at once and ends with the slowest (the timed show, in ms); the
-    // second run takes each switch's other branch (colour kept, animator resumed and turned on).
+    // J29: a node runs its object actions at once and ends after the slowest (the timed show, in ms); a second
+    // run takes each switch's other branch.
     [Fact]
     public void Node_runs_object_actions_and_ends_after_the_timed_ones()
     {
@@ -54,15 +53,15 @@ public class ObjectActionTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J29: DisableMenuClickEvent turns the SetBtn/TipBtn nodes off and on, CqConOff/On stop and allow scene
-    // paging, and RemoveAdsAction hides its ad button at start once ads were removed.
+    // J29: DisableMenuClickEvent, CqConOff/On stop and allow clicks and paging; RemoveAdsAction hides its button.
     [Fact]
     public void Menu_clicks_scene_moving_and_removed_ads()
     {
-        var g = new GameScene();
         NodeController lockNode = null, unlockNode = null, setBtn = null, tipBtn = null;
         GameObject ads = null;
-        g.Extra = () =>
+        StartProject();
+        RemoveAds.Check(1);
+        LoadGameScene(() =>
         {
             (setBtn, tipBtn) = (Make<NodeController>("SetBtn"), Make<NodeController>("TipBtn"));
             lockNode = Make<NodeController>("Lock");
@@ -72,22 +71,18 @@ public class ObjectActionTests : EngineTest
             unlockNode.gameObject.AddComponent<DisableMenuClickEvent>().EnableOrDisable = true;
             unlockNode.gameObject.AddComponent<CqConOn>();
             Make<RemoveAdsAction>("RemoveAds").AdsTrControl = (ads = new GameObject("NoAds")).transform;
-        };
-        RunProject();
-        EngineHost.Step();
-        g.RemoveAds.Check(1);
-        LoadScene(g.Build, g.Installer);
+        });
         EngineHost.Steps(30);
         Assert.False(ads.activeSelf);
 
         lockNode.CheckCompletion();
         EngineHost.Steps(3);
-        g.MoveCon.MoveBtn(1);
-        Assert.False(setBtn.enabled || tipBtn.enabled || g.Bag.ismove || g.MoveCon.nowMoveIndex != 1);
+        MoveCon.MoveBtn(1);
+        Assert.False(setBtn.enabled || tipBtn.enabled || Bag.ismove || MoveCon.nowMoveIndex != 1);
         unlockNode.CheckCompletion();
         EngineHost.Steps(3);
-        g.MoveCon.MoveBtn(1);
-        Assert.True(setBtn.enabled && tipBtn.enabled && g.Bag.ismove && g.MoveCon.nowMoveIndex == 2);
+        MoveCon.MoveBtn(1);
+        Assert.True(setBtn.enabled && tipBtn.enabled && Bag.ismove && MoveCon.nowMoveIndex == 2);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -2,9 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Zenject;
-using static GameScene;
 
-public class ScenePagerTests : EngineTest
+public class ScenePagerTests : GameSceneTest
 {
     // J36: GameMoveCon starts on the middle page; its buttons move one page (click sound, not while moving, not
     // past the ends) and run the page's node; ChangeGameMoveIndex pages by message to MoveCon; CQAniMoveMap
@@ -12,44 +11,42 @@ public class ScenePagerTests : EngineTest
     [Fact]
     public void Buttons_and_actions_move_between_three_pages()
     {
-        var g = new GameScene();
         NodeController next = null, toMap = null;
         int firstPageRuns = 0;
-        g.Extra = () =>
+        StartProject();
+        LoadGameScene(() =>
         {
-            g.MoveCon.gameRoot.localPosition = new Vector3(300, 0, 0);
-            g.MoveCon.nc[0] = Counter("Page0", () => firstPageRuns++);
+            MoveCon.gameRoot.localPosition = new Vector3(300, 0, 0);
+            MoveCon.nc[0] = Counter("Page0", () => firstPageRuns++);
             (next = Make<NodeController>("Next")).gameObject.AddComponent<ChangeGameMoveIndex>().moveCount = 1;
             var map = (toMap = Make<NodeController>("ToMap")).gameObject.AddComponent<CQAniMoveMap>();
             (map.moveTo, map.time) = (0, 0.2f);
-        };
-        RunProject();
-        LoadScene(g.Build, g.Installer);
+        });
         EngineHost.Steps(30);
-        var map = g.MoveCon.gameRoot;
+        var map = MoveCon.gameRoot;
         Assert.Equal(0f, map.localPosition.x);
 
-        g.MoveCon.MoveBtn(-1);
+        MoveCon.MoveBtn(-1);
         EngineHost.Step();
-        var click = g.Sound.GetComponents<AudioSource>()[1];
-        Assert.True(click.isPlaying && click.clip == g.Sound.acs[0]);
-        g.MoveCon.MoveBtn(1);
+        var click = Sound.GetComponents<AudioSource>()[1];
+        Assert.True(click.isPlaying && click.clip == Sound.acs[0]);
+        MoveCon.MoveBtn(1);
         EngineHost.Steps(30);
-        g.MoveCon.MoveBtn(-1);
-        Assert.Equal((0, 640f, 1), (g.MoveCon.nowMoveIndex, map.localPosition.x, firstPageRuns));
-        Assert.True(!g.MoveCon.leftBtn.activeSelf && g.MoveCon.rightBtn.activeSelf);
+        MoveCon.MoveBtn(-1);
+        Assert.Equal((0, 640f, 1), (MoveCon.nowMoveIndex, map.localPosition.x, firstPageRuns));
+        Assert.True(!MoveCon.leftBtn.activeSelf && MoveCon.rightBtn.activeSelf);
 
         for (int i = 0; i < 2; i++) { next.CheckCompletion(); EngineHost.Steps(30); }
-        Assert.Equal((2, -640f), (g.MoveCon.nowMoveIndex, map.localPosition.x));
-        Assert.True(g.MoveCon.leftBtn.activeSelf && !g.MoveCon.rightBtn.activeSelf);
+        Assert.Equal((2, -640f), (MoveCon.nowMoveIndex, map.localPosition.x));
+        Assert.True(MoveCon.leftBtn.activeSelf && !MoveCon.rightBtn.activeSelf);
         toMap.CheckCompletion();
         EngineHost.Steps(20);
-        Assert.Equal((0, 640f, 1), (g.MoveCon.nowMoveIndex, map.localPosition.x, firstPageRuns));
+        Assert.Equal((0, 640f, 1), (MoveCon.nowMoveIndex, map.localPosition.x, firstPageRuns));
         Assert.Empty(EngineHost.Exceptions);
     }
 }
 
-public class SelectPagerTests : EngineTest
+public class SelectPagerTests : GameSceneTest
 {
     // J37: a swipe longer than l turns a page (left: next, right: back), pages slide and fade, arrows hide at
     // the ends, the spot marker follows, a text index fills "*"; on enable it turns toward the played level's
@@ -57,14 +54,14 @@ public class SelectPagerTests : EngineTest
     [Fact]
     public void Swipes_arrows_index_and_the_played_levels_page()
     {
-        var g = new GameScene();
         PageHuaDong pager = null;
         var pages = new CanvasGroup[3];
         Transform spots = null;
         Text label = null;
-        g.Extra = () =>
+        StartProject();
+        LoadGameScene(() =>
         {
-            pager = Make<PageHuaDong>("Pages", g.Gsm.selectPanel.transform);
+            pager = Make<PageHuaDong>("Pages", Gsm.selectPanel.transform);
             (pager.pageSize, pager.l) = (3, 100);
             for (int i = 0; i < 3; i++) (pages[i] = Make<CanvasGroup>("Page" + i, pager.transform)).gameObject.SetActive(i == 0);
             (pager.LeftArrow, pager.RightArrow) = (new GameObject("Left"), new GameObject("Right"));
@@ -74,9 +71,7 @@ public class SelectPagerTests : EngineTest
             label = Make<Text>("Label", Make<Transform>("PageText"));
             pager.page = ScriptableObject.CreateInstance<MultiLanguageText>();
             foreach (var f in typeof(MultiLanguageText).GetFields()) f.SetValue(pager.page, "Page *");
-        };
-        RunProject();
-        LoadScene(g.Build, g.Installer);
+        });
         EngineHost.Steps(30);
         Assert.True(!pager.LeftArrow.activeSelf && spots.GetChild(3).position == Vector3.zero);
         void Swipe(float fromX, float toX)
@@ -108,8 +103,8 @@ public class SelectPagerTests : EngineTest
         Assert.Equal((2, "Page 3"), (pager.nowPage, label.text));
 
         Object.FindObjectOfType<SceneContext>().Container.Resolve<LevelManager>().nowlevel = 7;
-        g.Gsm.selectPanel.SetActive(false);
-        g.Gsm.selectPanel.SetActive(true);
+        Gsm.selectPanel.SetActive(false);
+        Gsm.selectPanel.SetActive(true);
         Assert.Equal((1, "Page 2"), (pager.nowPage, label.text));
         Assert.Empty(EngineHost.Exceptions);
     }

@@ -71,13 +71,8 @@ public class SaveTests : GameSceneTest
     public void Tutorial_level_until_it_is_completed()
     {
         StartProject();
-        new GameObject("CQ").AddComponent<CQ>();
         NodeController done = null;
-        LoadGameScene(_ =>
-        {
-            done = Node("Done", typeof(CompleteTutorialLevel));
-            done.NodeHasClickEvent = true;
-        });
+        LoadGameScene(() => (done = Node("Done", typeof(CompleteTutorialLevel))).NodeHasClickEvent = true);
         Assert.Same(Installer.TutorialLevel, Installer.LevelInfo.SceneGo);
 
         Click(done);

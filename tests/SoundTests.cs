@@ -1,8 +1,7 @@
 using UnityEngine;
 using Xunit;
-using static GameScene;
 
-public class SoundTests : EngineTest
+public class SoundTests : GameSceneTest
 {
     // J14: music loops at DefaultVolume, AudioChanger scales it; PlaySoundAction plays an effect; a finished
     // source is reused, a playing one not; EffectSoundVolume reaches every effect; stopping fades, then stops.

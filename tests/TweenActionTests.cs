@@ -1,10 +1,9 @@
 using DG.Tweening;
 using UnityEngine;
 using Xunit;
-using static GameScene;
 using Mode = PlayDoTweenAnimationAction.Type;
 
-public class TweenActionTests : EngineTest
+public class TweenActionTests : GameSceneTest
 {
     // J31: PlayDoTweenAnimationAction plays each DOTweenAnimation of Go in its mode and holds the node for the
     // longest delay + duration; Reset rewinds, Backword plays back, Kill stops an animation for good.
