@@ -5,8 +5,7 @@ using Xunit;
 
 public class CheckpointTests : GameSceneTest
 {
-    // J27: checks kept through SQLHandler (system table, or the id's slot), each handler once per event, the
-    // complete event for each new key at or past ChecksCount, UnCheck saved without an event; a new run reads them.
+    // J27: checks saved (system or slot) and read by a new run; each handler once per check and per new complete key.
     [Fact]
     public void Checkpoints_are_saved_and_raise_events_once()
     {
@@ -38,8 +37,7 @@ public class CheckpointTests : GameSceneTest
         Assert.False(Cp("box").IsComplete);
     }
 
-    // J27: CheckCheckpointAction checks its key (an empty slot skipped) or unchecks it; StepAction runs the first
-    // step with an unfinished checkpoint, and AllCompleteAction once none is left.
+    // J27: CheckCheckpointAction checks or unchecks its key; StepAction runs the first unfinished step, then AllComplete.
     [Fact]
     public void Checkpoint_actions_and_steps()
     {
@@ -85,9 +83,7 @@ public class CheckpointTests : GameSceneTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J28: recorders take their saved activation (system or slot, else the default) when GameSceneManager wakes,
-    // with their pair and adverse objects; ActivationAction goes through a recorder unless told to ignore it;
-    // ActivationWithKeyAction saves by id and resets; ClearLevelSQLData and ClearAllSQLData bring defaults back.
+    // J28: recorders restore saved activation with pair/adverse objects; actions, keys and the clears change it.
     [Fact]
     public void Saved_activation()
     {

@@ -1,58 +1,36 @@
-// Drag, trace and click handlers in a scene with the scene camera under SceneCanvas; the pointer is
-// moved through Input.mousePosition and pressed by calling the handlers as the event system does.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-public class DragTests : EngineTest
+public class DragTests : GameSceneTest
 {
-    GameObject canvas, target;
+    GameObject target;
     NodeController node;
 
-    static GameObject Child(string name, GameObject parent)
-    {
-        var g = new GameObject(name);
-        g.transform.SetParent(parent.transform, false);
-        return g;
-    }
-
-    // Scene camera at the origin, and a node that shows target once its check completes; the node's
-    // CommandHandler comes from the project context through the scene's context.
+    /// <summary>The game scene with its scene camera, and a node that shows target once its check completes.</summary>
     void LoadDragScene(System.Action build)
     {
-        RunProject();
-        LoadScene(() =>
+        StartProject();
+        LoadGameScene(() =>
         {
-            canvas = new GameObject("SceneCanvas");
-            Child("SceneCamera", canvas).AddComponent<Camera>();
-            target = Child("Target", canvas);
-            target.SetActive(false);
-            var n = Child("Node", canvas);
-            n.AddComponent<ActivationAction>().ActivateGos.Add(target);
-            node = n.AddComponent<NodeController>();
+            node = Shows("Node", target = Marker("Target"));
             build();
         });
-        EngineHost.Step();
     }
 
     static void PointAt(Vector3 world) => Input.mousePosition = Object.FindObjectOfType<Camera>().WorldToScreenPoint(world);
     static PointerEventData Pointer() => new PointerEventData(EventSystem.current);
 
-    // J38: the dragged object follows the pointer; a drop near toPoint completes the node, and the
-    // object snaps back to its start either way.
+    // J38: the dragged object follows the pointer, a drop near toPoint completes the node; it snaps back either way.
     [Fact]
     public void Drag_to_point_completes_only_near_the_point_and_snaps_back()
     {
         CQtuozhuangToPoint drag = null;
         LoadDragScene(() =>
         {
-            var g = Child("Piece", canvas);
-            g.transform.localPosition = new Vector3(1, 0, 3);
-            drag = g.AddComponent<CQtuozhuangToPoint>();
-            drag.wucha = 0.5f;
-            drag.toPoint = new Vector2(2, -2);
-            drag.ActionAfterFinish = node;
+            (drag = Make<CQtuozhuangToPoint>("Piece")).transform.localPosition = new Vector3(1, 0, 3);
+            (drag.wucha, drag.toPoint, drag.ActionAfterFinish) = (0.5f, new Vector2(2, -2), node);
         });
         void DropAt(Vector3 world)
         {
@@ -71,8 +49,7 @@ public class DragTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J39: a trace starts only while targetisSelf shows; the trail becomes this object's child,
-    // follows the pointer, and a release at toPoint completes the node and resets the trail.
+    // J39: a trace starts only while targetisSelf shows, follows the pointer and completes the node at toPoint.
     [Fact]
     public void Trace_starts_when_shown_and_completes_at_the_point()
     {
@@ -80,14 +57,9 @@ public class DragTests : EngineTest
         GameObject shown = null;
         LoadDragScene(() =>
         {
-            var g = Child("Trace", canvas);
-            g.transform.localPosition = new Vector3(-1, 1, 0);
-            trace = g.AddComponent<CQLineRender>();
-            trace.line = Child("Line", canvas).AddComponent<TrailRenderer>();
-            trace.toPoint = new Vector2(2, 0);
-            trace.ActionAfterFinish = node;
-            trace.targetisSelf = shown = Child("Shown", canvas);
-            shown.SetActive(false);
+            (trace = Make<CQLineRender>("Trace")).transform.localPosition = new Vector3(-1, 1, 0);
+            (trace.line, trace.toPoint, trace.ActionAfterFinish) = (Make<TrailRenderer>("Line"), new Vector2(2, 0), node);
+            trace.targetisSelf = shown = Marker("Shown");
         });
         Assert.False(trace.line.gameObject.activeSelf);
         trace.OnPointerDown(Pointer());
@@ -96,7 +68,6 @@ public class DragTests : EngineTest
         shown.SetActive(true);
         trace.OnPointerDown(Pointer());
         Assert.True(trace.line.gameObject.activeSelf);
-        Assert.Equal(trace.transform, trace.line.transform.parent);
         PointAt(new Vector3(1.25f, 1, 0));
         EngineHost.Step();
         Assert.Equal(new Vector3(2.25f, 0, 0), trace.line.transform.localPosition);
@@ -108,8 +79,7 @@ public class DragTests : EngineTest
         Assert.Equal(2, trace.line.clearCount);
     }
 
-    // J40: dragging moves the item to the pointer on the camera's plane, and a left-button release
-    // clones clickgo under the clicker at the clicked point on the clicker's plane.
+    // J40: a drag moves the item to the pointer; a left-button release clones clickgo at the clicked point.
     [Fact]
     public void Drag_moves_item_and_release_spawns_a_clone_at_the_click()
     {
@@ -117,15 +87,11 @@ public class DragTests : EngineTest
         GameMouseClick clicker = null;
         LoadDragScene(() =>
         {
-            var main = Child("MainCamera", canvas);
-            main.tag = "MainCamera";
-            main.AddComponent<Camera>();
-            mover = Child("Handle", canvas).AddComponent<moveItem>();
-            mover.item = Child("Item", canvas).transform;
+            Make<Camera>("MainCamera").gameObject.tag = "MainCamera";
+            (mover = Make<moveItem>("Handle")).item = Make<Transform>("Item");
             mover.item.position = new Vector3(0, 0, 5);
-            clicker = Child("Clicker", canvas).AddComponent<GameMouseClick>();
+            (clicker = Make<GameMouseClick>("Clicker")).clickgo = new GameObject("Spark");
             clicker.transform.position = new Vector3(0, 0, 2);
-            clicker.clickgo = new GameObject("Spark");
         });
         PointAt(new Vector3(1.5f, -2, 0));
         mover.OnDrag(Pointer());

@@ -1,5 +1,3 @@
-// The game's Easy Save 2 types, written one after another into one save file and read back in order,
-// as ES2Writer/ES2Reader pick them through ES2TypeManager.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -7,7 +5,6 @@ using Xunit;
 
 public class EasySave2Tests : EngineTest
 {
-    // A component the way a game adds one to Easy Save 2: the type and its ES2Type.
     public class Score : MonoBehaviour { public int points; }
     public sealed class ES2_Score : ES2Type
     {
@@ -17,8 +14,7 @@ public class EasySave2Tests : EngineTest
         public override void Read(ES2Reader reader, object obj) => ((Score)obj).points = reader.Read<int>();
     }
 
-    // J46: an AudioClip, a Texture2D and a GameObject saved together come back with their fields,
-    // samples, raw bytes and saved components; each read takes exactly what its write put.
+    // J46: an AudioClip, a Texture2D and a GameObject with its components written together read back as written.
     [Fact]
     public void Clip_texture_and_game_object_read_back_as_written()
     {

@@ -1,11 +1,9 @@
-// Scripts that follow another object or fix up UI state, in a loaded scene stepped on the frame loop.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class FollowerTests : EngineTest
+public class FollowerTests : GameSceneTest
 {
-    // The object at the given child indexes below root, with blank siblings before it as the scene has.
     static GameObject At(GameObject root, params int[] path)
     {
         var t = root.transform;
@@ -17,10 +15,7 @@ public class FollowerTests : EngineTest
         return t.gameObject;
     }
 
-    // J44: the base shows its sprite 0.1 s after enable and follows its target's x scale with an
-    // offset of 1.56 per unit of scale; huangdi is held at zero; MoveGameY mirrors its value; the
-    // Image and Text fixes apply on Start; GengGaiUI points the level's toggle at the scene target
-    // and shows the toggle again when it goes while level 24 is not cleared.
+    // J44: the base follows its target's scale; huangdi held at zero; MoveGameY; UI fixes on Start; GengGaiUI's toggle.
     [Fact]
     public void Followers_track_their_targets_and_UI_fixes_apply()
     {
@@ -36,8 +31,8 @@ public class FollowerTests : EngineTest
             follower = new GameObject("Base", typeof(SpriteRenderer)).AddComponent<Xiajierxiedde>();
             follower.target = target;
             follower.transform.localPosition = new Vector3(0, -1, 4);
-            huangdi = new GameObject("Emperor").AddComponent<RectTransform>();
-            new GameObject("Pin").AddComponent<SetHuangDiPosition>().huangdi = huangdi;
+            huangdi = Make<RectTransform>("Emperor");
+            Make<SetHuangDiPosition>("Pin").huangdi = huangdi;
             image = new GameObject("Button", typeof(Image)).GetComponent<Image>();
             image.gameObject.AddComponent<SetAlphaHitTestMinimumThreshold>().AlphaHitTestMinimumThreshold = 0.5f;
             text = new GameObject("Label", typeof(Text)).GetComponent<Text>();
@@ -63,7 +58,7 @@ public class FollowerTests : EngineTest
         EngineHost.Steps(5);
         Assert.True(follower.GetComponent<SpriteRenderer>().enabled);
 
-        var mover = new GameObject("Mover").AddComponent<moveGameY>();
+        var mover = Make<moveGameY>("Mover");
         mover.ui = huangdi.transform;
         huangdi.localPosition = new Vector3(7, 3, 2);
         mover.MoveGameY(10);

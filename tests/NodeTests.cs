@@ -14,8 +14,7 @@ public class NodeTests : GameSceneTest
         return n;
     }
 
-    // J24: a complete node runs its actions (after StartDelay) with its parallel nodes, then its complete children;
-    // an incomplete one runs its incomplete children; CheckOnStart, CheckOnEnable; the node's ExecuteType.
+    // J24: actions after StartDelay with parallel nodes, then complete (or incomplete) children; CheckOnStart/OnEnable; ExecuteType.
     [Fact]
     public void Node_graph_runs_actions_then_children()
     {
@@ -64,8 +63,7 @@ public class NodeTests : GameSceneTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J24: a click counts only on a node with a click event, not while the bag is operated, only on the node's
-    // page when it checks the page, and on a CQGetItem node only while the bag has room.
+    // J24: a click counts only with a click event, not while the bag is operated, on its page, with bag room for CQGetItem.
     [Fact]
     public void Clicks_are_gated_by_bag_and_page()
     {
@@ -98,7 +96,7 @@ public class NodeTests : GameSceneTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J24, J25: each completion check as its node sees it; a node wants all its checks or any, none is complete.
+    // J25: each completion check as its node sees it; a node wants all its checks or any, none is complete.
     [Fact]
     public void Completion_checks()
     {
@@ -130,33 +128,25 @@ public class NodeTests : GameSceneTest
         Assert.False(two.IsComplete);
         Assert.True(Node("none").IsComplete);
 
-        var tmp = new GameObject("tmp").AddComponent<TMP_Text>();
-        var text = With<TextCheck>(k => { k.tmpText = tmp; k.CorrectText = "1234"; });
-        tmp.text = "1234";
+        var text = With<TextCheck>(k => (k.tmpText = Make<TMP_Text>("tmp")).text = k.CorrectText = "1234");
         Assert.True(text.IsComplete);
-        text.GetComponent<TextCheck>().text = new GameObject("text").AddComponent<Text>();
+        text.GetComponent<TextCheck>().text = Make<Text>("text");
         Assert.False(text.IsComplete);
 
-        var sprite = new Sprite();
-        var renderer = new GameObject("renderer").AddComponent<SpriteRenderer>();
-        var image = With<SpriteCheck>(k => { k.spriteRenderer = renderer; k.CorrectSprite = sprite; });
-        renderer.sprite = sprite;
+        var image = With<SpriteCheck>(k => (k.spriteRenderer = Make<SpriteRenderer>("renderer")).sprite = k.CorrectSprite = new Sprite());
         Assert.True(image.IsComplete);
-        image.GetComponent<SpriteCheck>().image = new GameObject("image").AddComponent<Image>();
+        image.GetComponent<SpriteCheck>().image = Make<Image>("image");
         Assert.False(image.IsComplete);
 
-        var target = new GameObject("target").transform;
-        var cross = new GameObject("cross").transform;
-        target.localPosition = new Vector3(10, 10);
-        cross.localPosition = new Vector3(13.5f, 6.5f);
-        var aim = With<miaoZhunCheck>(k => { k.targetItem = target; k.crosshair = cross; k.x = 4; k.y = 4; });
+        Transform target = Make<Transform>("target"), cross = Make<Transform>("cross");
+        (target.localPosition, cross.localPosition) = (new Vector3(10, 10), new Vector3(13.5f, 6.5f));
+        var aim = With<miaoZhunCheck>(k => (k.targetItem, k.crosshair, k.x, k.y) = (target, cross, 4, 4));
         Assert.True(aim.IsComplete);
         cross.localPosition = new Vector3(14, 10);
         Assert.False(aim.IsComplete);
     }
 
-    // J26: clicks recorded by AddClickOrderAction in a MaxCount window, checked whole, as a prefix and by
-    // include/exclude; ClearClickOrderAction empties the record.
+    // J26: clicks recorded in a MaxCount window, checked whole, as a prefix and by include/exclude; Clear empties them.
     [Fact]
     public void Click_order()
     {
@@ -168,7 +158,7 @@ public class NodeTests : GameSceneTest
         IncludeExcludeClickOrderCheck some = null, every = null;
         LoadScene(() =>
         {
-            order = new GameObject("order").AddComponent<ClickOrderCheck>();
+            order = Make<ClickOrderCheck>("order");
             foreach (var name in new[] { "A", "B", "C" })
             {
                 var n = Node(name, typeof(AddClickOrderAction));
@@ -180,11 +170,11 @@ public class NodeTests : GameSceneTest
             clear.GetComponent<ClearClickOrderAction>().clickOrderCheck = order;
             order.CorrectOrder = new List<GameObject> { buttons[0].gameObject, buttons[1].gameObject };
             order.MaxCount = 2;
-            follow = new GameObject("follow").AddComponent<FollowClickOrderCheck>();
+            follow = Make<FollowClickOrderCheck>("follow");
             follow.clickOrderCheck = order;
             IncludeExcludeClickOrderCheck Includes(bool all)
             {
-                var k = new GameObject("includes").AddComponent<IncludeExcludeClickOrderCheck>();
+                var k = Make<IncludeExcludeClickOrderCheck>("includes");
                 (k.clickOrderCheck, k.NeedIncludeAll) = (order, all);
                 k.IncludeGos = new List<GameObject> { buttons[0].gameObject, buttons[1].gameObject };
                 k.ExcludeGos = new List<GameObject> { buttons[2].gameObject };

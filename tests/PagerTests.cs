@@ -5,9 +5,7 @@ using Zenject;
 
 public class ScenePagerTests : GameSceneTest
 {
-    // J36: GameMoveCon starts on the middle page; its buttons move one page (click sound, not while moving, not
-    // past the ends) and run the page's node; ChangeGameMoveIndex pages by message to MoveCon; CQAniMoveMap
-    // jumps to a page in its own time without the page's node.
+    // J36: page buttons (sound, ends, page node), ChangeGameMoveIndex by message, CQAniMoveMap in its own time.
     [Fact]
     public void Buttons_and_actions_move_between_three_pages()
     {
@@ -48,9 +46,7 @@ public class ScenePagerTests : GameSceneTest
 
 public class SelectPagerTests : GameSceneTest
 {
-    // J37: a swipe longer than l turns a page (left: next, right: back), pages slide and fade, arrows hide at
-    // the ends, the spot marker follows, a text index fills "*"; on enable it turns toward the played level's
-    // page (five a page).
+    // J37: a swipe longer than l, arrows, spot and text index; on enable the played level's page (five a page).
     [Fact]
     public void Swipes_arrows_index_and_the_played_levels_page()
     {

@@ -5,8 +5,7 @@ using Xunit;
 
 public class SaveTests : GameSceneTest
 {
-    // J04: system data, temp data per slot with the slot list kept in the system table, the deletes, and a new
-    // SQLHandler (a new run of the game) reading the same save file back.
+    // J04: system data, temp data per slot and the slot list, the deletes; a new SQLHandler reads the file back.
     [Fact]
     public void Save_tables_keep_slots_and_read_back_in_a_new_run()
     {
@@ -36,14 +35,13 @@ public class SaveTests : GameSceneTest
         Assert.Equal(0f, StartProject().GetSystemData("volume", 0f));
     }
 
-    // J05: CQ's save dictionary is written to the save file and read back by CQ.Awake; CQ.Start turns the item
-    // and ending lists into index maps.
+    // J05: CQ's save dictionary is kept in the save file and reloaded by CQ.Awake; CQ.Start builds the index maps.
     [Fact]
     public void Game_dictionary_is_saved_and_reloaded_by_awake()
     {
         CQ NewCQ()
         {
-            var cq = new GameObject("CQ").AddComponent<CQ>();
+            var cq = Make<CQ>("CQ");
             cq.itemts = new TextAsset("4\n0\n7");
             cq.endts = new TextAsset("2");
             return cq;
@@ -65,8 +63,7 @@ public class SaveTests : GameSceneTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J16: with no save, or TutorialLevelComplete at 0, the level is the tutorial; CompleteTutorialLevel saves the
-    // key and re-initializes, so the normal level follows.
+    // J16: the tutorial level until CompleteTutorialLevel saves the key and re-initializes to the normal level.
     [Fact]
     public void Tutorial_level_until_it_is_completed()
     {

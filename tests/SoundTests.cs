@@ -3,8 +3,7 @@ using Xunit;
 
 public class SoundTests : GameSceneTest
 {
-    // J14: music loops at DefaultVolume, AudioChanger scales it; PlaySoundAction plays an effect; a finished
-    // source is reused, a playing one not; EffectSoundVolume reaches every effect; stopping fades, then stops.
+    // J14: looping music, AudioChanger, PlaySoundAction; finished sources reused; EffectSoundVolume; fading stop.
     [Fact]
     public void Music_effects_pool_volume_and_fading_stop()
     {

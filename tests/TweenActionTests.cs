@@ -5,8 +5,7 @@ using Mode = PlayDoTweenAnimationAction.Type;
 
 public class TweenActionTests : GameSceneTest
 {
-    // J31: PlayDoTweenAnimationAction plays each DOTweenAnimation of Go in its mode and holds the node for the
-    // longest delay + duration; Reset rewinds, Backword plays back, Kill stops an animation for good.
+    // J31: PlayDoTweenAnimationAction in each mode holds the node for the longest delay + duration; Kill stops for good.
     [Fact]
     public void Dotween_animation_modes_and_the_wait()
     {
@@ -57,8 +56,7 @@ public class TweenActionTests : GameSceneTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J31: DorvorioScreenVibrate shakes the scene camera and puts it back; g6_fly loops its path (a passed
-    // loop ends its flip) until stopDotweenAction kills the sequence where it stands.
+    // J31: DorvorioScreenVibrate shakes the camera and puts it back; stopDotweenAction stops g6_fly's loop where it is.
     [Fact]
     public void Screen_shake_and_fly_loop_stopped()
     {
