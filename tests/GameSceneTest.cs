@@ -41,7 +41,6 @@ public abstract class GameSceneTest : EngineTest
                 typeof(GameSceneManager).GetField(root, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Gsm, Make<Transform>(root, Gsm.transform).gameObject);
             (Gsm.selectPanel, Gsm.gamePanel, Gsm.winOrDieRoot) = (new GameObject("SelectPanel"), new GameObject("GamePanel"), new GameObject("WinOrDie"));
             (Gsm.BackHome, Gsm.color1, Gsm.removeAds) = (Make<Transform>("BackHome"), new Color[2], RemoveAds);
-            Gsm.gameObject.AddComponent<Image>();
             var cq = Make<CQ>("CQ");
             cq.items = Enumerable.Range(0, 10).Select(i => new Sprite { name = "item" + i }).ToArray();
             cq.itemts = cq.endts = new TextAsset("");
