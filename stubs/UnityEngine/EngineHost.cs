@@ -136,6 +136,7 @@ namespace UnityEngine
             Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1;
             Resources.Clear();
             IsQuitting = false;
+            MainActivity.Current = new MainActivity();
             Application.ClearQuitting();
             booted = false;
         }
