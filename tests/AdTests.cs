@@ -1,0 +1,107 @@
+// The ad manager against the ad activity stand-in (J11) and the game scene's references (J12).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class AdTests : GameSceneTest
+{
+    GameSceneReferenceHandler refs;
+    GameObject startPanel, successPanel, failPanel, settingPanel;
+    Button failTip;
+    GameSceneMgr mgr;
+
+    // The game scene's reference holder with its panels, the system camera and the banner's anchor, and GameSceneMgr.
+    void LoadReferenceScene() => LoadScene(() =>
+    {
+        var cam = Go("SystemCam", null, typeof(Camera));
+        cam.tag = "MainCamera";
+        refs = Go("References", null).AddComponent<GameSceneReferenceHandler>();
+        Set(refs, "startPanel", startPanel = Go("StartPanel", null));
+        Set(refs, "successPanel", successPanel = Go("SuccessPanel", null));
+        Set(refs, "failPanel", failPanel = Go("FailPanel", null));
+        Set(refs, "settingPanel", settingPanel = Go("SettingPanel", null));
+        Set(refs, "tipButtonOnLevelFail", failTip = Go("TipBtn", failPanel.transform, typeof(Button)).GetComponent<Button>());
+        Set(refs, "systemCam", cam.GetComponent<Camera>());
+        Set(refs, "banner", Go("Banner", null, typeof(RectTransform)).GetComponent<RectTransform>());
+        refs.testObj = Go("BannerAnchor", null);
+        refs.testObj.transform.position = new Vector3(0, -2.1875f, 0);
+        mgr = Go("GameSceneMgr", null).AddComponent<GameSceneMgr>();
+        mgr.startObj = Go("Start", null);
+        mgr.startObj.SetActive(false);
+        mgr.alertObj = Go("Alert", null);
+    });
+
+    // J11: each ad call reaches the activity; a tip request shows a reward video whose callback runs the stored
+    // reward on the next frame; the banner shows when the start panel first closes, at its anchor's height;
+    // GameSceneMgr shows the start object, shows and dismisses the alert, and exits through the activity.
+    [Fact]
+    public void Ads_reach_the_activity_and_the_reward_comes_back()
+    {
+        StartAds();
+        var activity = MainActivity.Current;
+        Ads.showInterAD();
+        Ads.showFullScreenAD();
+        Ads.showNative();
+        Ads.hiddenNative();
+        activity.RewardVideoReady = false;
+        Assert.False(Ads.isRewardVideoReady());
+        Assert.Equal(new[] { "showInterAD", "showFullScreenVedioAd", "showNativeAd", "hiddenNativeAd", "isRewardVideoReady" }, activity.Calls);
+        activity.RewardVideoReady = true;
+        int rewards = 0;
+        Ads.OnGettingTip.OnNext(() => rewards++);
+        Assert.Equal(0, rewards);
+        EngineHost.Step();
+        Assert.Equal(1, rewards);
+
+        LoadReferenceScene();
+        EngineHost.Step();
+        Assert.True(mgr.startObj.activeSelf);
+        startPanel.SetActive(false);
+        startPanel.SetActive(true);
+        startPanel.SetActive(false);
+        Assert.Equal(new[] { "showBanner " + 0.28125f }, activity.Calls.Where(c => c.StartsWith("showBanner")));
+        mgr.showAlert();
+        Assert.True(mgr.alertObj.activeSelf);
+        mgr.dismissAlert();
+        Assert.False(mgr.alertObj.activeSelf);
+        mgr.exitGame();
+        Assert.Equal("exitGame", activity.Calls.Last());
+        Assert.True(EngineHost.IsQuitting);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // J12: GameSceneReferenceHandler.Start fills the statics and raises OnReferenceLinked; closing the success and fail
+    // panels, the setting panel's enable and disable and the fail tip button raise their events; the start panel's
+    // close only the first time.
+    [Fact]
+    public void References_are_linked_and_the_panels_raise_their_events()
+    {
+        var raised = new List<string>();
+        GameSceneReferenceHandler.OnReferenceLinked += () => raised.Add("linked");
+        GameSceneReferenceHandler.OnLevelSuccessPanelClose += () => raised.Add("success");
+        GameSceneReferenceHandler.OnLevelFailPanelClose += () => raised.Add("fail");
+        GameSceneReferenceHandler.OnLevelFailTipButtonClick += () => raised.Add("tip");
+        GameSceneReferenceHandler.OnStartPanelClose += () => raised.Add("start");
+        GameSceneReferenceHandler.OnSettingPanelEnable += () => raised.Add("settingOn");
+        GameSceneReferenceHandler.OnSettingPanelDisable += () => raised.Add("settingOff");
+        LoadReferenceScene();
+        EngineHost.Step();
+        Assert.Same(refs, GameSceneReferenceHandler.Instance);
+        Assert.Same(successPanel, GameSceneReferenceHandler.LevelSuccessPanel);
+        Assert.Same(GameObject.Find("SystemCam").GetComponent<Camera>(), GameSceneReferenceHandler.SystemCam);
+
+        successPanel.SetActive(false);
+        failTip.onClick.Invoke();
+        failPanel.SetActive(false);
+        settingPanel.SetActive(false);
+        settingPanel.SetActive(true);
+        startPanel.SetActive(false);
+        startPanel.SetActive(true);
+        startPanel.SetActive(false);
+        Assert.Equal(new[] { "linked", "success", "tip", "fail", "settingOff", "settingOn", "start" }, raised);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
