@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class AdTests : GameSceneTest
+public class AdTests : LevelSceneTest
 {
     GameSceneReferenceHandler refs;
     GameObject startPanel, successPanel, failPanel, settingPanel;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class LevelFlowTests : GameSceneTest
+public class LevelFlowTests : LevelSceneTest
 {
     // J15: LevelManager loads "Data/Levels/i" under SceneRoot, injected, and shows "label + level"; restart reloads;
     // next stops at 30; the level's nodes hide the buttons (CQHideSrtTipBtn) and go back (CQBackMenu); ForceWinScript

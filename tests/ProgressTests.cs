@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ProgressTests : GameSceneTest
+public class ProgressTests : LevelSceneTest
 {
     // A level's item bar as the level prefab holds it: BagCon beside its page mover.
     static void Bag(Transform l)

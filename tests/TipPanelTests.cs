@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class TipPanelTests : GameSceneTest
+public class TipPanelTests : LevelSceneTest
 {
     // J23: TipNotFound without a TipInfo; with one, the tip under its lock and the strategy label "获得攻略"; the
     // strategy asks for the tip first; with no video an alert; the tip, then the strategy, bought with reward videos

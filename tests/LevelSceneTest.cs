@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using Xunit;
 using Zenject;
 
-public abstract class GameSceneTest : EngineTest
+public abstract class LevelSceneTest : EngineTest
 {
     protected AdvertismentManager Ads;
     protected GameSceneManager Gsm;
