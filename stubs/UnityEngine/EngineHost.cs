@@ -137,6 +137,7 @@ namespace UnityEngine
             Resources.Clear();
             Input.Reset();
             IsQuitting = false;
+            MainActivity.Current = new MainActivity();
             Application.ClearQuitting();
             booted = false;
         }
