@@ -10,6 +10,7 @@ public class ADTestShower : NodeCompleteAction
     }
     public override void OnComplete()
     {
+        AdvertismentManager.Instance.showInterAD();
         FinishActing= true;
     }
 }

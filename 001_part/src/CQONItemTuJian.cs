@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Completion action that sets the shared item-gallery unlock flag. itemIndex is not read.
+/// Completion action that unlocks item itemIndex in the item gallery.
 /// </summary>
 public class CQONItemTuJian : NodeCompleteAction
 {
@@ -14,8 +14,7 @@ public class CQONItemTuJian : NodeCompleteAction
 
     public override void OnComplete()
     {
-        // A single global key, whatever itemIndex holds.
-        PlayerPrefs.SetInt("itemislock", 1);
+        CQ.SaveGameDic("itemislock" + itemIndex, 1);
         FinishActing = true;
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sound action. It only marks itself finished; the clip and source are not played here.
+/// Sound action: plays ac through an AudioSource of its own.
 /// </summary>
 public class 
 CQPlayAudioClip : NodeCompleteAction
@@ -11,7 +11,7 @@ CQPlayAudioClip : NodeCompleteAction
 
     private void Awake()
     {
-        
+        a = gameObject.AddComponent<AudioSource>();
     }
 
     public override string GetTypeName()
@@ -21,6 +21,8 @@ CQPlayAudioClip : NodeCompleteAction
 
     public override void OnComplete()
     {
+        a.clip = ac;
+        a.Play();
         FinishActing = true;
     }
 }

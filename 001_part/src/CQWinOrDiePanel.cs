@@ -16,18 +16,8 @@ public class CQWinOrDiePanel : MonoBehaviour
     private void OnEnable()
     {
         TipPanel.SetActive(false);
-        try
-        {
-            // Resources.Load returns null for a missing asset rather than throwing, so this branch
-            // is the one normally reached.
-            Resources.Load<TipInfo>("Tips/" + _lm.nowlevel);
-
-            LookADButton.SetActive(true);
-        }
-        catch
-        {
-            LookADButton.SetActive(false);
-        }
+        // Resources.Load returns null for a missing asset rather than throwing.
+        LookADButton.SetActive(Resources.Load<TipInfo>("Tips/" + _lm.nowlevel) != null);
     }
     private void Awake()
     {

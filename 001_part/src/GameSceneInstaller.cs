@@ -17,5 +17,7 @@ public class GameSceneInstaller : ScriptableObjectInstaller<GameSceneInstaller>
         // Single LevelManager, created at once so Initialize runs.
         Container.BindInterfacesAndSelfTo<LevelManager>().AsSingle().NonLazy();
         Container.Bind<GameSceneManager>().FromComponentInHierarchy().AsSingle();
+        Container.BindInterfacesAndSelfTo<InventoryManager>().AsSingle();
+        Container.BindInterfacesAndSelfTo<TalkManager>().AsSingle();
     }
 }

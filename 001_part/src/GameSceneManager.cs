@@ -117,12 +117,18 @@ public class GameSceneManager : MonoBehaviour
         img.raycastTarget = false;
     }
 
+    private GameObject currentFeature;
+
     public async Task ShowFeature(GameObject Feature)
     {
+        // A close-up is built under FeatureRoot and injected, as scenes are under SceneRoot.
+        currentFeature = _container.InstantiatePrefab(Feature, FeatureRoot.transform);
     }
 
     public async Task CloseCurrentFeature()
     {
+        if (currentFeature)
+            Destroy(currentFeature);
     }
 
     public async Task ShowScene(SceneInfoBase scene)

@@ -134,7 +134,7 @@ public class ItemPanelManager : MonoBehaviour
             tipRoot.GetChild(0).GetChild(4).gameObject.SetActive(true);
         }
 
-        if (CQ.LoadGameData("itemislock"+index, 0) == 1)
+        if (CQ.LoadGameData("itemislock"+CQ.instance.GetItemIndexSpriteIndex(index), 0) == 1)
         {
             showRoot.GetChild(0).GetChild(0).GetComponent<Image>().sprite = CQ.instance.items[CQ.instance.GetItemIndexSpriteIndex(index)] ;
             showRoot.GetChild(0).GetChild(1).GetComponent<Text>().text = ts.CollectionList[index].Describe.Text;

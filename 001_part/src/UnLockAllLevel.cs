@@ -11,7 +11,7 @@ public class UnLockAllLevel : MonoBehaviour
     
     public void OnLockAllLevel()
     {
-        PlayerPrefs.SetInt("nowlockLevel", 24);
+        CQ.SaveGameDic("nowlockLevel", 24);
         SelectRoot.SetActive(false);
         SelectRoot.SetActive(true);
     }
