@@ -1,0 +1,137 @@
+// Flow actions on nodes, run through NodeController and the project's command queue; the game-scene ones
+// through GameSceneManager and the bindings of GameSceneInstaller.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+
+public class FlowActionTests : EngineTest
+{
+    readonly List<string> log = new List<string>();
+
+    internal static NodeController Node<T>(string name, Action<T> set) where T : Component
+    {
+        var node = new GameObject(name).AddComponent<NodeController>();
+        set(node.gameObject.AddComponent<T>());
+        return node;
+    }
+
+    /// <summary>A node that logs its name when run, queued behind the node that runs it.</summary>
+    NodeController Logger(string name, Action onRun = null) => Node<UnityEventAction>(name, a =>
+    {
+        a.GetComponent<NodeController>().ExecuteType = CommandHandler.ExecuteType.AddToQueue;
+        a.events = new UnityEvent();
+        a.events.AddListener(() => { log.Add(name); onRun?.Invoke(); });
+    });
+
+    internal static void Run(NodeController node, int frames = 4)
+    {
+        node.CheckCompletion();
+        EngineHost.Steps(frames);
+    }
+
+    /// <summary>The game scene: GameSceneManager with its roots and panels, GameSceneInstaller, and the test's objects.</summary>
+    internal static GameSceneManager LoadGameScene(Action build)
+    {
+        var installer = ScriptableObject.CreateInstance<GameSceneInstaller>();
+        installer.LevelInfo = ScriptableObject.CreateInstance<SceneInfo>();
+        GameSceneManager gsm = null;
+        GameObject Child(string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(gsm.transform);
+            return go;
+        }
+        RunProject();
+        LoadScene(() =>
+        {
+            installer.TutorialLevel = installer.NomalLevel = new GameObject("Level");
+            gsm = new GameObject("GameSceneManager").AddComponent<GameSceneManager>();
+            gsm.gameObject.AddComponent<Image>().raycastTarget = false;
+            foreach (var root in new[] { "SceneRoot", "FeatureRoot", "UIRoot" })
+                typeof(GameSceneManager).GetField(root, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gsm, Child(root));
+            gsm.BackHome = Child("BackHome").transform;
+            (gsm.selectPanel, gsm.gamePanel, gsm.winOrDieRoot) = (Child("Select"), Child("Game"), Child("WinOrDie"));
+            build();
+        }, installer);
+        EngineHost.Step();
+        return gsm;
+    }
+
+    // J30: CQIFELSE runs the node for its target's own flag, CQONOFF the node for its new state, and
+    // CqTimeAction its node once its time has run out.
+    [Fact]
+    public void Branch_toggle_and_countdown_run_the_nodes_they_name()
+    {
+        RunProject();
+        GameObject target = null;
+        NodeController ifElse = null, onOff = null, timer = null;
+        LoadScene(() =>
+        {
+            target = new GameObject("Door");
+            ifElse = Node<CQIFELSE>("IfElse", a => (a.target, a.ifFinish, a.elseFinish) = (target, Logger("open"), Logger("shut")));
+            onOff = Node<CQONOFF>("Switch", a => (a.onAfterFinish, a.offAfterFinish) = (Logger("on"), Logger("off")));
+            timer = Node<CqTimeAction>("Timer", a => (a.time, a.ActionAfterFinish) = (0.5f, Logger("ring")));
+        });
+        EngineHost.Step();
+        Run(ifElse);
+        target.SetActive(false);
+        Run(ifElse);
+        Run(onOff);
+        Run(onOff);
+        Assert.Equal(new[] { "open", "shut", "on", "off" }, log);
+
+        Run(timer, 20);
+        Assert.Equal(4, log.Count);
+        EngineHost.Steps(15);
+        Assert.Equal("ring", log[^1]);
+    }
+
+    // J30: BlackScreenAction runs its nodes while the screen is black and after, blocking clicks until
+    // both are done; ShowFeatureAction builds the close-up under FeatureRoot through the container,
+    // CloseFeatureAction removes it; ShowTalkAction is over at once and runs its callback node.
+    [Fact]
+    public void Black_screen_close_ups_and_talks_run_in_the_game_scene()
+    {
+        Image img = null;
+        bool blockedWhileBlack = false;
+        NodeController black = null, show = null, close = null;
+        var gsm = LoadGameScene(() =>
+        {
+            black = Node<BlackScreenAction>("Black", a => (a.FadeTime, a.ActionInBlackScreen, a.ActionAfterFinish) =
+                (0.1f, Logger("black", () => blockedWhileBlack = img.raycastTarget), Logger("after")));
+            show = Node<ShowFeatureAction>("Show", a => { });
+            close = Node<CloseFeatureAction>("Close", a => { });
+        });
+        img = gsm.GetComponent<Image>();
+        black.CheckCompletion();
+        Assert.True(EngineHost.StepUntil(() => !black.IsActing, 5));
+        Assert.Equal(new[] { "black", "after" }, log);
+        Assert.True(blockedWhileBlack);
+        Assert.False(img.raycastTarget);
+
+        GameObject closeUp;
+        using (EngineHost.Defer())
+        {
+            closeUp = new GameObject("CloseUp");
+            var bubble = new GameObject("Bubble");
+            bubble.SetActive(false);
+            var afterTalk = Node<ActivationAction>("AfterTalk", a => a.ActivateGos.Add(bubble));
+            var talk = Node<ShowTalkAction>("Talk", a => (a.talk, a.Callback) = (ScriptableObject.CreateInstance<TalkInfoBase>(), afterTalk));
+            foreach (var part in new[] { bubble, afterTalk.gameObject, talk.gameObject }) part.transform.SetParent(closeUp.transform);
+        }
+        show.GetComponent<ShowFeatureAction>().feature = closeUp;
+        Run(show);
+        var copy = gsm.transform.Find("FeatureRoot").GetChild(0);
+        Assert.Equal("CloseUp(Clone)", copy.name);
+        Run(copy.Find("Talk").GetComponent<NodeController>());
+        Assert.True(copy.Find("Bubble").gameObject.activeSelf);
+
+        Run(close);
+        Assert.Equal(0, gsm.transform.Find("FeatureRoot").childCount);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}

@@ -1,0 +1,45 @@
+// The inventory manager of the game scene, behind the item nodes.
+using UnityEngine;
+using Xunit;
+using static FlowActionTests;
+
+public class InventoryTests : EngineTest
+{
+    public class Item : ItemInfoBase { }
+
+    // J34: GetItemAction keeps an item once and hides its picture, FocusItemCheck passes on the last item
+    // got that is still held (on any item when it names none), DeleteItemAction drops items.
+    [Fact]
+    public void Items_got_and_deleted_by_nodes_move_the_focus()
+    {
+        var key = ScriptableObject.CreateInstance<Item>();
+        var map = ScriptableObject.CreateInstance<Item>();
+        GameObject picture = null;
+        NodeController getKey = null, getMap = null, dropKey = null, dropMap = null, keyInFocus = null, anyInFocus = null;
+        LoadGameScene(() =>
+        {
+            picture = new GameObject("KeyPicture");
+            getKey = Node<GetItemAction>("GetKey", a => (a.item, a.getItemImage) = (key, picture.transform));
+            getMap = Node<GetItemAction>("GetMap", a => a.item = map);
+            dropKey = Node<DeleteItemAction>("DropKey", a => a.items = new ItemInfoBase[] { key });
+            dropMap = Node<DeleteItemAction>("DropMap", a => a.items = new ItemInfoBase[] { map });
+            keyInFocus = Node<FocusItemCheck>("KeyInFocus", c => c.Item = key);
+            anyInFocus = Node<FocusItemCheck>("AnyInFocus", c => { });
+        });
+        Assert.False(anyInFocus.IsComplete);
+
+        Run(getKey);
+        Assert.False(picture.activeSelf);
+        Assert.True(keyInFocus.IsComplete);
+
+        Run(getMap);
+        Assert.False(keyInFocus.IsComplete);
+        Run(getKey);
+        Run(dropKey);
+        Assert.False(keyInFocus.IsComplete);
+        Assert.True(anyInFocus.IsComplete);
+
+        Run(dropMap);
+        Assert.False(anyInFocus.IsComplete);
+    }
+}

@@ -1,0 +1,106 @@
+// Messages published on MessageBroker run as commands of the project's queue and are shown by the
+// scene's dialogs, which register with MessageManager on Start.
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+public class MessageTests : EngineTest
+{
+    static T Ui<T>(string name, Component parent) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go.AddComponent<T>();
+    }
+
+    int after;
+
+    /// <summary>A command queued behind the message, to see when the message's command ends.</summary>
+    void QueueAfter() => ProjectContext.Container.Resolve<CommandHandler>()
+        .ExecuteCommand(Observable.ReturnUnit().Do(_ => after++), CommandHandler.ExecuteType.AddToQueue);
+
+    // J07: a two-choice message shows its texts, a button runs its action, hides the dialog and ends the
+    // command; a message sent while the dialog shows errors and leaves the shown one alone.
+    [Fact]
+    public void Two_choice_message_ends_its_command_on_a_choice()
+    {
+        RunProject();
+        MessageController mc = null;
+        LoadScene(() =>
+        {
+            mc = new GameObject("Message").AddComponent<MessageController>();
+            mc.MessageText = Ui<Text>("Text", mc);
+            (mc.Button1, mc.Button2) = (Ui<Button>("A", mc), Ui<Button>("B", mc));
+            (mc.Button1Text, mc.Button2Text) = (Ui<Text>("AText", mc.Button1), Ui<Text>("BText", mc.Button2));
+        });
+        EngineHost.Step();
+        Assert.False(mc.gameObject.activeSelf);
+
+        string chosen = null;
+        MessageBroker.Default.Publish(new MessageManager.TwoChoiceMessage
+        {
+            Message = "Retry?", ChoiceATitle = "Yes", ChoiceAAction = () => chosen = "A",
+            ChoiceBTitle = "Quit", ChoiceBAction = () => chosen = "B", ExecuteType = CommandHandler.ExecuteType.AddToQueue
+        });
+        QueueAfter();
+        Assert.True(mc.gameObject.activeSelf);
+        Assert.Equal(("Retry?", "Yes", "Quit"), (mc.MessageText.text, mc.Button1Text.text, mc.Button2Text.text));
+
+        MessageBroker.Default.Publish(new MessageManager.TwoChoiceMessage { Message = "Other", ExecuteType = CommandHandler.ExecuteType.FreeAction });
+        EngineHost.Steps(3);
+        Assert.Equal("Retry?", mc.MessageText.text);
+        Assert.Equal(0, after);
+
+        mc.Button2.onClick.Invoke();
+        Assert.Equal("B", chosen);
+        Assert.False(mc.gameObject.activeSelf);
+        EngineHost.Step();
+        Assert.Equal(1, after);
+        mc.Button1.onClick.Invoke();
+        Assert.Equal("B", chosen);
+    }
+
+    // J08: an image message shows its text and sprite, a click runs ClickAction, hides the dialog and
+    // ends the command; once the dialog is destroyed a message errors and the queue moves on.
+    [Fact]
+    public void Image_message_ends_on_click_and_errors_without_a_dialog()
+    {
+        RunProject();
+        ImageMessageController im = null;
+        LoadScene(() =>
+        {
+            im = new GameObject("ImageMessage").AddComponent<ImageMessageController>();
+            (im.MessageText, im.MessageImage, im.Button) = (Ui<Text>("Text", im), Ui<Image>("Image", im), Ui<Button>("Ok", im));
+        });
+        EngineHost.Step();
+        Assert.False(im.gameObject.activeSelf);
+
+        var sprite = new Sprite { name = "key" };
+        int clicks = 0;
+        MessageBroker.Default.Publish(new MessageManager.ImageMessage
+        {
+            Message = "Found a key", sprite = sprite, ClickAction = () => clicks++, ExecuteType = CommandHandler.ExecuteType.AddToQueue
+        });
+        QueueAfter();
+        Assert.True(im.gameObject.activeSelf);
+        Assert.Equal("Found a key", im.MessageText.text);
+        Assert.Same(sprite, im.MessageImage.sprite);
+        EngineHost.Steps(3);
+        Assert.Equal(0, after);
+
+        im.Button.onClick.Invoke();
+        Assert.Equal(1, clicks);
+        Assert.False(im.gameObject.activeSelf);
+        EngineHost.Step();
+        Assert.Equal(1, after);
+
+        Object.Destroy(im.gameObject);
+        EngineHost.Step();
+        MessageBroker.Default.Publish(new MessageManager.ImageMessage { Message = "Lost", ExecuteType = CommandHandler.ExecuteType.AddToQueue });
+        QueueAfter();
+        EngineHost.Step();
+        Assert.Equal(2, after);
+    }
+}
