@@ -1,0 +1,60 @@
+// Language: texts by the current language, the components that show them, and the language buttons.
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static GameLanguageManager.SupportedLanguage;
+
+public class LanguageTests : EngineTest
+{
+    static T Child<T>(string name, GameObject parent) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    // J13: a language button switches through the bound GameLanguageManager, so the MultiMat materials
+    // get _CL, and refreshes both canvases: texts show their language's string (TMP first, else Text)
+    // and only that language's variant object shows; each language reads its own string.
+    [Fact]
+    public void Language_button_switches_materials_texts_and_variants()
+    {
+        RunProject();
+        GameLanguageManager.CurrentLanguage = Chinese;
+        var mats = new[] { new Material(), new Material() };
+        Resources.Add("Materials/MultiMat/Title", mats[0]);
+        Resources.Add("Materials/MultiMat/Sign", mats[1]);
+        var words = ScriptableObject.CreateInstance<MultiLanguageText>();
+        (words.CN_Text, words.EN_Text, words.JP_Text, words.KR_Text, words.RUS_Text, words.ES_Text, words.FR_Text) = ("CN", "EN", "JP", "KR", "RUS", "ES", "FR");
+        TMP_Text tmp = null;
+        Text behindTmp = null, plain = null;
+        GameObject cn = null, kr = null;
+        ChangeGameLanguage toKorean = null;
+        LoadScene(() =>
+        {
+            GameObject scene = new GameObject("SceneCanvas"), ui = new GameObject("UICanvas");
+            var title = Child<MultiLanguageTextController>("Title", scene);
+            (title.Text, tmp, behindTmp) = (words, title.gameObject.AddComponent<TMP_Text>(), title.gameObject.AddComponent<Text>());
+            var label = Child<MultiLanguageTextController>("Label", ui);
+            (label.Text, plain) = (words, label.gameObject.AddComponent<Text>());
+            var flag = Child<MultiLanguageGameObjectController>("Flag", ui);
+            (flag.Chinese, flag.Korean) = (cn = Child<Transform>("CN", flag.gameObject).gameObject, kr = Child<Transform>("KR", flag.gameObject).gameObject);
+            toKorean = Child<ChangeGameLanguage>("Korean", ui);
+            toKorean.supportedLanguage = Korean;
+        });
+        Assert.Equal(("CN", "CN", true, false), (tmp.text, plain.text, cn.activeSelf, kr.activeSelf));
+
+        toKorean.ChangeGameLanguageOnClicked();
+        Assert.All(mats, m => Assert.Equal((int)Korean, m.GetInt("_CL")));
+        Assert.Equal(("KR", "", "KR"), (tmp.text, behindTmp.text, plain.text));
+        Assert.Equal((false, true), (cn.activeSelf, kr.activeSelf));
+
+        var expected = new[] { (Chinese, "CN"), (English, "EN"), (Japanese, "JP"), (Korean, "KR"), (Russian, "RUS"), (Spanish, "ES"), (French, "FR") };
+        foreach (var (language, text) in expected)
+        {
+            GameLanguageManager.CurrentLanguage = language;
+            Assert.Equal(text, words.Text);
+        }
+    }
+}
