@@ -16,7 +16,7 @@ public class CQWinOrDiePanel : MonoBehaviour
     private void OnEnable()
     {
         TipPanel.SetActive(false);
-        // Resources.Load returns null for a missing asset rather than throwing.
+        // The look-ad button shows only when this level has a TipInfo.
         LookADButton.SetActive(Resources.Load<TipInfo>("Tips/" + _lm.nowlevel) != null);
     }
     private void Awake()
