@@ -188,7 +188,7 @@ namespace DG.Tweening
             float runFor = Time.time - startTime - (direction > 0 ? delay : 0);
             if (runFor < 0) return;
             Position = Mathf.Clamp01(startPosition + direction * (duration <= 0 ? 1 : runFor / duration));
-            if (Position == 0 || Position == 1) direction = 0;
+            if (Position == (direction > 0 ? 1 : 0)) direction = 0;
         }
 
         float startTime, startPosition;
