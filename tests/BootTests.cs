@@ -19,6 +19,7 @@ public class BootTests : EngineTest
             Assert.NotNull(c.Resolve<CommandHandler>());
             Assert.NotNull(c.Resolve<MessageManager>());
             Assert.NotNull(c.Resolve<GameLanguageManager>());
+            Assert.NotNull(c.Resolve<TimeHandler>());
             var sql = c.Resolve<SQLHandler>();
             Assert.Same(sql, SQLHandler.Instance);
             Assert.True(EngineHost.StepUntil(() => sql.InitDone, 5));
