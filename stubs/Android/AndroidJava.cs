@@ -63,7 +63,7 @@ namespace UnityEngine
             EngineHost.Context.Post(_ =>
             {
                 var holder = EngineHost.AllObjects().FirstOrDefault(g => g.components.Any(c => c.GetType().Name == "AdvertismentManager"));
-                holder?.SendMessage("callOnRewardAction");
+                holder?.SendMessage("callOnRewardAction", null);
             }, null);
         }
     }

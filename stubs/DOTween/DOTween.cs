@@ -9,7 +9,6 @@ using UnityEngine.UI;
 namespace DG.Tweening
 {
     public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad }
-    public enum LoopType { Restart, Yoyo, Incremental }
 
     public class Tween
     {

@@ -28,6 +28,5 @@ public static class ES3
     public static T Load<T>(string key, T defaultValue, ES3Settings settings) =>
         Read(settings).TryGetValue(key, out var token) ? token.ToObject<T>() : defaultValue;
 
-    public static bool KeyExists(string key) => Read(new ES3Settings()).ContainsKey(key);
     public static bool FileExists() => File.Exists(new ES3Settings().FullPath);
 }

@@ -11,9 +11,7 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Texture2D texture { get; set; }
-        public Rect rect { get; set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
     }
 
     public class Font : Object
@@ -31,12 +29,9 @@ namespace UnityEngine
 
     public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
         public int anisoLevel { get; set; } = 1;
@@ -46,14 +41,7 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         byte[] data;
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
-        {
-            this.width = width; this.height = height; format = textureFormat; mipmapCount = mipChain ? 2 : 1;
-            data = new byte[width * height * 4];
-        }
-        public TextureFormat format { get; }
-        public int mipmapCount { get; }
+        public Texture2D(int width, int height) { data = new byte[width * height * 4]; }
         public byte[] GetRawTextureData() => (byte[])data.Clone();
         public void LoadRawTextureData(byte[] raw) => data = (byte[])raw.Clone();
         public void Apply() { }
@@ -63,14 +51,11 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public Material material { get; set; }
-        public int sortingOrder { get; set; }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class TrailRenderer : Renderer
@@ -84,11 +69,8 @@ namespace UnityEngine
     public class Collider2D : Behaviour { }
     public class Collision { }
     public class Collision2D { }
-    public class ControllerColliderHit { }
     public class Joint2D { }
     public class StateMachineBehaviour : ScriptableObject { }
-
-    public struct AnimatorStateInfo { }
 
     public class Animator : Behaviour
     {
@@ -97,16 +79,11 @@ namespace UnityEngine
         /// <summary>Triggers set and not yet consumed, in order.</summary>
         public IReadOnlyList<string> SetTriggers => triggers;
         public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
-        public void Play(string stateName) { }
     }
-
-    public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5;
-        public bool orthographic { get; set; } = true;
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
         // One plain mapping: the screen's centre is the camera's position, its height 2 * orthographicSize world units.
         float PixelsPerUnit => Screen.height / (2 * orthographicSize);
@@ -143,12 +120,9 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool mute { get; set; }
         public bool isPlaying => !float.IsNaN(startedAt) && clip != null && (loop || Time.time - startedAt < clip.length);
         public void Play() => startedAt = Time.time;
         public void Stop() => startedAt = float.NaN;
-        public void Pause() => startedAt = float.NaN;
-        public void PlayOneShot(AudioClip c) { }
     }
 }
 
@@ -159,7 +133,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] protected List<Delegate> listeners;
         protected List<Delegate> Listeners => listeners ??= new List<Delegate>();
-        public void RemoveAllListeners() => Listeners.Clear();
     }
 
     public delegate void UnityAction();
@@ -209,26 +182,13 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() => used = true;
     }
 
     public class AxisEventData : BaseEventData { public AxisEventData(EventSystem e) : base(e) { } public Vector2 moveVector; }
 
-    public struct RaycastResult { public GameObject gameObject; }
-
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        public int pointerId { get; set; }
-        public int clickCount { get; set; } = 1;
     }
 
     public interface IEventSystemHandler { }
@@ -259,9 +219,6 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
-        public RectTransform rectTransform => transform as RectTransform;
-        public virtual void SetAllDirty() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => color = new Color(color.r, color.g, color.b, alpha);
     }
 
     public class MaskableGraphic : Graphic { }
@@ -269,13 +226,9 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         float fill = 1;
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
         public float alphaHitTestMinimumThreshold { get; set; }
-        public Material material { get; set; }
-        public void SetNativeSize() { }
     }
 
     public class Text : MaskableGraphic
@@ -288,8 +241,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
-        public Image image => targetGraphic as Image;
     }
 
     public class Button : Selectable
@@ -310,12 +261,10 @@ namespace UnityEngine.UI
         float current;
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1;
         public float value
         {
             get => current;
-            set { var v = Mathf.Clamp(value, minValue, maxValue); if (v == current) return; current = v; onValueChanged.Invoke(v); }
+            set { var v = Mathf.Clamp01(value); if (v == current) return; current = v; onValueChanged.Invoke(v); }
         }
     }
 
@@ -355,8 +304,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class Canvas : Behaviour

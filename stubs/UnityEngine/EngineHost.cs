@@ -80,7 +80,7 @@ namespace UnityEngine
         {
             SynchronizationContext.SetSynchronizationContext(Context);
             Time.frameCount++;
-            Time.deltaTime = deltaTime * Time.timeScale;
+            Time.deltaTime = deltaTime;
             Time.unscaledDeltaTime = deltaTime;
             Time.time += Time.deltaTime;
             Time.unscaledTime += deltaTime;
@@ -133,7 +133,7 @@ namespace UnityEngine
             lock (posted) posted.Clear();
             pendingLoad = null;
             activeScene = new Scene(-1, "Host");
-            Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1;
+            Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0;
             Resources.Clear();
             Input.Reset();
             IsQuitting = false;
@@ -359,11 +359,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(Coroutine co) { if (co != null) Finish(co); }
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in coroutines.Where(c => c.owner == owner && c.routine == routine).ToList()) Finish(co);
-        }
         internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (var co in coroutines.Where(c => ReferenceEquals(c.owner, owner)).ToList()) Finish(co);
@@ -372,7 +367,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) => invokes.Add((owner, method, Time.time + time, repeat));
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
 
         // Due invokes run in time order; a repeating one faster than the frame runs as often as its rate says.
         static void RunInvokes()

@@ -18,7 +18,6 @@ namespace UnityEngine
         string objectName = "";
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => instanceId;
 
         static bool IsNull(Object o) => o is null || o.destroyed;
         public static bool operator ==(Object a, Object b) =>
@@ -33,26 +32,12 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) => EngineHost.KeepOnLoad(target);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            var copy = (T)Cloner.Clone(original, parent);
-            var t = copy is GameObject g ? g.transform : ((Component)(Object)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
             EngineHost.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components)
                 .Concat<Object>(EngineHost.AllObjects()).OfType<T>().Where(o => o && !o.pendingDestroy).ToArray();
-
-        internal object CloneShallow() => MemberwiseClone();
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -129,22 +114,12 @@ namespace UnityEngine
         IEnumerable<Component> Live => components.Where(c => !c.destroyed);
         public T GetComponent<T>() => Live.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);
-        public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
         public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => Live.Where(type.IsInstanceOfType).ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
                 .SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent<T>() : default;
-                if (c != null) return c;
-            }
-            return default;
-        }
 
         public static GameObject Find(string name)
         {
@@ -166,9 +141,7 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy) return;
@@ -190,19 +163,12 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject != null ? gameObject.name : base.name; set { if (gameObject != null && gameObject.name != value) gameObject.name = value; else base.name = value; } }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.CompareTag(t);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T c) => gameObject.TryGetComponent(out c);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -226,17 +192,10 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)EngineHost.FindMethod(GetType(), methodName, null).Invoke(this, null));
-        public void StopCoroutine(Coroutine routine) => EngineHost.StopCoroutine(routine);
-        public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutine(this, routine);
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
 
         public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -287,19 +246,5 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
     }
 }

@@ -48,8 +48,7 @@ namespace UnityEngine
         // Loading takes a few frames; without activation it holds at 0.9 as Unity's does.
         public float progress => finished ? 1 : Math.Min(0.9f, (Time.frameCount - startFrame) * 0.15f);
         public bool isDone => finished;
-        public event Action<AsyncOperation> completed;
-        internal void Finish() { finished = true; completed?.Invoke(this); }
+        internal void Finish() => finished = true;
     }
 
     public static class Time
@@ -61,24 +60,21 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; internal set; }
         public static float fixedTime => time;
         public static int frameCount { get; internal set; }
-        public static float timeScale { get; set; } = 1;
     }
 
     public static class Input
     {
-        static readonly bool[] down = new bool[3], up = new bool[3], held = new bool[3];
+        static readonly bool[] down = new bool[3], up = new bool[3];
         public static Vector3 mousePosition { get; set; }
         public static bool GetMouseButtonDown(int button) => down[button];
         public static bool GetMouseButtonUp(int button) => up[button];
-        public static bool GetMouseButton(int button) => held[button];
         /// <summary>Host side: the button goes down (or up) for the next frame.</summary>
         public static void SetMouseButton(int button, bool pressed)
         {
             if (pressed) down[button] = true; else up[button] = true;
-            held[button] = pressed;
         }
         internal static void EndFrame() { Array.Clear(down, 0, 3); Array.Clear(up, 0, 3); }
-        internal static void Reset() { EndFrame(); Array.Clear(held, 0, 3); mousePosition = Vector3.zero; }
+        internal static void Reset() { EndFrame(); mousePosition = Vector3.zero; }
     }
 
     public static class Screen
@@ -91,12 +87,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => false;
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogAssertion(object message) => LogError(message);
@@ -105,7 +97,6 @@ namespace UnityEngine
             EngineHost.Exceptions.Add(exception);
             Console.WriteLine("Exception: " + exception);
         }
-        public static void LogException(Exception exception, Object context) => LogException(exception);
     }
 
     public enum SystemLanguage
@@ -121,7 +112,6 @@ namespace UnityEngine
         public static event Action quitting;
         internal static void ClearQuitting() => quitting = null;
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static string dataPath => AppContext.BaseDirectory;
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
 
@@ -190,9 +180,7 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is long l ? (int)l : v is int i ? i : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
     }
 
     public static class JsonUtility
@@ -213,7 +201,6 @@ namespace UnityEngine
         internal static readonly JsonSerializerSettings Settings = new JsonSerializerSettings { ContractResolver = new FieldsOnly() };
 
         public static string ToJson(object obj) => JsonConvert.SerializeObject(obj, Settings);
-        public static string ToJson(object obj, bool prettyPrint) => JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Settings);
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, Settings);
         public static void FromJsonOverwrite(string json, object target) => JsonConvert.PopulateObject(json, target, Settings);
     }
@@ -223,7 +210,6 @@ namespace UnityEngine
         public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => Encoding.UTF8.GetBytes(text ?? "");
     }
 
     public static class Resources
@@ -236,7 +222,6 @@ namespace UnityEngine
         public static void Add(string path, Object asset) => assets[path] = asset;
         internal static void Clear() => assets.Clear();
 
-        public static Object Load(string path) => Load<Object>(path);
         public static T Load<T>(string path) where T : Object
         {
             if (assets.TryGetValue(path, out var a)) return a as T;
@@ -269,7 +254,6 @@ namespace UnityEngine
         }
         public bool isDone { get; private set; }
         public int time { get; private set; } = -1;
-        public void DestroyPing() { }
     }
 
     public sealed class WWWForm
@@ -290,7 +274,6 @@ namespace UnityEngine
         public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
             if (postData != null) req.Content = new ByteArrayContent(postData);
             foreach (var h in headers ?? new Dictionary<string, string>()) req.Headers.TryAddWithoutValidation(h.Key, h.Value);
@@ -311,11 +294,9 @@ namespace UnityEngine
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) => new WWW(url);
         public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc) => new WWW(url);
         public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) => new WWW(url);
-        public string url { get; }
         public volatile bool isDone;
         public override bool keepWaiting => !isDone;
         public float progress => isDone ? 1 : 0;
-        public float uploadProgress => isDone ? 1 : 0;
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
         public string text => bytes == null ? "" : Encoding.UTF8.GetString(bytes);
@@ -375,7 +356,6 @@ namespace UnityEngine.LowLevel
                 .Select(t => new PlayerLoopSystem { type = t, subSystemList = new PlayerLoopSystem[0] }).ToArray()
         };
         public static PlayerLoopSystem GetCurrentPlayerLoop() => current;
-        public static PlayerLoopSystem GetDefaultPlayerLoop() => current;
         public static void SetPlayerLoop(PlayerLoopSystem loop) => current = loop;
     }
 }

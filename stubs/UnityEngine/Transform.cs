@@ -60,16 +60,6 @@ namespace UnityEngine
                 localPosition = new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z));
             }
         }
-        public Vector3 eulerAngles
-        {
-            get => parentTransform == null ? localEulerAngles : parentTransform.eulerAngles + localEulerAngles;
-            set => localEulerAngles = parentTransform == null ? value : value - parentTransform.eulerAngles;
-        }
-        public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
-        public Quaternion localRotation { get => Quaternion.Euler(localEulerAngles); set => localEulerAngles = value.eulerAngles; }
-        public void Translate(Vector3 v) => position += v;
-        public void Rotate(Vector3 euler) => localEulerAngles += euler;
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
         public Transform Find(string path)
         {
@@ -81,22 +71,13 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform GetChildByName(string n) => Find(n);
 
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (parentTransform == null) return;
             var list = parentTransform.children;
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentTransform) if (t == p) return true;
-            return false;
         }
 
         internal IEnumerable<Transform> SelfAndDescendants()
