@@ -1,4 +1,3 @@
-// The ad manager against the ad activity stand-in (J11) and the game scene's references (J12).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class AdTests : LevelSceneTest
+public class AdTests : GameSceneTest
 {
     GameSceneReferenceHandler refs;
     GameObject startPanel, successPanel, failPanel, settingPanel;
@@ -70,7 +69,6 @@ public class AdTests : LevelSceneTest
         mgr.exitGame();
         Assert.Equal("exitGame", activity.Calls.Last());
         Assert.True(EngineHost.IsQuitting);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J12: GameSceneReferenceHandler.Start fills the statics and raises OnReferenceLinked; closing the success and fail
@@ -102,6 +100,5 @@ public class AdTests : LevelSceneTest
         startPanel.SetActive(true);
         startPanel.SetActive(false);
         Assert.Equal(new[] { "linked", "success", "tip", "fail", "settingOff", "settingOn", "start" }, raised);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -80,7 +80,6 @@ public class CheckpointTests : GameSceneTest
         Assert.Equal((false, false), (first.IsComplete, second.IsComplete));
         Next();
         Assert.Equal((true, false), (first.IsComplete, second.IsComplete));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J28: recorders restore saved activation with pair/adverse objects; actions, keys and the clears change it.
@@ -137,6 +136,5 @@ public class CheckpointTests : GameSceneTest
         Assert.True(door.gameObject.activeSelf);
         GameSceneManager.instance.ReSetActivation();
         Assert.False(door.gameObject.activeSelf);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

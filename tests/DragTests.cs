@@ -46,7 +46,6 @@ public class DragTests : GameSceneTest
         Assert.False(target.activeSelf);
         DropAt(new Vector3(2.25f, -2.125f, 0));
         Assert.True(target.activeSelf);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J39: a trace starts only while targetisSelf shows, follows the pointer and completes the node at toPoint.

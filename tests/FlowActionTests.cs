@@ -1,64 +1,19 @@
-// Flow actions on nodes, run through NodeController and the project's command queue; the game-scene ones
-// through GameSceneManager and the bindings of GameSceneInstaller.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
-public class FlowActionTests : EngineTest
+public class FlowActionTests : GameSceneTest
 {
     readonly List<string> log = new List<string>();
 
-    internal static NodeController Node<T>(string name, Action<T> set) where T : Component
-    {
-        var node = new GameObject(name).AddComponent<NodeController>();
-        set(node.gameObject.AddComponent<T>());
-        return node;
-    }
-
     /// <summary>A node that logs its name when run, queued behind the node that runs it.</summary>
-    NodeController Logger(string name, Action onRun = null) => Node<UnityEventAction>(name, a =>
+    NodeController Logger(string name, Action onRun = null)
     {
-        a.GetComponent<NodeController>().ExecuteType = CommandHandler.ExecuteType.AddToQueue;
-        a.events = new UnityEvent();
-        a.events.AddListener(() => { log.Add(name); onRun?.Invoke(); });
-    });
-
-    internal static void Run(NodeController node, int frames = 4)
-    {
-        node.CheckCompletion();
-        EngineHost.Steps(frames);
-    }
-
-    /// <summary>The game scene: GameSceneManager with its roots and panels, GameSceneInstaller, and the test's objects.</summary>
-    internal static GameSceneManager LoadGameScene(Action build)
-    {
-        var installer = ScriptableObject.CreateInstance<GameSceneInstaller>();
-        installer.LevelInfo = ScriptableObject.CreateInstance<SceneInfo>();
-        GameSceneManager gsm = null;
-        GameObject Child(string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(gsm.transform);
-            return go;
-        }
-        RunProject();
-        LoadScene(() =>
-        {
-            installer.TutorialLevel = installer.NomalLevel = new GameObject("Level");
-            gsm = new GameObject("GameSceneManager").AddComponent<GameSceneManager>();
-            gsm.gameObject.AddComponent<Image>().raycastTarget = false;
-            foreach (var root in new[] { "SceneRoot", "FeatureRoot", "UIRoot" })
-                typeof(GameSceneManager).GetField(root, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gsm, Child(root));
-            gsm.BackHome = Child("BackHome").transform;
-            (gsm.selectPanel, gsm.gamePanel, gsm.winOrDieRoot) = (Child("Select"), Child("Game"), Child("WinOrDie"));
-            build();
-        }, installer);
-        EngineHost.Step();
-        return gsm;
+        var node = Counter(name, () => { log.Add(name); onRun?.Invoke(); });
+        node.ExecuteType = CommandHandler.ExecuteType.AddToQueue;
+        return node;
     }
 
     // J30: CQIFELSE runs the node for its target's own flag, CQONOFF the node for its new state, and
@@ -66,17 +21,15 @@ public class FlowActionTests : EngineTest
     [Fact]
     public void Branch_toggle_and_countdown_run_the_nodes_they_name()
     {
-        RunProject();
         GameObject target = null;
         NodeController ifElse = null, onOff = null, timer = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
             target = new GameObject("Door");
             ifElse = Node<CQIFELSE>("IfElse", a => (a.target, a.ifFinish, a.elseFinish) = (target, Logger("open"), Logger("shut")));
             onOff = Node<CQONOFF>("Switch", a => (a.onAfterFinish, a.offAfterFinish) = (Logger("on"), Logger("off")));
             timer = Node<CqTimeAction>("Timer", a => (a.time, a.ActionAfterFinish) = (0.5f, Logger("ring")));
         });
-        EngineHost.Step();
         Run(ifElse);
         target.SetActive(false);
         Run(ifElse);
@@ -99,14 +52,14 @@ public class FlowActionTests : EngineTest
         Image img = null;
         bool blockedWhileBlack = false;
         NodeController black = null, show = null, close = null;
-        var gsm = LoadGameScene(() =>
+        LoadGameScene(() =>
         {
             black = Node<BlackScreenAction>("Black", a => (a.FadeTime, a.ActionInBlackScreen, a.ActionAfterFinish) =
                 (0.1f, Logger("black", () => blockedWhileBlack = img.raycastTarget), Logger("after")));
-            show = Node<ShowFeatureAction>("Show", a => { });
-            close = Node<CloseFeatureAction>("Close", a => { });
+            show = Node<ShowFeatureAction>("Show");
+            close = Node<CloseFeatureAction>("Close");
         });
-        img = gsm.GetComponent<Image>();
+        img = Gsm.GetComponent<Image>();
         black.CheckCompletion();
         Assert.True(EngineHost.StepUntil(() => !black.IsActing, 5));
         Assert.Equal(new[] { "black", "after" }, log);
@@ -125,13 +78,12 @@ public class FlowActionTests : EngineTest
         }
         show.GetComponent<ShowFeatureAction>().feature = closeUp;
         Run(show);
-        var copy = gsm.transform.Find("FeatureRoot").GetChild(0);
+        var copy = Gsm.transform.Find("FeatureRoot").GetChild(0);
         Assert.Equal("CloseUp(Clone)", copy.name);
         Run(copy.Find("Talk").GetComponent<NodeController>());
         Assert.True(copy.Find("Bubble").gameObject.activeSelf);
 
         Run(close);
-        Assert.Equal(0, gsm.transform.Find("FeatureRoot").childCount);
-        Assert.Empty(EngineHost.Exceptions);
+        Assert.Equal(0, Gsm.transform.Find("FeatureRoot").childCount);
     }
 }

@@ -3,32 +3,17 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static FlowActionTests;
 
-public class GalleryTests : EngineTest
+public class GalleryTests : GameSceneTest
 {
-    static GameObject Make(string name, Component parent, params System.Type[] components)
+    static Transform Card(string name, Transform panel)
     {
-        var go = new GameObject(name, components);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    static MultiLanguageText Words(string text)
-    {
-        var w = ScriptableObject.CreateInstance<MultiLanguageText>();
-        w.EN_Text = text;
-        return w;
-    }
-
-    static Transform Card(string name, Component panel)
-    {
-        var card = Make("Card", Make(name, panel).transform);
-        Make("Image", card.transform, typeof(Image));
-        Make("Text", card.transform, typeof(Text));
-        foreach (var part in new[] { "Close", "Right", "Left", "LookAD" }) Make(part, card.transform);
-        Make("Text", card.transform.Find("LookAD"), typeof(Text));
-        return card.transform.parent;
+        var card = Go("Card", Go(name, panel).transform).transform;
+        Go("Image", card, typeof(Image));
+        Go("Text", card, typeof(Text));
+        foreach (var part in new[] { "Close", "Right", "Left", "LookAD" }) Go(part, card);
+        Go("Text", card.Find("LookAD"), typeof(Text));
+        return card.parent;
     }
 
     /// <summary>ItemPanelManager or EndPanelManager with three entries, left inactive until opened.</summary>
@@ -39,10 +24,10 @@ public class GalleryTests : EngineTest
         dynamic panel = go.AddComponent<T>();
         panel.ts = ScriptableObject.CreateInstance<CollectionListInfo>();
         for (int i = 0; i < 3; i++) panel.ts.CollectionList.Add(new CollectionInfo(Words("Name" + i), Words("About" + i), Words("Hint" + i)));
-        panel.root = Make("Grid", go.transform).transform;
-        var slot = Make("Slot", panel.root, typeof(Image));
-        foreach (var part in new[] { "Frame", "Picture", "New" }) Make(part, slot.transform, typeof(Image));
-        Make("Image", slot.transform.Find("Picture"), typeof(Image));
+        panel.root = Go("Grid", go.transform).transform;
+        var slot = Go("Slot", panel.root, typeof(Image));
+        foreach (var part in new[] { "Frame", "Picture", "New" }) Go(part, slot.transform, typeof(Image));
+        Go("Image", slot.transform.Find("Picture"), typeof(Image));
         slot.SetActive(false);
         panel.item = slot;
         panel.showRoot = Card("Show", go.transform);
@@ -68,22 +53,19 @@ public class GalleryTests : EngineTest
         ItemPanelManager items = null;
         EndPanelManager ends = null;
         NodeController unlockItem = null, unlockEnd = null;
-        RunProject();
-        GameLanguageManager.CurrentLanguage = GameLanguageManager.SupportedLanguage.English;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
-            var cq = new GameObject("CQ").AddComponent<CQ>();
+            var cq = Object.FindObjectOfType<CQ>();
             (cq.items, cq.ends, cq.itemts, cq.endts) = (sprites, sprites, new TextAsset("2\n0\n1"), new TextAsset("1\n2\n0"));
             new GameObject("Advertisment").AddComponent<AdvertismentManager>();
             cni = new GameObject("NewMark").AddComponent<CQCheckNewItem>();
             (cni.saveKey1, cni.saveKey2, cni.saveKey3, cni.saveKey4, cni.count) = ("itemislock", "newItemislock", "endislock", "newendislock", 2);
-            cni.lockGo = Make("Dot", cni);
+            cni.lockGo = Go("Dot", cni.transform);
             items = Gallery<ItemPanelManager>("Items", cni);
             ends = Gallery<EndPanelManager>("Ends", cni);
             unlockItem = Node<CQONItemTuJian>("UnlockItem", a => a.itemIndex = 2);
             unlockEnd = Node<UnlockEndAction>("UnlockEnd", a => a.tujianIndex = 1);
         });
-        EngineHost.Step();
         Assert.False(cni.lockGo.activeSelf);
         Run(unlockItem);
         Run(unlockEnd);

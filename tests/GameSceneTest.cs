@@ -1,6 +1,8 @@
-// Shared by the game scene's tests: the project started with its save tables read, and the game scene as it
-// holds its objects: GameSceneManager with its roots and panels, CQ's item sprites, the sound controller, the
-// scene camera, and "Game" with MoveCon and the bag (slots i1..i5, pickup popup); nodes, ids and checkpoints.
+// Shared by the game scene's tests: the project started with its save tables read, and the game scene as the
+// game holds it, built in code: its context with GameSceneInstaller, the UI canvas (select panel, game panel with
+// its win/die screens, rating prompt), GameSceneManager with its roots, CQ's item sprites, the sound controller,
+// the scene camera, and "Game" with MoveCon and the bag (slots i1..i5, pickup popup). Levels are prefabs put in
+// as "Data/Levels/i"; the ad manager, where a test wants it, comes first (kept across loads).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,48 +12,80 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
+using Zenject;
 
 public abstract class GameSceneTest : EngineTest
 {
     protected readonly GameSceneInstaller Installer = ScriptableObject.CreateInstance<GameSceneInstaller>();
     protected readonly Checkpoint RemoveAds = Cp("RemoveAds");
+    protected AdvertismentManager Ads;
     protected GameSceneManager Gsm;
+    protected LevelManager Lm;
+    protected GameObject Select, Game, WinOrDie, PinJia, SceneRoot;
     protected BagCon Bag;
     protected GameMoveCon MoveCon;
     protected SoundController Sound;
+    bool started;
 
     /// <summary>The project context, stepped until SQLHandler has read the save tables.</summary>
-    protected static SQLHandler StartProject()
+    protected SQLHandler StartProject()
     {
         RunProject();
         Assert.True(EngineHost.StepUntil(() => SQLHandler.Instance.InitDone, 2));
+        started = true;
         return SQLHandler.Instance;
     }
 
-    /// <summary>The game scene with GameSceneInstaller, then what build adds; stepped once.</summary>
+    /// <summary>The ad manager, kept across loads, once its weights have fallen back (nothing listens at the
+    /// server address): the request is over before the test goes on.</summary>
+    protected void StartAds()
+    {
+        Ads = new GameObject("AdvertismentManager").AddComponent<AdvertismentManager>();
+        var counters = typeof(AdvertismentManager).GetField("adCounterDic", BindingFlags.Instance | BindingFlags.NonPublic);
+        Assert.True(EngineHost.StepUntil(() => counters.GetValue(Ads) != null, 15));
+    }
+
+    /// <summary>The game scene (the project started first, in English), then what build adds; stepped once.</summary>
     protected void LoadGameScene(Action build = null)
     {
+        if (!started) StartProject();
+        GameLanguageManager.CurrentLanguage = GameLanguageManager.SupportedLanguage.English;
         LoadScene(() =>
         {
             Make<Camera>("SceneCamera", Make<Transform>("SceneCanvas"));
             Installer.LevelInfo = ScriptableObject.CreateInstance<SceneInfo>();
             (Installer.TutorialLevel, Installer.NomalLevel) = (Marker("TutorialLevel"), Marker("NomalLevel"));
+            var ui = Go("UICanvas");
+            Go("Top", ui.transform);
+            var panels = Go("Panels", ui.transform);
+            Select = Go("SelectLevel", panels.transform);
+            Game = Go("GamePanel", panels.transform);
+            Go("Game", Game.transform);
+            Go("Text", Go("LevelText", Game.transform).transform, typeof(Text));
+            foreach (var n in new[] { "Setting", "SetBtn", "TipBtn" }) Go(n, Game.transform);
+            WinOrDie = Go("WinOrDie", Game.transform);
+            Go("Win", WinOrDie.transform);
+            Go("Die", WinOrDie.transform, typeof(CanvasGroup));
+            PinJia = Marker("PinJia");
+            PinJia.transform.SetParent(ui.transform);
+
             Gsm = Make<GameSceneManager>("GameSceneManager");
-            foreach (var root in new[] { "SceneRoot", "FeatureRoot", "UIRoot" })
-                typeof(GameSceneManager).GetField(root, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Gsm, Make<Transform>(root, Gsm.transform).gameObject);
-            (Gsm.selectPanel, Gsm.gamePanel, Gsm.winOrDieRoot) = (new GameObject("SelectPanel"), new GameObject("GamePanel"), new GameObject("WinOrDie"));
-            (Gsm.BackHome, Gsm.color1, Gsm.removeAds) = (Make<Transform>("BackHome"), new Color[2], RemoveAds);
+            Gsm.gameObject.AddComponent<Image>().raycastTarget = false;
+            foreach (var root in new[] { "SceneRoot", "FeatureRoot", "UIRoot" }) Set(Gsm, root, Go(root, Gsm.transform));
+            SceneRoot = Gsm.transform.Find("SceneRoot").gameObject;
+            (Gsm.selectPanel, Gsm.gamePanel, Gsm.winOrDieRoot, Gsm.pinJia) = (Select, Game, WinOrDie, PinJia.transform);
+            (Gsm.BackHome, Gsm.color1, Gsm.removeAds, Gsm.PJ, Gsm.Level) = (Make<Transform>("BackHome"), new Color[2], RemoveAds, Cp("PJ"), Words("Level "));
             var cq = Make<CQ>("CQ");
             cq.items = Enumerable.Range(0, 10).Select(i => new Sprite { name = "item" + i }).ToArray();
-            cq.itemts = cq.endts = new TextAsset("");
+            cq.itemts = cq.endts = new TextAsset("0");
             Sound = Make<SoundController>("Sound");
-            Sound.acs = new[] { Clip("click"), Clip("pickup") };
+            Sound.acs = new[] { "click", "get", "win", "die" }.Select(n => Clip(n)).ToArray();
             var game = Make<Transform>("Game");
             MoveCon = Make<GameMoveCon>("MoveCon", game);
             (MoveCon.gameRoot, MoveCon.nc) = (Make<Transform>("Map", game), new NodeController[3]);
-            (MoveCon.leftBtn, MoveCon.rightBtn) = (new GameObject("Left"), new GameObject("Right"));
+            (MoveCon.leftBtn, MoveCon.rightBtn) = (Go("Left"), Go("Right"));
             Bag = Make<BagCon>("Bag", game);
-            Bag.bagRoot = Make<Transform>("Slots", Bag.transform);
+            (Bag.Bag, Bag.moveConRoot, Bag.bagRoot) = (Bag.gameObject, MoveCon.gameObject, Make<Transform>("Slots", Bag.transform));
             foreach (var name in new[] { "i1", "i2", "i3", "i4", "i5" })
             {
                 var slot = Make<BagItem>(name, Bag.bagRoot);
@@ -68,14 +102,36 @@ public abstract class GameSceneTest : EngineTest
             build?.Invoke();
         }, Installer);
         EngineHost.Step();
+        Lm = UnityEngine.Object.FindObjectOfType<SceneContext>().Container.Resolve<LevelManager>();
+    }
+
+    /// <summary>A level prefab put in as the asset "Data/Levels/i"; fill builds its content.</summary>
+    protected static GameObject AddLevel(int i, Action<Transform> fill)
+    {
+        using (EngineHost.Defer())
+        {
+            var prefab = new GameObject("Level" + i);
+            fill(prefab.transform);
+            Resources.Add($"Data/Levels/{i}", Asset<SceneInfo>(s => { s.SceneGo = prefab; s.Level = i; }));
+            return prefab;
+        }
     }
 
     protected BagItem Slot(int index) => Bag.bagRoot.GetChild(index).GetComponent<BagItem>();
 
+    protected static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+
+    protected static GameObject Go(string name, Transform parent = null, params Type[] components)
+    {
+        var g = new GameObject(name, components);
+        g.transform.SetParent(parent, false);
+        return g;
+    }
+
     protected static T Make<T>(string name, Transform parent = null) where T : Component
     {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent);
+        var go = Go(name, parent);
         return go.transform as T ?? go.AddComponent<T>();
     }
 
@@ -86,36 +142,48 @@ public abstract class GameSceneTest : EngineTest
         return g;
     }
 
+    protected static T Asset<T>(Action<T> fill) where T : ScriptableObject
+    {
+        var a = ScriptableObject.CreateInstance<T>();
+        fill(a);
+        return a;
+    }
+
+    protected static MultiLanguageText Words(string english) => Asset<MultiLanguageText>(t => t.EN_Text = english);
+
     protected static AudioClip Clip(string name, float seconds = 0.5f) => AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
 
     /// <summary>A node object holding a NodeController and the given checks and actions.</summary>
     protected static NodeController Node(string name, params Type[] parts) => new GameObject(name, parts).AddComponent<NodeController>();
 
-    /// <summary>A node whose ActivationAction shows the marker.</summary>
-    protected static NodeController Shows(string name, GameObject marker, float delay = 0)
+    /// <summary>A node under parent whose component T set fills.</summary>
+    protected static NodeController Node<T>(string name, Action<T> set = null, Transform parent = null) where T : Component
     {
-        var n = Node(name, typeof(ActivationAction));
-        var a = n.GetComponent<ActivationAction>();
-        (a.ActivateGos, a.StartDelay) = (new List<GameObject> { marker }, delay);
-        return n;
+        var node = Go(name, parent, typeof(NodeController), typeof(T));
+        set?.Invoke(node.GetComponent<T>());
+        return node.GetComponent<NodeController>();
     }
 
+    /// <summary>A node whose ActivationAction shows the marker.</summary>
+    protected static NodeController Shows(string name, GameObject marker, float delay = 0) =>
+        Node<ActivationAction>(name, a => (a.ActivateGos, a.StartDelay) = (new List<GameObject> { marker }, delay));
+
     /// <summary>A node that runs onRun through a UnityEventAction.</summary>
-    protected static NodeController Counter(string name, Action onRun)
+    protected static NodeController Counter(string name, Action onRun) => Node<UnityEventAction>(name, a =>
     {
-        var action = Node(name, typeof(UnityEventAction)).GetComponent<UnityEventAction>();
-        action.events = new UnityEvent();
-        action.events.AddListener(() => onRun());
-        return action.GetComponent<NodeController>();
-    }
+        a.events = new UnityEvent();
+        a.events.AddListener(() => onRun());
+    });
 
     protected static void Click(NodeController node) => node.OnPointerClick(new PointerEventData(EventSystem.current));
 
-    protected static void Run(NodeController node)
+    protected static void Run(NodeController node, int frames = 5)
     {
         node.CheckCompletion();
-        EngineHost.Steps(5);
+        EngineHost.Steps(frames);
     }
+
+    protected static void Run(Transform root, string node) => Run(root.Find(node).GetComponent<NodeController>());
 
     /// <summary>An id: unique (system table) without a slot, else kept in that temp-data slot.</summary>
     protected static IDRecorder Id(string id, int slot = -1)
@@ -130,5 +198,11 @@ public abstract class GameSceneTest : EngineTest
         var cp = ScriptableObject.CreateInstance<Checkpoint>();
         (cp.ChecksCount, cp.ID) = (count, Id(id, slot));
         return cp;
+    }
+
+    public override void Dispose()
+    {
+        try { Assert.Empty(EngineHost.Exceptions); }
+        finally { base.Dispose(); }
     }
 }

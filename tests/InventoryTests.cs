@@ -1,9 +1,7 @@
-// The inventory manager of the game scene, behind the item nodes.
 using UnityEngine;
 using Xunit;
-using static FlowActionTests;
 
-public class InventoryTests : EngineTest
+public class InventoryTests : GameSceneTest
 {
     public class Item : ItemInfoBase { }
 
@@ -24,7 +22,7 @@ public class InventoryTests : EngineTest
             dropKey = Node<DeleteItemAction>("DropKey", a => a.items = new ItemInfoBase[] { key });
             dropMap = Node<DeleteItemAction>("DropMap", a => a.items = new ItemInfoBase[] { map });
             keyInFocus = Node<FocusItemCheck>("KeyInFocus", c => c.Item = key);
-            anyInFocus = Node<FocusItemCheck>("AnyInFocus", c => { });
+            anyInFocus = Node<FocusItemCheck>("AnyInFocus");
         });
         Assert.False(anyInFocus.IsComplete);
 

@@ -1,10 +1,9 @@
-// The level flow (J15), the select page (J17) and the level banner (J21) in the game scene.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class LevelFlowTests : LevelSceneTest
+public class LevelFlowTests : GameSceneTest
 {
     // J15: LevelManager loads "Data/Levels/i" under SceneRoot, injected, and shows "label + level"; restart reloads;
     // next stops at 30; the level's nodes hide the buttons (CQHideSrtTipBtn) and go back (CQBackMenu); ForceWinScript
@@ -12,13 +11,14 @@ public class LevelFlowTests : LevelSceneTest
     [Fact]
     public void Levels_load_under_the_scene_root_and_the_ads_follow_the_round()
     {
+        StartAds();
         LoadGameScene();
         var calls = MainActivity.Current.Calls;
         Assert.True(Select.activeSelf);
         Assert.False(Game.activeSelf);
         Assert.DoesNotContain("showInterAD", calls);
 
-        AddLevel(29, l => { Node<CQHideSrtTipBtn>("Hide", l); Node<CQBackMenu>("Back", l); });
+        AddLevel(29, l => { Node<CQHideSrtTipBtn>("Hide", null, l); Node<CQBackMenu>("Back", null, l); });
         AddLevel(30, l => Go("Force", l, typeof(ForceWinScript)));
         Lm.LoadLevel(29);
         EngineHost.Step();
@@ -52,7 +52,6 @@ public class LevelFlowTests : LevelSceneTest
         Assert.Equal(25, CQ.LoadGameData("nowlockLevel"));
         Gsm.ShowSelectPanel();
         Assert.Equal("showFullScreenVedioAd", calls.Last());
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J17: ShowSceneAction opens the select page of its level: the star group by count with the saved stars lit,
@@ -62,9 +61,10 @@ public class LevelFlowTests : LevelSceneTest
     public void Show_scene_fills_the_select_page_and_its_button_enters_the_level()
     {
         GameObject page = null;
+        StartAds();
         LoadGameScene(() =>
         {
-            Go("Level8", Go("Row", Go("Buttons", Select.transform).transform).transform, typeof(NodeController)).AddComponent<ShowSceneAction>().Level = 8;
+            Node<ShowSceneAction>("Level8", a => a.Level = 8, Go("Row", Go("Buttons", Select.transform).transform).transform);
             page = Go("Page", Select.transform);
             page.SetActive(false);
             page.AddComponent<SelectPageManager>().Level = Resources.Load<MultiLanguageText>("Materials/MultiMat/Others/第几关");
@@ -73,7 +73,7 @@ public class LevelFlowTests : LevelSceneTest
                 var stars = Go("Stars" + n, page.transform);
                 for (int i = 0; i < n; i++) Go("Lit", Go("Star", stars.transform).transform).SetActive(false);
             }
-            Node<LoadLevelSceneAction>("Load", page.transform);
+            Node<LoadLevelSceneAction>("Load", null, page.transform);
             Go("Prev", page.transform);
             Go("Next", page.transform);
             Go("Title", page.transform, typeof(Text));
@@ -96,7 +96,6 @@ public class LevelFlowTests : LevelSceneTest
         Assert.False(page.activeSelf);
         Assert.True(CQ.checkKeyExist("LevelNewCheck8"));
         Assert.Equal(0, CQ.LoadGameData("LevelNewCheck8", 1));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J21: a level's InitLevelDataManager writes the banner "第几关" with the level number and hides the level's
@@ -104,6 +103,7 @@ public class LevelFlowTests : LevelSceneTest
     [Fact]
     public void Level_banner_shows_the_number_and_leaving_level_5_asks_for_a_rating()
     {
+        StartAds();
         LoadGameScene();
         void Banner(Transform l) { Go("Text", Go("BackImage", Go("LevelImage", l).transform).transform, typeof(Text)); Go("Text", l); }
         AddLevel(5, l => { l.gameObject.AddComponent<InitLevelDataManager>(); Banner(l); });
@@ -129,6 +129,5 @@ public class LevelFlowTests : LevelSceneTest
         Lm.LoadLevel(1);
         EngineHost.Step();
         Assert.Equal("Level 1", Shown());
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -49,7 +49,6 @@ public class MiniGameTests : GameSceneTest
         game.ClickBtn();
         EngineHost.Steps(60);
         Assert.Equal(1f, game.sl.value);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J42: each enable turns the hand 100 degrees; the eighth turns the scene to night, then ChangeToNight's sprites.

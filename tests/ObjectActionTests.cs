@@ -50,7 +50,6 @@ public class ObjectActionTests : GameSceneTest
         node.CheckCompletion();
         Assert.True(EngineHost.StepUntil(() => invoked == 2 && !node.IsActing));
         Assert.True(img.color == Color.white && !img.raycastTarget && ani.enabled && ani.speed == 1);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J29: DisableMenuClickEvent, CqConOff/On stop and allow clicks and paging; RemoveAdsAction hides its button.
@@ -83,6 +82,5 @@ public class ObjectActionTests : GameSceneTest
         EngineHost.Steps(3);
         MoveCon.MoveBtn(1);
         Assert.True(setBtn.enabled && tipBtn.enabled && Bag.ismove && MoveCon.nowMoveIndex == 2);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -40,7 +40,6 @@ public class ScenePagerTests : GameSceneTest
         toMap.CheckCompletion();
         EngineHost.Steps(20);
         Assert.Equal((0, 640f, 1), (MoveCon.nowMoveIndex, map.localPosition.x, firstPageRuns));
-        Assert.Empty(EngineHost.Exceptions);
     }
 }
 
@@ -102,6 +101,5 @@ public class SelectPagerTests : GameSceneTest
         Gsm.selectPanel.SetActive(false);
         Gsm.selectPanel.SetActive(true);
         Assert.Equal((1, "Page 2"), (pager.nowPage, label.text));
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

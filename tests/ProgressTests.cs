@@ -1,26 +1,10 @@
-// Progress: the level buttons (J18), winning (J19) and failing (J20) a level of the game scene.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ProgressTests : LevelSceneTest
+public class ProgressTests : GameSceneTest
 {
-    // A level's item bar as the level prefab holds it: BagCon beside its page mover.
-    static void Bag(Transform l)
-    {
-        var move = Go("MoveCon", l).AddComponent<GameMoveCon>();
-        move.gameRoot = Go("Pages", l).transform;
-        move.leftBtn = Go("Left", l);
-        move.rightBtn = Go("Right", l);
-        move.nc = new NodeController[3];
-        var bag = Go("Bag", l).AddComponent<BagCon>();
-        bag.bagRoot = Go("Items", bag.transform).transform;
-        foreach (var n in new[] { "i1", "i2", "i3", "i4", "i5" }) Go(n, bag.bagRoot);
-        bag.moveConRoot = move.gameObject;
-        bag.Bag = bag.gameObject;
-    }
-
     Transform Play(int level)
     {
         Lm.LoadLevel(level);
@@ -82,7 +66,6 @@ public class ProgressTests : LevelSceneTest
         first.gameObject.SetActive(false);
         first.gameObject.SetActive(true);
         Assert.True(Enumerable.Range(0, 4).All(i => Button(first, i).raycastTarget && Mark(first, i, 2) && !Mark(first, i, 3)));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J19: CQWin plays the win sound, saves ending and star, hides the bar and shows the win screen; the first clear
@@ -91,23 +74,20 @@ public class ProgressTests : LevelSceneTest
     [Fact]
     public void Win_saves_the_star_and_the_first_clear_unlocks()
     {
+        StartAds();
         LoadGameScene();
         foreach (var n in new[] { 1, 5, 23, 24 })
             AddLevel(n, l =>
             {
-                Bag(l);
-                var win = Node<CQWin>("Win", l);
-                win.tujianIndex = 7;
-                win.starIndex = n;
-                Node<CQDuSeDieOrWin>("Hold", l).isOn = true;
-                Node<CQDuSeDieOrWin>("Free", l);
+                Node<CQWin>("Win", w => (w.tujianIndex, w.starIndex) = (7, n), l);
+                Node<CQDuSeDieOrWin>("Hold", h => h.isOn = true, l);
+                Node<CQDuSeDieOrWin>("Free", null, l);
             });
 
         var level = Play(1);
-        var bar = level.Find("Bag").gameObject;
         Run(level, "Win");
         Assert.True(Playing(2));
-        Assert.False(bar.activeSelf);
+        Assert.False(Bag.gameObject.activeSelf);
         Assert.True(WinOrDie.transform.Find("Win").gameObject.activeSelf);
         Assert.Equal(1, CQ.LoadGameData("endislock7"));
         Assert.Equal(1, CQ.LoadGameData("starislock1"));
@@ -133,7 +113,6 @@ public class ProgressTests : LevelSceneTest
         Assert.True(WinOrDie.activeSelf);
         Assert.Equal(24, CQ.LoadGameData("nowlockLevel"));
         Assert.Equal(1, CQ.LoadGameData("LevelNewCheck25"));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J20: CQDie plays the fail sound, saves ending and star, marks level 25 new, hides the bar and fades the die
@@ -141,29 +120,26 @@ public class ProgressTests : LevelSceneTest
     [Fact]
     public void Die_saves_the_star_and_waits_behind_a_hold()
     {
+        StartAds();
         LoadGameScene();
         AddLevel(9, l =>
         {
-            Bag(l);
-            var die = Node<CQDie>("Die", l);
-            die.tujianIndex = 3;
-            die.starIndex = 66;
-            Node<CQDuSeDieOrWin>("Hold", l).isOn = true;
-            Node<CQDuSeDieOrWin>("Free", l);
-            Node<CQduseNode>("Gate", l).ActionAfterFinish = die.GetComponent<NodeController>();
+            var die = Node<CQDie>("Die", d => (d.tujianIndex, d.starIndex) = (3, 66), l);
+            Node<CQDuSeDieOrWin>("Hold", h => h.isOn = true, l);
+            Node<CQDuSeDieOrWin>("Free", null, l);
+            Node<CQduseNode>("Gate", g => g.ActionAfterFinish = die, l);
         });
         CQ.SaveGameDic("nowlockLevel", 23);
         for (int i = 0; i < 66; i++) CQ.SaveGameDic("starislock" + i, 1);
 
         var level = Play(9);
-        var bar = level.Find("Bag").gameObject;
         Run(level, "Hold");
         Run(level, "Gate");
         Assert.False(WinOrDie.activeSelf);
         Run(level, "Free");
         EngineHost.Steps(3);
         Assert.True(Playing(3));
-        Assert.False(bar.activeSelf);
+        Assert.False(Bag.gameObject.activeSelf);
         Assert.True(WinOrDie.transform.Find("Die").gameObject.activeSelf);
         Assert.False(WinOrDie.transform.Find("Win").gameObject.activeSelf);
         Assert.Equal(1, CQ.LoadGameData("endislock3"));
@@ -173,6 +149,5 @@ public class ProgressTests : LevelSceneTest
         Assert.True(fade.alpha < 0.5f);
         EngineHost.Steps(70);
         Assert.Equal(1, fade.alpha, 3);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -60,7 +60,6 @@ public class SaveTests : GameSceneTest
         EngineHost.Step();
         Assert.Equal(7, cq.GetItemIndexSpriteIndex(2));
         Assert.Equal(2, cq.GetEndIndexSpriteIndex(0));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J16: the tutorial level until CompleteTutorialLevel saves the key and re-initializes to the normal level.
@@ -82,7 +81,6 @@ public class SaveTests : GameSceneTest
         EngineHost.Steps(5);
         Assert.Equal(1, CQ.LoadGameData("TutorialLevelComplete"));
         Assert.Same(Installer.NomalLevel, Installer.LevelInfo.SceneGo);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J45: an unknown first key gets an inner dictionary on first use; ContainsKey(a, b) adds nothing.

@@ -1,19 +1,9 @@
-// Single components mended in place: the win/die panel's look-ad button, the sound node, the unlock-all
-// button and the interstitial node.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static FlowActionTests;
 
-public class SlipTests : EngineTest
+public class SlipTests : GameSceneTest
 {
-    static GameObject Child(string name, GameObject parent)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
     // J22: the win or death panel shows the look-ad button only when Tips/{level} exists; the button
     // opens the tip panel.
     [Fact]
@@ -24,18 +14,17 @@ public class SlipTests : EngineTest
         LoadGameScene(() =>
         {
             panel = new GameObject("WinOrDiePanel").AddComponent<CQWinOrDiePanel>();
-            (panel.LookADButton, panel.TipPanel) = (Child("LookAD", panel.gameObject), Child("TipPanel", panel.gameObject));
+            (panel.LookADButton, panel.TipPanel) = (Go("LookAD", panel.transform), Go("TipPanel", panel.transform));
             panel.gameObject.SetActive(false);
         });
-        var lm = Object.FindObjectOfType<Zenject.SceneContext>().Container.Resolve<LevelManager>();
-        lm.nowlevel = 3;
+        Lm.nowlevel = 3;
         panel.gameObject.SetActive(true);
         Assert.Equal((true, false), (panel.LookADButton.activeSelf, panel.TipPanel.activeSelf));
         panel.OnLookADButtonClicked();
         Assert.True(panel.TipPanel.activeSelf);
 
         panel.gameObject.SetActive(false);
-        lm.nowlevel = 4;
+        Lm.nowlevel = 4;
         panel.gameObject.SetActive(true);
         Assert.Equal((false, false), (panel.LookADButton.activeSelf, panel.TipPanel.activeSelf));
     }
@@ -44,11 +33,9 @@ public class SlipTests : EngineTest
     [Fact]
     public void Sound_node_plays_its_clip()
     {
-        var clip = AudioClip.Create("door", 44100, 1, 44100, false);
+        var clip = Clip("door");
         NodeController node = null;
-        RunProject();
-        LoadScene(() => node = Node<CQPlayAudioClip>("Door", a => a.ac = clip));
-        EngineHost.Step();
+        LoadGameScene(() => node = Node<CQPlayAudioClip>("Door", a => a.ac = clip));
         Run(node);
         var source = node.GetComponent<AudioSource>();
         Assert.Same(clip, source.clip);
@@ -61,23 +48,18 @@ public class SlipTests : EngineTest
     {
         UnLockAllLevel button = null;
         Transform levels = null;
-        RunProject();
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
-            var cq = new GameObject("CQ").AddComponent<CQ>();
-            cq.itemts = cq.endts = new TextAsset("0");
-            button = new GameObject("UnlockAll").AddComponent<UnLockAllLevel>();
-            button.SelectRoot = new GameObject("SelectRoot");
-            var group = Child("Levels23to24", button.SelectRoot).AddComponent<CQLevelUnLock>();
+            button = Make<UnLockAllLevel>("UnlockAll");
+            button.SelectRoot = Select;
+            var group = Make<CQLevelUnLock>("Levels23to24", Select.transform);
             (group.start, group.end, group.endLevel, levels) = (23, 24, 25, group.transform);
             foreach (var level in new[] { "23", "24" })
             {
-                var slot = Child(level, group.gameObject);
-                slot.AddComponent<Image>();
-                foreach (var part in new[] { "Number", "Lock", "AllStars", "New" }) Child(part, slot);
+                var slot = Go(level, group.transform, typeof(Image));
+                foreach (var part in new[] { "Number", "Lock", "AllStars", "New" }) Go(part, slot.transform);
             }
         });
-        EngineHost.Step();
         Assert.True(levels.GetChild(1).GetChild(1).gameObject.activeSelf);
 
         button.OnLockAllLevel();
@@ -95,13 +77,11 @@ public class SlipTests : EngineTest
     {
         MainActivity.Current = new MainActivity();
         NodeController node = null;
-        RunProject();
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
             new GameObject("Advertisment").AddComponent<AdvertismentManager>();
-            node = Node<ADTestShower>("ShowAd", a => { });
+            node = Node<ADTestShower>("ShowAd");
         });
-        EngineHost.Step();
         Run(node);
         Assert.Contains("showInterAD", MainActivity.Current.Calls);
         Assert.False(node.IsActing);

@@ -42,6 +42,5 @@ public class SoundTests : GameSceneTest
         Assert.True(looping.isPlaying && looping.volume > 0.1f && looping.volume < 0.2f);
         EngineHost.Steps(20);
         Assert.True(!looping.isPlaying && looping.volume == 0 && bgm.isPlaying);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -1,10 +1,9 @@
-// The tip panel of the current level (J23) in the game scene.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class TipPanelTests : LevelSceneTest
+public class TipPanelTests : GameSceneTest
 {
     // J23: TipNotFound without a TipInfo; with one, the tip under its lock and the strategy label "获得攻略"; the
     // strategy asks for the tip first; with no video an alert; the tip, then the strategy, bought with reward videos
@@ -14,6 +13,7 @@ public class TipPanelTests : LevelSceneTest
     {
         CQTipPanelManager tips = null;
         GameObject alert = null;
+        StartAds();
         LoadGameScene(() =>
         {
             var mgr = Go("GameSceneMgr", null).AddComponent<GameSceneMgr>();
@@ -53,9 +53,8 @@ public class TipPanelTests : LevelSceneTest
         tips.closeTips();
         Assert.Equal(before + 1, interstitials());
 
-        MultiLanguageText Text(string en) => Asset<MultiLanguageText>(t => t.EN_Text = en);
         var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-        Resources.Add("Tips/2", Asset<TipInfo>(t => { t.tips.Add(Text("Look up")); t.tips.Add(Text("Step one")); t.sprites = sprite; }));
+        Resources.Add("Tips/2", Asset<TipInfo>(t => { t.tips.Add(Words("Look up")); t.tips.Add(Words("Step one")); t.sprites = sprite; }));
         alert.SetActive(true);
         tips.gameObject.SetActive(true);
         Assert.False(alert.activeSelf);
@@ -88,6 +87,5 @@ public class TipPanelTests : LevelSceneTest
         tips.closeTips();
         Assert.Equal(before, interstitials());
         Assert.Equal(2, calls.Count(c => c == "showRewardVideo"));
-        Assert.Empty(EngineHost.Exceptions);
     }
 }
