@@ -41,11 +41,10 @@ public class CheckpointTests : GameSceneTest
     [Fact]
     public void Checkpoint_actions_and_steps()
     {
-        StartProject();
         Checkpoint first = Cp("first"), second = Cp("second");
         GameObject end = Marker("end");
         NodeController uncheck = null, steps = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
             NodeController Checks(string name, bool un, params Checkpoint[] cps)
             {
@@ -86,7 +85,6 @@ public class CheckpointTests : GameSceneTest
     [Fact]
     public void Saved_activation()
     {
-        StartProject();
         var lit = Cp("lit");
         ActivationRecorder door = null, box = null, lamp = null;
         GameObject pair = null, adverse = null;

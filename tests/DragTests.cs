@@ -11,7 +11,6 @@ public class DragTests : GameSceneTest
     /// <summary>The game scene with its scene camera, and a node that shows target once its check completes.</summary>
     void LoadDragScene(System.Action build)
     {
-        StartProject();
         LoadGameScene(() =>
         {
             node = Shows("Node", target = Marker("Target"));

@@ -159,7 +159,7 @@ public abstract class GameSceneTest : EngineTest
     /// <summary>A node under parent whose component T set fills.</summary>
     protected static NodeController Node<T>(string name, Action<T> set = null, Transform parent = null) where T : Component
     {
-        var node = Go(name, parent, typeof(NodeController), typeof(T));
+        var node = Go(name, parent, typeof(T), typeof(NodeController));
         set?.Invoke(node.GetComponent<T>());
         return node.GetComponent<NodeController>();
     }

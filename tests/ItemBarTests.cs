@@ -29,7 +29,6 @@ public class ItemBarTests : GameSceneTest
     public void Items_are_got_once_unless_super_until_the_bag_is_full()
     {
         NodeController key = null, star = null;
-        StartProject();
         LoadGameScene(() => (key, star) = (Pickup("Key", 3, false), Pickup("Star", 7, true)));
         key.OnPointerClick(null);
         EngineHost.Steps(3);
@@ -50,7 +49,6 @@ public class ItemBarTests : GameSceneTest
     {
         CQUseItem door = null;
         int knocks = 0, opened = 0;
-        StartProject();
         LoadGameScene(() =>
         {
             door = Make<NodeController>("Door").gameObject.AddComponent<CQUseItem>();
@@ -82,7 +80,6 @@ public class ItemBarTests : GameSceneTest
     public void Items_go_into_the_combine_slot_combine_and_come_back()
     {
         CQBagHeCheng zone = null;
-        StartProject();
         LoadGameScene(() => { (zone = Make<CQBagHeCheng>("Zone")).isHCItem = true; Bag.hecheng2 = new[] { 3, 5, 8 }; });
         EngineHost.Steps(30);
         foreach (var item in new[] { 3, 6, 5 }) Bag.GetItem(item);

@@ -1,19 +1,11 @@
-// Language: texts by the current language, the components that show them, and the language buttons.
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static GameLanguageManager.SupportedLanguage;
 
-public class LanguageTests : EngineTest
+public class LanguageTests : GameSceneTest
 {
-    static T Child<T>(string name, GameObject parent) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
-
     // J13: a language button switches through the bound GameLanguageManager, so the MultiMat materials
     // get _CL, and refreshes both canvases: texts show their language's string (TMP first, else Text)
     // and only that language's variant object shows; each language reads its own string.
@@ -33,14 +25,14 @@ public class LanguageTests : EngineTest
         ChangeGameLanguage toKorean = null;
         LoadScene(() =>
         {
-            GameObject scene = new GameObject("SceneCanvas"), ui = new GameObject("UICanvas");
-            var title = Child<MultiLanguageTextController>("Title", scene);
+            Transform scene = Make<Transform>("SceneCanvas"), ui = Make<Transform>("UICanvas");
+            var title = Make<MultiLanguageTextController>("Title", scene);
             (title.Text, tmp, behindTmp) = (words, title.gameObject.AddComponent<TMP_Text>(), title.gameObject.AddComponent<Text>());
-            var label = Child<MultiLanguageTextController>("Label", ui);
+            var label = Make<MultiLanguageTextController>("Label", ui);
             (label.Text, plain) = (words, label.gameObject.AddComponent<Text>());
-            var flag = Child<MultiLanguageGameObjectController>("Flag", ui);
-            (flag.Chinese, flag.Korean) = (cn = Child<Transform>("CN", flag.gameObject).gameObject, kr = Child<Transform>("KR", flag.gameObject).gameObject);
-            toKorean = Child<ChangeGameLanguage>("Korean", ui);
+            var flag = Make<MultiLanguageGameObjectController>("Flag", ui);
+            (flag.Chinese, flag.Korean) = (cn = Go("CN", flag.transform), kr = Go("KR", flag.transform));
+            toKorean = Make<ChangeGameLanguage>("Korean", ui);
             toKorean.supportedLanguage = Korean;
         });
         Assert.Equal(("CN", "CN", true, false), (tmp.text, plain.text, cn.activeSelf, kr.activeSelf));

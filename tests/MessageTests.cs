@@ -1,20 +1,11 @@
-// Messages published on MessageBroker run as commands of the project's queue and are shown by the
-// scene's dialogs, which register with MessageManager on Start.
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Zenject;
 
-public class MessageTests : EngineTest
+public class MessageTests : GameSceneTest
 {
-    static T Ui<T>(string name, Component parent) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
     int after;
 
     /// <summary>A command queued behind the message, to see when the message's command ends.</summary>
@@ -26,16 +17,14 @@ public class MessageTests : EngineTest
     [Fact]
     public void Two_choice_message_ends_its_command_on_a_choice()
     {
-        RunProject();
         MessageController mc = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
-            mc = new GameObject("Message").AddComponent<MessageController>();
-            mc.MessageText = Ui<Text>("Text", mc);
-            (mc.Button1, mc.Button2) = (Ui<Button>("A", mc), Ui<Button>("B", mc));
-            (mc.Button1Text, mc.Button2Text) = (Ui<Text>("AText", mc.Button1), Ui<Text>("BText", mc.Button2));
+            mc = Make<MessageController>("Message");
+            mc.MessageText = Make<Text>("Text", mc.transform);
+            (mc.Button1, mc.Button2) = (Make<Button>("A", mc.transform), Make<Button>("B", mc.transform));
+            (mc.Button1Text, mc.Button2Text) = (Make<Text>("AText", mc.Button1.transform), Make<Text>("BText", mc.Button2.transform));
         });
-        EngineHost.Step();
         Assert.False(mc.gameObject.activeSelf);
 
         string chosen = null;
@@ -67,14 +56,12 @@ public class MessageTests : EngineTest
     [Fact]
     public void Image_message_ends_on_click_and_errors_without_a_dialog()
     {
-        RunProject();
         ImageMessageController im = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
-            im = new GameObject("ImageMessage").AddComponent<ImageMessageController>();
-            (im.MessageText, im.MessageImage, im.Button) = (Ui<Text>("Text", im), Ui<Image>("Image", im), Ui<Button>("Ok", im));
+            im = Make<ImageMessageController>("ImageMessage");
+            (im.MessageText, im.MessageImage, im.Button) = (Make<Text>("Text", im.transform), Make<Image>("Image", im.transform), Make<Button>("Ok", im.transform));
         });
-        EngineHost.Step();
         Assert.False(im.gameObject.activeSelf);
 
         var sprite = new Sprite { name = "key" };

@@ -7,22 +7,14 @@ using Xunit;
 
 public class NodeTests : GameSceneTest
 {
-    static NodeController With<T>(Action<T> set) where T : Component
-    {
-        var n = Node(typeof(T).Name, typeof(T));
-        set(n.GetComponent<T>());
-        return n;
-    }
-
     // J24: actions after StartDelay with parallel nodes, then complete (or incomplete) children; CheckOnStart/OnEnable; ExecuteType.
     [Fact]
     public void Node_graph_runs_actions_then_children()
     {
-        StartProject();
         GameObject a = Marker("a"), p = Marker("p"), c = Marker("c"), i = Marker("i"), gate = Marker("gate"),
             s = Marker("s"), e = Marker("e"), b = Marker("b");
         NodeController node = null, onEnable = null, busy = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
             node = Shows("node", a, 0.5f);
             node.NodeHasClickEvent = true;
@@ -66,7 +58,6 @@ public class NodeTests : GameSceneTest
     [Fact]
     public void Clicks_are_gated_by_bag_and_page()
     {
-        StartProject();
         GameObject m = Marker("m"), g = Marker("g");
         NodeController node = null, item = null;
         LoadGameScene(() =>
@@ -74,8 +65,7 @@ public class NodeTests : GameSceneTest
             node = Shows("node", m);
             node.checkPage = true;
             node.usePageIndex = 2;
-            item = Shows("item", g);
-            item.gameObject.AddComponent<CQGetItem>();
+            (item = Shows("item", g)).gameObject.AddComponent<CQGetItem>();
             item.NodeHasClickEvent = true;
         });
         Click(node);
@@ -103,16 +93,16 @@ public class NodeTests : GameSceneTest
         done.Check(1);
         GameObject parent = Marker("parent"), on = new GameObject("on"), off = Marker("off");
         on.transform.SetParent(parent.transform);
-        var act = With<ActivationCheck>(k => { k.ActiveGo = new List<GameObject> { on }; k.InactiveGo = new List<GameObject> { off }; });
+        var act = Node<ActivationCheck>("act", k => { k.ActiveGo = new List<GameObject> { on }; k.InactiveGo = new List<GameObject> { off }; });
         Assert.True(act.IsComplete);
-        var exclude = With<ExcludeConditionCheck>(k => k.Controllers = new List<NodeController> { act });
+        var exclude = Node<ExcludeConditionCheck>("exclude", k => k.Controllers = new List<NodeController> { act });
         Assert.False(exclude.IsComplete);
         off.SetActive(true);
         Assert.False(act.IsComplete);
         Assert.True(exclude.IsComplete);
 
-        var all = With<CheckpointCheck>(k => k.checkpoints = new List<Checkpoint> { done, open });
-        var any = With<CheckpointCheck>(k => { k.checkpoints = new List<Checkpoint> { done, open }; k.检测未完成 = true; });
+        var all = Node<CheckpointCheck>("all", k => k.checkpoints = new List<Checkpoint> { done, open });
+        var any = Node<CheckpointCheck>("any", k => { k.checkpoints = new List<Checkpoint> { done, open }; k.检测未完成 = true; });
         Assert.Equal((false, true), (all.IsComplete, any.IsComplete));
         open.Check(1);
         open.Check(2);
@@ -126,19 +116,19 @@ public class NodeTests : GameSceneTest
         Assert.False(two.IsComplete);
         Assert.True(Node("none").IsComplete);
 
-        var text = With<TextCheck>(k => (k.tmpText = Make<TMP_Text>("tmp")).text = k.CorrectText = "1234");
+        var text = Node<TextCheck>("text", k => (k.tmpText = Make<TMP_Text>("tmp")).text = k.CorrectText = "1234");
         Assert.True(text.IsComplete);
         text.GetComponent<TextCheck>().text = Make<Text>("text");
         Assert.False(text.IsComplete);
 
-        var image = With<SpriteCheck>(k => (k.spriteRenderer = Make<SpriteRenderer>("renderer")).sprite = k.CorrectSprite = new Sprite());
+        var image = Node<SpriteCheck>("sprite", k => (k.spriteRenderer = Make<SpriteRenderer>("renderer")).sprite = k.CorrectSprite = new Sprite());
         Assert.True(image.IsComplete);
         image.GetComponent<SpriteCheck>().image = Make<Image>("image");
         Assert.False(image.IsComplete);
 
         Transform target = Make<Transform>("target"), cross = Make<Transform>("cross");
         (target.localPosition, cross.localPosition) = (new Vector3(10, 10), new Vector3(13.5f, 6.5f));
-        var aim = With<miaoZhunCheck>(k => (k.targetItem, k.crosshair, k.x, k.y) = (target, cross, 4, 4));
+        var aim = Node<miaoZhunCheck>("aim", k => (k.targetItem, k.crosshair, k.x, k.y) = (target, cross, 4, 4));
         Assert.True(aim.IsComplete);
         cross.localPosition = new Vector3(14, 10);
         Assert.False(aim.IsComplete);
@@ -148,24 +138,18 @@ public class NodeTests : GameSceneTest
     [Fact]
     public void Click_order()
     {
-        StartProject();
         var buttons = new List<NodeController>();
         NodeController clear = null;
         ClickOrderCheck order = null;
         FollowClickOrderCheck follow = null;
         IncludeExcludeClickOrderCheck some = null, every = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
             order = Make<ClickOrderCheck>("order");
             foreach (var name in new[] { "A", "B", "C" })
-            {
-                var n = Node(name, typeof(AddClickOrderAction));
-                n.NodeHasClickEvent = true;
-                n.GetComponent<AddClickOrderAction>().clickOrderCheck = order;
-                buttons.Add(n);
-            }
-            clear = Node("clear", typeof(ClearClickOrderAction));
-            clear.GetComponent<ClearClickOrderAction>().clickOrderCheck = order;
+                buttons.Add(Node<AddClickOrderAction>(name, a => a.clickOrderCheck = order));
+            buttons.ForEach(b => b.NodeHasClickEvent = true);
+            clear = Node<ClearClickOrderAction>("clear", a => a.clickOrderCheck = order);
             order.CorrectOrder = new List<GameObject> { buttons[0].gameObject, buttons[1].gameObject };
             order.MaxCount = 2;
             follow = Make<FollowClickOrderCheck>("follow");

@@ -11,13 +11,12 @@ public class ObjectActionTests : GameSceneTest
     [Fact]
     public void Node_runs_object_actions_and_ends_after_the_timed_ones()
     {
-        RunProject();
         NodeController node = null;
         Animator ani = null; Image img = null; Text text = null; TMP_Text tmp = null; Transform target = null;
         GameObject shown = null, hidden = null;
         CQHideComponet hide = null; CQChageUiColor color = null; CQPlayStopAni pause = null;
         int invoked = 0;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
             (ani, img, target, text, tmp) = (Make<Animator>("A"), Make<Image>("I"), Make<Transform>("T"), Make<Text>("X"), Make<TMP_Text>("P"));
             text.text = tmp.text = "123";
@@ -33,7 +32,6 @@ public class ObjectActionTests : GameSceneTest
             var on = go.AddComponent<TempActiveAction>(); (on.gos, on.InactiveDelay) = (new[] { shown }, 300);
             var off = go.AddComponent<TempDisableAction>(); (off.gos, off.InactiveDelay) = (new[] { hidden }, 100);
         });
-        EngineHost.Step();
         var clock = System.Diagnostics.Stopwatch.StartNew();
         node.CheckCompletion();
         EngineHost.Steps(2);

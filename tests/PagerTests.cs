@@ -11,7 +11,6 @@ public class ScenePagerTests : GameSceneTest
     {
         NodeController next = null, toMap = null;
         int firstPageRuns = 0;
-        StartProject();
         LoadGameScene(() =>
         {
             MoveCon.gameRoot.localPosition = new Vector3(300, 0, 0);
@@ -53,7 +52,6 @@ public class SelectPagerTests : GameSceneTest
         var pages = new CanvasGroup[3];
         Transform spots = null;
         Text label = null;
-        StartProject();
         LoadGameScene(() =>
         {
             pager = Make<PageHuaDong>("Pages", Gsm.selectPanel.transform);

@@ -66,7 +66,6 @@ public class SaveTests : GameSceneTest
     [Fact]
     public void Tutorial_level_until_it_is_completed()
     {
-        StartProject();
         NodeController done = null;
         LoadGameScene(() => (done = Node("Done", typeof(CompleteTutorialLevel))).NodeHasClickEvent = true);
         Assert.Same(Installer.TutorialLevel, Installer.LevelInfo.SceneGo);

@@ -7,25 +7,20 @@ public class SoundTests : GameSceneTest
     [Fact]
     public void Music_effects_pool_volume_and_fading_stop()
     {
-        RunProject();
         AudioClip music = Clip("music", 3), click = Clip("click");
-        SoundController sc = null;
         NodeController node = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
-            sc = Make<SoundController>("Sound");
-            (sc.StartBackgroundMusicAudioClip, sc.acs) = (music, new[] { music, click });
-            node = Make<NodeController>("Node");
-            node.gameObject.AddComponent<PlaySoundAction>().SoundIndexNumber = 1;
+            (Sound.StartBackgroundMusicAudioClip, Sound.acs) = (music, new[] { music, click });
+            node = Node<PlaySoundAction>("Node", a => a.SoundIndexNumber = 1);
         });
-        EngineHost.Step();
+        var sc = Sound;
         var bgm = sc.GetComponent<AudioSource>();
         Assert.True(bgm.isPlaying && bgm.loop && bgm.volume == 0.2f);
         Make<AudioChanger>("Slider").ChangeGameAudioValue(0.5f);
         Assert.Equal(0.1f, bgm.volume, 4);
 
-        node.CheckCompletion();
-        EngineHost.Steps(3);
+        Run(node);
         var effect = sc.GetComponents<AudioSource>()[1];
         Assert.True(effect.isPlaying && effect.clip == click && !effect.loop);
         sc.PlaySoundEffect(music, true, 0.5f);

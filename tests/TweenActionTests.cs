@@ -9,11 +9,10 @@ public class TweenActionTests : GameSceneTest
     [Fact]
     public void Dotween_animation_modes_and_the_wait()
     {
-        RunProject();
         NodeController node = null, killer = null;
         PlayDoTweenAnimationAction play = null;
         DOTweenAnimation slow = null, fast = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
             var go = new GameObject("Door");
             (slow = go.AddComponent<DOTweenAnimation>()).delay = 0.1f;
@@ -24,7 +23,6 @@ public class TweenActionTests : GameSceneTest
             var kill = killer.gameObject.AddComponent<PlayDoTweenAnimationAction>();
             (kill.Go, kill.PlayType) = (go, Mode.Kill);
         });
-        EngineHost.Step();
         long Run(Mode mode)
         {
             play.PlayType = mode;
@@ -59,18 +57,16 @@ public class TweenActionTests : GameSceneTest
     [Fact]
     public void Screen_shake_and_fly_loop_stopped()
     {
-        RunProject();
         Transform cam = null, rocket = null;
         NodeController shake = null, stop = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
-            (cam = Make<Camera>("SceneCamera", Make<Transform>("SceneCanvas")).transform).localPosition = new Vector3(0, 0, -10);
+            (cam = Object.FindObjectOfType<Camera>().transform).localPosition = new Vector3(0, 0, -10);
             var fly = Make<g6_fly>("Rocket");
             (rocket = fly.transform).localPosition = new Vector3(306, 0, 0);
             (shake = Make<NodeController>("Shake")).gameObject.AddComponent<DorvorioScreenVibrate>().druation = 0.5f;
             (stop = Make<NodeController>("Stop")).gameObject.AddComponent<stopDotweenAction>().fly = fly;
         });
-        EngineHost.Step();
         shake.CheckCompletion();
         EngineHost.Steps(10);
         Assert.True(cam.localPosition != new Vector3(0, 0, -10) && cam.localPosition.z == -10);
