@@ -33,9 +33,7 @@ public class AdTests : GameSceneTest
         mgr.alertObj = Go("Alert", null);
     });
 
-    // J11: each ad call reaches the activity; a tip request shows a reward video whose callback runs the stored
-    // reward on the next frame; the banner shows when the start panel first closes, at its anchor's height;
-    // GameSceneMgr shows the start object, shows and dismisses the alert, and exits through the activity.
+    // J11: ad calls reach the activity; a tip's reward video runs the reward; banner on the start panel's first close; GameSceneMgr.
     [Fact]
     public void Ads_reach_the_activity_and_the_reward_comes_back()
     {
@@ -71,9 +69,7 @@ public class AdTests : GameSceneTest
         Assert.True(EngineHost.IsQuitting);
     }
 
-    // J12: GameSceneReferenceHandler.Start fills the statics and raises OnReferenceLinked; closing the success and fail
-    // panels, the setting panel's enable and disable and the fail tip button raise their events; the start panel's
-    // close only the first time.
+    // J12: Start fills the statics and raises OnReferenceLinked; the panels and the fail tip button raise their events.
     [Fact]
     public void References_are_linked_and_the_panels_raise_their_events()
     {

@@ -16,8 +16,7 @@ public class FlowActionTests : GameSceneTest
         return node;
     }
 
-    // J30: CQIFELSE runs the node for its target's own flag, CQONOFF the node for its new state, and
-    // CqTimeAction its node once its time has run out.
+    // J30: CQIFELSE by its target's flag, CQONOFF by its new state, CqTimeAction once its time is out.
     [Fact]
     public void Branch_toggle_and_countdown_run_the_nodes_they_name()
     {
@@ -43,9 +42,7 @@ public class FlowActionTests : GameSceneTest
         Assert.Equal("ring", log[^1]);
     }
 
-    // J30: BlackScreenAction runs its nodes while the screen is black and after, blocking clicks until
-    // both are done; ShowFeatureAction builds the close-up under FeatureRoot through the container,
-    // CloseFeatureAction removes it; ShowTalkAction is over at once and runs its callback node.
+    // J30: BlackScreenAction blocks clicks through both its nodes; close-ups shown and closed; a talk runs its callback.
     [Fact]
     public void Black_screen_close_ups_and_talks_run_in_the_game_scene()
     {

@@ -40,10 +40,7 @@ public class GalleryTests : GameSceneTest
 
     static Transform Face(Transform root) => root.GetChild(0);
 
-    // J35: nodes unlock an item and an ending by index; each gallery shows the slot whose mapped index was
-    // unlocked, with its new mark until opened; a click opens the details, a locked slot the hint, whose
-    // text a reward video buys; arrows step to neighbours and hide at the ends; CQCheckNewItem shows while
-    // anything unlocked is unseen.
+    // J35: nodes unlock by index; slots locked, unlocked, new; details or hint (bought by video); arrows; CQCheckNewItem.
     [Fact]
     public void Galleries_open_what_the_nodes_unlocked()
     {

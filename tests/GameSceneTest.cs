@@ -1,8 +1,5 @@
-// Shared by the game scene's tests: the project started with its save tables read, and the game scene as the
-// game holds it, built in code: its context with GameSceneInstaller, the UI canvas (select panel, game panel with
-// its win/die screens, rating prompt), GameSceneManager with its roots, CQ's item sprites, the sound controller,
-// the scene camera, and "Game" with MoveCon and the bag (slots i1..i5, pickup popup). Levels are prefabs put in
-// as "Data/Levels/i"; the ad manager, where a test wants it, comes first (kept across loads).
+// The game scene as the game holds it, built in code, on the started project; levels are prefabs put in as
+// "Data/Levels/i". No test may leave an exception logged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +24,6 @@ public abstract class GameSceneTest : EngineTest
     protected SoundController Sound;
     bool started;
 
-    /// <summary>The project context, stepped until SQLHandler has read the save tables.</summary>
     protected SQLHandler StartProject()
     {
         RunProject();
@@ -36,8 +32,7 @@ public abstract class GameSceneTest : EngineTest
         return SQLHandler.Instance;
     }
 
-    /// <summary>The ad manager, kept across loads, once its weights have fallen back (nothing listens at the
-    /// server address): the request is over before the test goes on.</summary>
+    /// <summary>The ad manager, kept across loads, once its weights request has failed and fallen back.</summary>
     protected void StartAds()
     {
         Ads = new GameObject("AdvertismentManager").AddComponent<AdvertismentManager>();
@@ -45,7 +40,7 @@ public abstract class GameSceneTest : EngineTest
         Assert.True(EngineHost.StepUntil(() => counters.GetValue(Ads) != null, 15));
     }
 
-    /// <summary>The game scene (the project started first, in English), then what build adds; stepped once.</summary>
+    /// <summary>The game scene in English, then what build adds; stepped once.</summary>
     protected void LoadGameScene(Action build = null)
     {
         if (!started) StartProject();
@@ -105,7 +100,6 @@ public abstract class GameSceneTest : EngineTest
         Lm = UnityEngine.Object.FindObjectOfType<SceneContext>().Container.Resolve<LevelManager>();
     }
 
-    /// <summary>A level prefab put in as the asset "Data/Levels/i"; fill builds its content.</summary>
     protected static GameObject AddLevel(int i, Action<Transform> fill)
     {
         using (EngineHost.Defer())
@@ -153,10 +147,8 @@ public abstract class GameSceneTest : EngineTest
 
     protected static AudioClip Clip(string name, float seconds = 0.5f) => AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
 
-    /// <summary>A node object holding a NodeController and the given checks and actions.</summary>
     protected static NodeController Node(string name, params Type[] parts) => new GameObject(name, parts).AddComponent<NodeController>();
 
-    /// <summary>A node under parent whose component T set fills.</summary>
     protected static NodeController Node<T>(string name, Action<T> set = null, Transform parent = null) where T : Component
     {
         var node = Go(name, parent, typeof(T), typeof(NodeController));
@@ -164,11 +156,9 @@ public abstract class GameSceneTest : EngineTest
         return node.GetComponent<NodeController>();
     }
 
-    /// <summary>A node whose ActivationAction shows the marker.</summary>
     protected static NodeController Shows(string name, GameObject marker, float delay = 0) =>
         Node<ActivationAction>(name, a => (a.ActivateGos, a.StartDelay) = (new List<GameObject> { marker }, delay));
 
-    /// <summary>A node that runs onRun through a UnityEventAction.</summary>
     protected static NodeController Counter(string name, Action onRun) => Node<UnityEventAction>(name, a =>
     {
         a.events = new UnityEvent();

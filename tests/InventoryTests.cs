@@ -5,8 +5,7 @@ public class InventoryTests : GameSceneTest
 {
     public class Item : ItemInfoBase { }
 
-    // J34: GetItemAction keeps an item once and hides its picture, FocusItemCheck passes on the last item
-    // got that is still held (on any item when it names none), DeleteItemAction drops items.
+    // J34: GetItemAction keeps an item and hides its picture, FocusItemCheck on the last held item, DeleteItemAction drops.
     [Fact]
     public void Items_got_and_deleted_by_nodes_move_the_focus()
     {

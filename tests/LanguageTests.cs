@@ -6,9 +6,7 @@ using static GameLanguageManager.SupportedLanguage;
 
 public class LanguageTests : GameSceneTest
 {
-    // J13: a language button switches through the bound GameLanguageManager, so the MultiMat materials
-    // get _CL, and refreshes both canvases: texts show their language's string (TMP first, else Text)
-    // and only that language's variant object shows; each language reads its own string.
+    // J13: the language button sets _CL on the materials and refreshes both canvases; each language reads its own string.
     [Fact]
     public void Language_button_switches_materials_texts_and_variants()
     {

@@ -5,9 +5,7 @@ using Xunit;
 
 public class LevelFlowTests : GameSceneTest
 {
-    // J15: LevelManager loads "Data/Levels/i" under SceneRoot, injected, and shows "label + level"; restart reloads;
-    // next stops at 30; the level's nodes hide the buttons (CQHideSrtTipBtn) and go back (CQBackMenu); ForceWinScript
-    // wins; the select panel shows no ad at launch, an interstitial mid-round and a full-screen ad after a round.
+    // J15: levels load under SceneRoot with "label + level"; restart, next to 30, level nodes, ForceWinScript; ads by round.
     [Fact]
     public void Levels_load_under_the_scene_root_and_the_ads_follow_the_round()
     {
@@ -54,9 +52,7 @@ public class LevelFlowTests : GameSceneTest
         Assert.Equal("showFullScreenVedioAd", calls.Last());
     }
 
-    // J17: ShowSceneAction opens the select page of its level: the star group by count with the saved stars lit,
-    // the localized title and the load button's level, whose LoadLevelSceneAction (J15) enters the level, hides the
-    // page and records the visit.
+    // J17: ShowSceneAction fills the select page (stars, title); its LoadLevelSceneAction (J15) enters the level.
     [Fact]
     public void Show_scene_fills_the_select_page_and_its_button_enters_the_level()
     {
@@ -98,8 +94,7 @@ public class LevelFlowTests : GameSceneTest
         Assert.Equal(0, CQ.LoadGameData("LevelNewCheck8", 1));
     }
 
-    // J21: a level's InitLevelDataManager writes the banner "第几关" with the level number and hides the level's
-    // text; leaving level 5 asks for a rating unless that is done; InitTeachLevelDataManager writes the same banner.
+    // J21: the level banner shows the number; leaving level 5 asks for a rating unless that is done.
     [Fact]
     public void Level_banner_shows_the_number_and_leaving_level_5_asks_for_a_rating()
     {

@@ -12,8 +12,7 @@ public class MessageTests : GameSceneTest
     void QueueAfter() => ProjectContext.Container.Resolve<CommandHandler>()
         .ExecuteCommand(Observable.ReturnUnit().Do(_ => after++), CommandHandler.ExecuteType.AddToQueue);
 
-    // J07: a two-choice message shows its texts, a button runs its action, hides the dialog and ends the
-    // command; a message sent while the dialog shows errors and leaves the shown one alone.
+    // J07: the texts shown, a button runs its action and ends the command; a second message errors.
     [Fact]
     public void Two_choice_message_ends_its_command_on_a_choice()
     {
@@ -51,8 +50,7 @@ public class MessageTests : GameSceneTest
         Assert.Equal("B", chosen);
     }
 
-    // J08: an image message shows its text and sprite, a click runs ClickAction, hides the dialog and
-    // ends the command; once the dialog is destroyed a message errors and the queue moves on.
+    // J08: text and sprite shown, a click ends the command; without a dialog a message errors and the queue moves on.
     [Fact]
     public void Image_message_ends_on_click_and_errors_without_a_dialog()
     {

@@ -86,8 +86,7 @@ public class MiniGameTests : GameSceneTest
         Assert.True(night.mengBan.activeSelf);
     }
 
-    // J43: the tail grows on four enables, then shows its click; the bar fills to afterthing; the counter reads n/6 to
-    // its endThing; the random activator picks one in three.
+    // J43: tail, progress bar and counter act on their last enable; the random activator picks one in three.
     [Fact]
     public void Counters_act_on_their_last_enable()
     {

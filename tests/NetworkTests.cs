@@ -1,5 +1,3 @@
-// J06 network time, J09 the game-server client, J10 the ad manager's start, against the stand-ins of
-// stubs/GameServer on free ports of this machine (the time sources: the one EngineTest starts, or none).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,8 +17,7 @@ public class NetworkTests : EngineTest
 {
     static readonly string ShippedData = Path.Combine(AppContext.BaseDirectory, "GameServerData.json");
 
-    // ClientController's state outlives a run of the engine: each test starts and ends with no request or
-    // connection attempt still going or queued (the attempt with no server gives up only after the request has).
+    // ClientController's state outlives a run of the engine: each test starts and ends with the client idle.
     static object Client(string name) => typeof(ClientController).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
     static bool ClientIdle() => !(bool)Client("requesting") && !(bool)Client("startConnect") && ((ICollection)Client("RequestLine")).Count == 0;
 
@@ -41,7 +38,7 @@ public class NetworkTests : EngineTest
     static void Ask(string name, Action<MySocketResponse> ok, Action fail, Action noConnection = null) =>
         ClientController.SendRequest(new MySocketRequest { REQUEST_ID = 8, REQUEST_CONTENT = JsonConvert.SerializeObject(new MessageRequestFormat { REQUEST_CONTENT = name }) }, fail, ok, noConnection);
 
-    // J06: the time comes from the first source's Date header, else from the backup's milliseconds.
+    // J06: the time from the first source's Date header, else from the backup.
     [Theory, InlineData(true), InlineData(false)]
     public void Time_from_the_first_source_else_the_backup(bool firstUp)
     {
@@ -53,7 +50,7 @@ public class NetworkTests : EngineTest
         Assert.InRange((DateTime)Field(handler, "GameStartTime"), before, DateTime.Now.AddSeconds(1));
     }
 
-    // J06: both sources failing give the two-choice message; Retry checks again, Quit quits.
+    // J06: both sources failing ask to retry or quit.
     [Fact]
     public void Both_sources_failing_ask_to_retry_or_quit()
     {
@@ -77,8 +74,7 @@ public class NetworkTests : EngineTest
         Assert.True(EngineHost.IsQuitting);
     }
 
-    // J09: signed requests go to the server one at a time and verified replies come back in turn; when the
-    // client's key is not the one the server made, the reply fails verification and goes to onRequestFail.
+    // J09: signed requests sent in turn, verified replies back; a reply failing verification goes to onRequestFail.
     [Fact]
     public void Requests_are_signed_sent_in_turn_and_replies_verified()
     {
@@ -107,9 +103,7 @@ public class NetworkTests : EngineTest
         Assert.Equal("connection", got);
     }
 
-    // J10: Awake takes the ad weights from the server into the weight and counter maps and the "AdProb"
-    // cache, then cross-promotion keeps the server's settings; when the server knows neither, the cached
-    // weights are used and no cross-promotion settings are kept.
+    // J10: ad weights from the server into the maps and the "AdProb" cache, and cross-promotion; else the cache.
     [Theory, InlineData(true), InlineData(false)]
     public void Ad_weights_from_the_server_else_the_cache(bool known)
     {

@@ -6,8 +6,7 @@ using Xunit;
 
 public class ObjectActionTests : GameSceneTest
 {
-    // J29: a node runs its object actions at once and ends after the slowest (the timed show, in ms); a second
-    // run takes each switch's other branch.
+    // J29: a node's object actions run at once, the node ends after the slowest; a second run takes the other branches.
     [Fact]
     public void Node_runs_object_actions_and_ends_after_the_timed_ones()
     {

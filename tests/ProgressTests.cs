@@ -14,9 +14,7 @@ public class ProgressTests : GameSceneTest
 
     bool Playing(int clip) => Sound.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip == Sound.acs[clip]);
 
-    // J18: CQLevelUnLock on enable: a first run saves progress 0; levels up to the progress are open (all stars, or the
-    // new mark first), the next one open, later ones grey and locked; the end level opens only as the next one, with
-    // level 25's image; progress 25 opens every level.
+    // J18: CQLevelUnLock on enable: locked, open, cleared (all stars), new; level 25 with its image; 25 opens all.
     [Fact]
     public void Level_buttons_show_locked_open_cleared_and_new()
     {
@@ -68,9 +66,7 @@ public class ProgressTests : GameSceneTest
         Assert.True(Enumerable.Range(0, 4).All(i => Button(first, i).raycastTarget && Mark(first, i, 2) && !Mark(first, i, 3)));
     }
 
-    // J19: CQWin plays the win sound, saves ending and star, hides the bar and shows the win screen; the first clear
-    // from a fresh save opens 2-4, a later first clear the next level (marked new), a replay nothing; at 23, level 25
-    // waits for all stars; while CQDuSeDieOrWin holds, the win waits and comes once released.
+    // J19: CQWin: sound, ending and star saved, win screen; first clear unlocks (0 -> 3, +1, 24 only with all stars); held.
     [Fact]
     public void Win_saves_the_star_and_the_first_clear_unlocks()
     {
@@ -115,8 +111,7 @@ public class ProgressTests : GameSceneTest
         Assert.Equal(1, CQ.LoadGameData("LevelNewCheck25"));
     }
 
-    // J20: CQDie plays the fail sound, saves ending and star, marks level 25 new, hides the bar and fades the die
-    // screen in; at 23 with all stars it opens 24; CQduseNode holds the node after it while CQDuSeDieOrWin holds.
+    // J20: CQDie: sound, ending saved, die screen fades in; at 23 with all stars 24 opens; CQduseNode waits behind a hold.
     [Fact]
     public void Die_saves_the_star_and_waits_behind_a_hold()
     {

@@ -4,8 +4,7 @@ using Xunit;
 
 public class SlipTests : GameSceneTest
 {
-    // J22: the win or death panel shows the look-ad button only when Tips/{level} exists; the button
-    // opens the tip panel.
+    // J22: the look-ad button shows only when Tips/{level} exists; it opens the tip panel.
     [Fact]
     public void Look_ad_button_shows_only_for_a_level_with_tips()
     {

@@ -5,9 +5,7 @@ using Xunit;
 
 public class TipPanelTests : GameSceneTest
 {
-    // J23: TipNotFound without a TipInfo; with one, the tip under its lock and the strategy label "获得攻略"; the
-    // strategy asks for the tip first; with no video an alert; the tip, then the strategy, bought with reward videos
-    // (the label then "查看攻略"); closing shows an interstitial unless the tip was watched.
+    // J23: TipNotFound; tip and strategy under their locks, bought with reward videos, else prompt or alert; closing ads.
     [Fact]
     public void Tip_and_strategy_are_bought_with_reward_videos()
     {
