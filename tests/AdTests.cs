@@ -1,9 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class AdTests : GameSceneTest
 {
@@ -17,20 +12,20 @@ public class AdTests : GameSceneTest
     {
         var cam = Go("SystemCam", null, typeof(Camera));
         cam.tag = "MainCamera";
-        refs = Go("References", null).AddComponent<GameSceneReferenceHandler>();
-        Set(refs, "startPanel", startPanel = Go("StartPanel", null));
-        Set(refs, "successPanel", successPanel = Go("SuccessPanel", null));
-        Set(refs, "failPanel", failPanel = Go("FailPanel", null));
-        Set(refs, "settingPanel", settingPanel = Go("SettingPanel", null));
+        refs = Go("References").AddComponent<GameSceneReferenceHandler>();
+        Set(refs, "startPanel", startPanel = Go("StartPanel"));
+        Set(refs, "successPanel", successPanel = Go("SuccessPanel"));
+        Set(refs, "failPanel", failPanel = Go("FailPanel"));
+        Set(refs, "settingPanel", settingPanel = Go("SettingPanel"));
         Set(refs, "tipButtonOnLevelFail", failTip = Go("TipBtn", failPanel.transform, typeof(Button)).GetComponent<Button>());
         Set(refs, "systemCam", cam.GetComponent<Camera>());
         Set(refs, "banner", Go("Banner", null, typeof(RectTransform)).GetComponent<RectTransform>());
-        refs.testObj = Go("BannerAnchor", null);
+        refs.testObj = Go("BannerAnchor");
         refs.testObj.transform.position = new Vector3(0, -2.1875f, 0);
-        mgr = Go("GameSceneMgr", null).AddComponent<GameSceneMgr>();
-        mgr.startObj = Go("Start", null);
+        mgr = Go("GameSceneMgr").AddComponent<GameSceneMgr>();
+        mgr.startObj = Go("Start");
         mgr.startObj.SetActive(false);
-        mgr.alertObj = Go("Alert", null);
+        mgr.alertObj = Go("Alert");
     });
 
     // J11: ad calls reach the activity; a tip's reward video runs the reward; banner on the start panel's first close; GameSceneMgr.

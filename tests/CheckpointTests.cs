@@ -1,7 +1,4 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
-using Xunit;
 
 public class CheckpointTests : GameSceneTest
 {
@@ -99,7 +96,7 @@ public class CheckpointTests : GameSceneTest
                 return r;
             }
             door = Recorder<ActivationRecorder>("door", "SceneRoot", Id("door"), false);
-            door.PairGos = new[] { pair = new GameObject("pair") };
+            door.PairGos = new[] { pair = Go("pair") };
             door.AdverseGos = new[] { adverse = Marker("adverse") };
             box = Recorder<ActivationRecorder>("box", "FeatureRoot", Id("box", 1), true);
             lamp = Recorder<ActivationRecorderWithCheckpoint>("lamp", "UIRoot", null, false);

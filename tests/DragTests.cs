@@ -1,7 +1,4 @@
-using System.Linq;
-using UnityEngine;
 using UnityEngine.EventSystems;
-using Xunit;
 
 public class DragTests : GameSceneTest
 {
@@ -88,7 +85,7 @@ public class DragTests : GameSceneTest
             Make<Camera>("MainCamera").gameObject.tag = "MainCamera";
             (mover = Make<moveItem>("Handle")).item = Make<Transform>("Item");
             mover.item.position = new Vector3(0, 0, 5);
-            (clicker = Make<GameMouseClick>("Clicker")).clickgo = new GameObject("Spark");
+            (clicker = Make<GameMouseClick>("Clicker")).clickgo = Go("Spark");
             clicker.transform.position = new Vector3(0, 0, 2);
         });
         PointAt(new Vector3(1.5f, -2, 0));

@@ -1,7 +1,4 @@
 using System.IO;
-using System.Linq;
-using UnityEngine;
-using Xunit;
 
 public class EasySave2Tests : EngineTest
 {

@@ -1,8 +1,4 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class FlowActionTests : GameSceneTest
 {
@@ -24,7 +20,7 @@ public class FlowActionTests : GameSceneTest
         NodeController ifElse = null, onOff = null, timer = null;
         LoadGameScene(() =>
         {
-            target = new GameObject("Door");
+            target = Go("Door");
             ifElse = Node<CQIFELSE>("IfElse", a => (a.target, a.ifFinish, a.elseFinish) = (target, Logger("open"), Logger("shut")));
             onOff = Node<CQONOFF>("Switch", a => (a.onAfterFinish, a.offAfterFinish) = (Logger("on"), Logger("off")));
             timer = Node<CqTimeAction>("Timer", a => (a.time, a.ActionAfterFinish) = (0.5f, Logger("ring")));
@@ -66,8 +62,8 @@ public class FlowActionTests : GameSceneTest
         GameObject closeUp;
         using (EngineHost.Defer())
         {
-            closeUp = new GameObject("CloseUp");
-            var bubble = new GameObject("Bubble");
+            closeUp = Go("CloseUp");
+            var bubble = Go("Bubble");
             bubble.SetActive(false);
             var afterTalk = Node<ActivationAction>("AfterTalk", a => a.ActivateGos.Add(bubble));
             var talk = Node<ShowTalkAction>("Talk", a => (a.talk, a.Callback) = (ScriptableObject.CreateInstance<TalkInfoBase>(), afterTalk));

@@ -1,6 +1,3 @@
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class FollowerTests : GameSceneTest
 {
@@ -9,7 +6,7 @@ public class FollowerTests : GameSceneTest
         var t = root.transform;
         foreach (var i in path)
         {
-            while (t.childCount <= i) new GameObject("_").transform.SetParent(t, false);
+            while (t.childCount <= i) Go("_").transform.SetParent(t, false);
             t = t.GetChild(i);
         }
         return t.gameObject;
@@ -26,7 +23,7 @@ public class FollowerTests : GameSceneTest
         GameObject toggle = null, sceneTarget = null, fix = null;
         LoadScene(() =>
         {
-            var target = new GameObject("Body").transform;
+            var target = Go("Body").transform;
             target.localScale = new Vector3(2, 1, 1);
             follower = new GameObject("Base", typeof(SpriteRenderer)).AddComponent<Xiajierxiedde>();
             follower.target = target;
@@ -38,11 +35,11 @@ public class FollowerTests : GameSceneTest
             text = new GameObject("Label", typeof(Text)).GetComponent<Text>();
             text.gameObject.AddComponent<TextSetHHHHH>();
 
-            toggle = At(new GameObject("UICanvas"), 1, 1, 4, 7);
+            toggle = At(Go("UICanvas"), 1, 1, 4, 7);
             toggle.AddComponent<ActivationAction>();
             toggle.SetActive(false);
-            sceneTarget = At(new GameObject("SceneCanvas"), 1, 0, 1, 1, 0);
-            fix = new GameObject("Fix");
+            sceneTarget = At(Go("SceneCanvas"), 1, 0, 1, 1, 0);
+            fix = Go("Fix");
             fix.SetActive(false);
             fix.AddComponent<GengGaiUI>();
         });

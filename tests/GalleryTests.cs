@@ -1,8 +1,5 @@
 // The item and ending galleries, built as the scene holds them: the slot template is the grid's first
 // child, the detail and hint cards hold their arrows at children 3 and 4 and the look-ad button at 5.
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class GalleryTests : GameSceneTest
 {
@@ -50,12 +47,12 @@ public class GalleryTests : GameSceneTest
         ItemPanelManager items = null;
         EndPanelManager ends = null;
         NodeController unlockItem = null, unlockEnd = null;
+        StartAds();
         LoadGameScene(() =>
         {
             var cq = Object.FindObjectOfType<CQ>();
             (cq.items, cq.ends, cq.itemts, cq.endts) = (sprites, sprites, new TextAsset("2\n0\n1"), new TextAsset("1\n2\n0"));
-            new GameObject("Advertisment").AddComponent<AdvertismentManager>();
-            cni = new GameObject("NewMark").AddComponent<CQCheckNewItem>();
+            cni = Go("NewMark").AddComponent<CQCheckNewItem>();
             (cni.saveKey1, cni.saveKey2, cni.saveKey3, cni.saveKey4, cni.count) = ("itemislock", "newItemislock", "endislock", "newendislock", 2);
             cni.lockGo = Go("Dot", cni.transform);
             items = Gallery<ItemPanelManager>("Items", cni);

@@ -1,14 +1,9 @@
 // The game scene as the game holds it, built in code, on the started project; levels are prefabs put in as
 // "Data/Levels/i". No test may leave an exception logged.
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
-using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using UnityEngine.UI;
-using Xunit;
 using Zenject;
 
 public abstract class GameSceneTest : EngineTest
@@ -35,7 +30,7 @@ public abstract class GameSceneTest : EngineTest
     /// <summary>The ad manager, kept across loads, once its weights request has failed and fallen back.</summary>
     protected void StartAds()
     {
-        Ads = new GameObject("AdvertismentManager").AddComponent<AdvertismentManager>();
+        Ads = Go("AdvertismentManager").AddComponent<AdvertismentManager>();
         var counters = typeof(AdvertismentManager).GetField("adCounterDic", BindingFlags.Instance | BindingFlags.NonPublic);
         Assert.True(EngineHost.StepUntil(() => counters.GetValue(Ads) != null, 15));
     }

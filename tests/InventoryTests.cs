@@ -1,5 +1,3 @@
-using UnityEngine;
-using Xunit;
 
 public class InventoryTests : GameSceneTest
 {
@@ -15,7 +13,7 @@ public class InventoryTests : GameSceneTest
         NodeController getKey = null, getMap = null, dropKey = null, dropMap = null, keyInFocus = null, anyInFocus = null;
         LoadGameScene(() =>
         {
-            picture = new GameObject("KeyPicture");
+            picture = Go("KeyPicture");
             getKey = Node<GetItemAction>("GetKey", a => (a.item, a.getItemImage) = (key, picture.transform));
             getMap = Node<GetItemAction>("GetMap", a => a.item = map);
             dropKey = Node<DeleteItemAction>("DropKey", a => a.items = new ItemInfoBase[] { key });

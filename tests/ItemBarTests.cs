@@ -1,6 +1,3 @@
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class ItemBarTests : GameSceneTest
 {

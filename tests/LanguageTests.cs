@@ -1,7 +1,4 @@
 using TMPro;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 using static GameLanguageManager.SupportedLanguage;
 
 public class LanguageTests : GameSceneTest

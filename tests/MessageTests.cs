@@ -1,7 +1,4 @@
 using UniRx;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 using Zenject;
 
 public class MessageTests : GameSceneTest

@@ -1,7 +1,3 @@
-using System.Linq;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class MiniGameTests : GameSceneTest
 {
@@ -19,7 +15,7 @@ public class MiniGameTests : GameSceneTest
         LoadScene(() =>
         {
             game = Make<YwqzGame>("Ywqz");
-            (game.sl, game.target, game.g1) = (Make<Slider>("Bar"), Marker("Target"), new GameObject("Idle"));
+            (game.sl, game.target, game.g1) = (Make<Slider>("Bar"), Marker("Target"), Go("Idle"));
             (game.g2, game.g3, game.g4, game.g5, game.nextgo) = (Marker("Tap"), Marker("Tired"), Marker("Ready"), Marker("Done"), Marker("Next"));
         });
         EngineHost.Step();
@@ -64,7 +60,7 @@ public class MiniGameTests : GameSceneTest
             clock.ZhiZhen = Make<RectTransform>("Hand");
             (clock.TianKong, clock.Yun1, clock.Yun2, clock.YuanJing) = (Make<Image>("Sky"), Make<Image>("Cloud1"), Make<Image>("Cloud2"), Make<Image>("Far"));
             (clock.WanShang_TianKong, clock.WanShang_Yun1, clock.WanShang_Yun2, clock.WanShang_YuanJing) = (sprites[0], sprites[1], sprites[2], sprites[3]);
-            (clock.MuQin, clock.ClickMom, clock.ClickDoorLose, clock.Chairs, clock.Armrest) = (new GameObject("Mom"), new GameObject("ClickMom"), new GameObject("ClickDoor"), new GameObject("Chairs"), new GameObject("Armrest"));
+            (clock.MuQin, clock.ClickMom, clock.ClickDoorLose, clock.Chairs, clock.Armrest) = (Go("Mom"), Go("ClickMom"), Go("ClickDoor"), Go("Chairs"), Go("Armrest"));
             (clock.DianMen, clock.DengLong, clock.Mengban) = (Marker("Door"), Marker("Lantern"), Marker("Mask"));
             night = Marker("Night").AddComponent<ChangeToNight>();
             (night.beiJing, night.yuanJing, night.yun1, night.yun2) = (clock.TianKong, clock.YuanJing, clock.Yun1, clock.Yun2);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -8,9 +7,6 @@ using GameServerStandIn;
 using MyServerClient;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 using Zenject;
 
 public class NetworkTests : EngineTest

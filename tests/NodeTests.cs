@@ -1,9 +1,5 @@
 using System;
-using System.Collections.Generic;
 using TMPro;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class NodeTests : GameSceneTest
 {
@@ -91,7 +87,7 @@ public class NodeTests : GameSceneTest
         StartProject();
         Checkpoint done = Cp("done"), open = Cp("open", 2);
         done.Check(1);
-        GameObject parent = Marker("parent"), on = new GameObject("on"), off = Marker("off");
+        GameObject parent = Marker("parent"), on = Go("on"), off = Marker("off");
         on.transform.SetParent(parent.transform);
         var act = Node<ActivationCheck>("act", k => { k.ActiveGo = new List<GameObject> { on }; k.InactiveGo = new List<GameObject> { off }; });
         Assert.True(act.IsComplete);

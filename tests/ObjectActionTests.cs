@@ -1,8 +1,4 @@
-using System.Collections.Generic;
 using TMPro;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class ObjectActionTests : GameSceneTest
 {
@@ -19,7 +15,7 @@ public class ObjectActionTests : GameSceneTest
         {
             (ani, img, target, text, tmp) = (Make<Animator>("A"), Make<Image>("I"), Make<Transform>("T"), Make<Text>("X"), Make<TMP_Text>("P"));
             text.text = tmp.text = "123";
-            (shown, hidden) = (new GameObject("Shown"), new GameObject("Hidden"));
+            (shown, hidden) = (Go("Shown"), Go("Hidden"));
             shown.SetActive(false);
             var go = (node = Counter("Node", () => invoked++)).gameObject;
             (hide = go.AddComponent<CQHideComponet>()).hideAni = new[] { ani };
@@ -66,7 +62,7 @@ public class ObjectActionTests : GameSceneTest
             unlockNode = Make<NodeController>("Unlock");
             unlockNode.gameObject.AddComponent<DisableMenuClickEvent>().EnableOrDisable = true;
             unlockNode.gameObject.AddComponent<CqConOn>();
-            Make<RemoveAdsAction>("RemoveAds").AdsTrControl = (ads = new GameObject("NoAds")).transform;
+            Make<RemoveAdsAction>("RemoveAds").AdsTrControl = (ads = Go("NoAds")).transform;
         });
         EngineHost.Steps(30);
         Assert.False(ads.activeSelf);

@@ -1,6 +1,3 @@
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 using Zenject;
 
 public class ScenePagerTests : GameSceneTest
@@ -57,7 +54,7 @@ public class SelectPagerTests : GameSceneTest
             pager = Make<PageHuaDong>("Pages", Gsm.selectPanel.transform);
             (pager.pageSize, pager.l) = (3, 100);
             for (int i = 0; i < 3; i++) (pages[i] = Make<CanvasGroup>("Page" + i, pager.transform)).gameObject.SetActive(i == 0);
-            (pager.LeftArrow, pager.RightArrow) = (new GameObject("Left"), new GameObject("Right"));
+            (pager.LeftArrow, pager.RightArrow) = (Go("Left"), Go("Right"));
             pager.IndexGameObject = spots = Make<Transform>("Spots");
             for (int i = 0; i < 4; i++) Make<Transform>("Spot" + i, spots).localPosition = new Vector3(i * 10, 0, 0);
             pager.indexGameObjectType = PageHuaDong.IndexGameObjectType.Spot;

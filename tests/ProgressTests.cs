@@ -1,7 +1,3 @@
-using System.Linq;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class ProgressTests : GameSceneTest
 {
@@ -18,7 +14,7 @@ public class ProgressTests : GameSceneTest
     [Fact]
     public void Level_buttons_show_locked_open_cleared_and_new()
     {
-        new GameObject("CQ").AddComponent<CQ>();
+        Go("CQ").AddComponent<CQ>();
         var image25 = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
         CQLevelUnLock Group(int start, int end)
         {

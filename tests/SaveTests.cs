@@ -1,7 +1,4 @@
-using System.Collections.Generic;
 using System.IO;
-using UnityEngine;
-using Xunit;
 
 public class SaveTests : GameSceneTest
 {

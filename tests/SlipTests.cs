@@ -1,6 +1,3 @@
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class SlipTests : GameSceneTest
 {
@@ -12,7 +9,7 @@ public class SlipTests : GameSceneTest
         CQWinOrDiePanel panel = null;
         LoadGameScene(() =>
         {
-            panel = new GameObject("WinOrDiePanel").AddComponent<CQWinOrDiePanel>();
+            panel = Go("WinOrDiePanel").AddComponent<CQWinOrDiePanel>();
             (panel.LookADButton, panel.TipPanel) = (Go("LookAD", panel.transform), Go("TipPanel", panel.transform));
             panel.gameObject.SetActive(false);
         });
@@ -50,8 +47,8 @@ public class SlipTests : GameSceneTest
         LoadGameScene(() =>
         {
             button = Make<UnLockAllLevel>("UnlockAll");
-            button.SelectRoot = Select;
-            var group = Make<CQLevelUnLock>("Levels23to24", Select.transform);
+            button.SelectRoot = Go("SelectRoot");
+            var group = Make<CQLevelUnLock>("Levels23to24", button.SelectRoot.transform);
             (group.start, group.end, group.endLevel, levels) = (23, 24, 25, group.transform);
             foreach (var level in new[] { "23", "24" })
             {
@@ -76,11 +73,8 @@ public class SlipTests : GameSceneTest
     {
         MainActivity.Current = new MainActivity();
         NodeController node = null;
-        LoadGameScene(() =>
-        {
-            new GameObject("Advertisment").AddComponent<AdvertismentManager>();
-            node = Node<ADTestShower>("ShowAd");
-        });
+        StartAds();
+        LoadGameScene(() => node = Node<ADTestShower>("ShowAd"));
         Run(node);
         Assert.Contains("showInterAD", MainActivity.Current.Calls);
         Assert.False(node.IsActing);

@@ -1,5 +1,3 @@
-using UnityEngine;
-using Xunit;
 
 public class SoundTests : GameSceneTest
 {

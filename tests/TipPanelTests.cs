@@ -1,7 +1,3 @@
-using System.Linq;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class TipPanelTests : GameSceneTest
 {
@@ -14,27 +10,23 @@ public class TipPanelTests : GameSceneTest
         StartAds();
         LoadGameScene(() =>
         {
-            var mgr = Go("GameSceneMgr", null).AddComponent<GameSceneMgr>();
-            mgr.startObj = Go("Start", null);
-            mgr.alertObj = alert = Go("Alert", null);
-            var panel = Go("TipPanel", null);
-            panel.SetActive(false);
-            tips = panel.AddComponent<CQTipPanelManager>();
-            tips.root = Go("Root", panel.transform);
-            var tip = Go("tip", tips.root.transform);
-            Go("Text", tip.transform, typeof(Text));
-            Go("Lock", tip.transform);
-            Go("Frame", tips.root.transform);
-            var strategy = Go("strategy", tips.root.transform);
-            Go("Icon", strategy.transform);
-            var button = Go("Button", strategy.transform);
-            Go("Lock", button.transform);
-            Go("Label", button.transform, typeof(Text)).AddComponent<MultiLanguageTextController>();
-            Go("TipNotFound", panel.transform);
-            Go("PromptPanel", panel.transform).SetActive(false);
-            tips.StrategyPanel = Go("Strategy", panel.transform);
-            Go("tipText", tips.StrategyPanel.transform, typeof(Text));
-            Go("tipImage", Go("Frame", tips.StrategyPanel.transform).transform, typeof(Image));
+            var mgr = Make<GameSceneMgr>("GameSceneMgr");
+            (mgr.startObj, mgr.alertObj) = (Go("Start"), alert = Go("Alert"));
+            tips = Marker("TipPanel").AddComponent<CQTipPanelManager>();
+            var root = (tips.root = Go("Root", tips.transform)).transform;
+            Make<Text>("Text", Go("tip", root).transform);
+            Go("Lock", root.Find("tip"));
+            Go("Frame", root);
+            var strategy = Go("strategy", root).transform;
+            Go("Icon", strategy);
+            var button = Go("Button", strategy).transform;
+            Go("Lock", button);
+            Make<Text>("Label", button).gameObject.AddComponent<MultiLanguageTextController>();
+            Go("TipNotFound", tips.transform);
+            Marker("PromptPanel").transform.SetParent(tips.transform);
+            tips.StrategyPanel = Go("Strategy", tips.transform);
+            Make<Text>("tipText", tips.StrategyPanel.transform);
+            Make<Image>("tipImage", Make<Transform>("Frame", tips.StrategyPanel.transform));
         });
         AddLevel(2, l => { });
         Lm.LoadLevel(2);

@@ -1,6 +1,4 @@
 using DG.Tweening;
-using UnityEngine;
-using Xunit;
 using Mode = PlayDoTweenAnimationAction.Type;
 
 public class TweenActionTests : GameSceneTest
@@ -14,7 +12,7 @@ public class TweenActionTests : GameSceneTest
         DOTweenAnimation slow = null, fast = null;
         LoadGameScene(() =>
         {
-            var go = new GameObject("Door");
+            var go = Go("Door");
             (slow = go.AddComponent<DOTweenAnimation>()).delay = 0.1f;
             slow.duration = 0.3f;
             (fast = go.AddComponent<DOTweenAnimation>()).duration = 0.05f;
