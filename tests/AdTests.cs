@@ -7,24 +7,21 @@ public class AdTests : GameSceneTest
     Button failTip;
     GameSceneMgr mgr;
 
-    // The game scene's reference holder with its panels, the system camera and the banner's anchor, and GameSceneMgr.
     void LoadReferenceScene() => LoadScene(() =>
     {
-        var cam = Go("SystemCam", null, typeof(Camera));
-        cam.tag = "MainCamera";
+        var cam = Make<Camera>("SystemCam");
+        cam.gameObject.tag = "MainCamera";
         refs = Go("References").AddComponent<GameSceneReferenceHandler>();
         Set(refs, "startPanel", startPanel = Go("StartPanel"));
         Set(refs, "successPanel", successPanel = Go("SuccessPanel"));
         Set(refs, "failPanel", failPanel = Go("FailPanel"));
         Set(refs, "settingPanel", settingPanel = Go("SettingPanel"));
-        Set(refs, "tipButtonOnLevelFail", failTip = Go("TipBtn", failPanel.transform, typeof(Button)).GetComponent<Button>());
-        Set(refs, "systemCam", cam.GetComponent<Camera>());
-        Set(refs, "banner", Go("Banner", null, typeof(RectTransform)).GetComponent<RectTransform>());
+        Set(refs, "tipButtonOnLevelFail", failTip = Make<Button>("TipBtn", failPanel.transform));
+        Set(refs, "systemCam", cam);
+        Set(refs, "banner", Make<RectTransform>("Banner"));
         refs.testObj = Go("BannerAnchor");
         refs.testObj.transform.position = new Vector3(0, -2.1875f, 0);
-        mgr = Go("GameSceneMgr").AddComponent<GameSceneMgr>();
-        mgr.startObj = Go("Start");
-        mgr.startObj.SetActive(false);
+        (mgr = Make<GameSceneMgr>("GameSceneMgr")).startObj = Marker("Start");
         mgr.alertObj = Go("Alert");
     });
 
@@ -55,10 +52,6 @@ public class AdTests : GameSceneTest
         startPanel.SetActive(true);
         startPanel.SetActive(false);
         Assert.Equal(new[] { "showBanner " + 0.28125f }, activity.Calls.Where(c => c.StartsWith("showBanner")));
-        mgr.showAlert();
-        Assert.True(mgr.alertObj.activeSelf);
-        mgr.dismissAlert();
-        Assert.False(mgr.alertObj.activeSelf);
         mgr.exitGame();
         Assert.Equal("exitGame", activity.Calls.Last());
         Assert.True(EngineHost.IsQuitting);

@@ -5,15 +5,12 @@ public class DragTests : GameSceneTest
     GameObject target;
     NodeController node;
 
-    /// <summary>The game scene with its scene camera, and a node that shows target once its check completes.</summary>
-    void LoadDragScene(System.Action build)
+    /// <summary>The game scene with a node that shows target once its check completes.</summary>
+    void LoadDragScene(System.Action build) => LoadGameScene(() =>
     {
-        LoadGameScene(() =>
-        {
-            node = Shows("Node", target = Marker("Target"));
-            build();
-        });
-    }
+        node = Shows("Node", target = Marker("Target"));
+        build();
+    });
 
     static void PointAt(Vector3 world) => Input.mousePosition = Object.FindObjectOfType<Camera>().WorldToScreenPoint(world);
     static PointerEventData Pointer() => new PointerEventData(EventSystem.current);

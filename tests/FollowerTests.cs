@@ -6,7 +6,7 @@ public class FollowerTests : GameSceneTest
         var t = root.transform;
         foreach (var i in path)
         {
-            while (t.childCount <= i) Go("_").transform.SetParent(t, false);
+            while (t.childCount <= i) Go("_", t);
             t = t.GetChild(i);
         }
         return t.gameObject;
@@ -25,25 +25,24 @@ public class FollowerTests : GameSceneTest
         {
             var target = Go("Body").transform;
             target.localScale = new Vector3(2, 1, 1);
-            follower = new GameObject("Base", typeof(SpriteRenderer)).AddComponent<Xiajierxiedde>();
+            follower = Go("Base", null, typeof(SpriteRenderer)).AddComponent<Xiajierxiedde>();
             follower.target = target;
             follower.transform.localPosition = new Vector3(0, -1, 4);
             huangdi = Make<RectTransform>("Emperor");
             Make<SetHuangDiPosition>("Pin").huangdi = huangdi;
-            image = new GameObject("Button", typeof(Image)).GetComponent<Image>();
+            image = Make<Image>("Button");
             image.gameObject.AddComponent<SetAlphaHitTestMinimumThreshold>().AlphaHitTestMinimumThreshold = 0.5f;
-            text = new GameObject("Label", typeof(Text)).GetComponent<Text>();
+            text = Make<Text>("Label");
             text.gameObject.AddComponent<TextSetHHHHH>();
 
             toggle = At(Go("UICanvas"), 1, 1, 4, 7);
             toggle.AddComponent<ActivationAction>();
             toggle.SetActive(false);
             sceneTarget = At(Go("SceneCanvas"), 1, 0, 1, 1, 0);
-            fix = Go("Fix");
-            fix.SetActive(false);
-            fix.AddComponent<GengGaiUI>();
+            (fix = Marker("Fix")).AddComponent<GengGaiUI>();
         });
-        Assert.False(follower.GetComponent<SpriteRenderer>().enabled);
+        var shown = follower.GetComponent<SpriteRenderer>();
+        Assert.False(shown.enabled);
         huangdi.anchoredPosition = new Vector2(30, -40);
         EngineHost.Steps(2);
         Assert.Equal(new Vector3(3.12f, -1, 4), follower.transform.localPosition);
@@ -51,9 +50,9 @@ public class FollowerTests : GameSceneTest
         Assert.Equal(Vector2.zero, huangdi.anchoredPosition);
         Assert.Equal(0.5f, image.alphaHitTestMinimumThreshold);
         Assert.Equal(("Arial", 50), (text.font.name, text.fontSize));
-        Assert.False(follower.GetComponent<SpriteRenderer>().enabled);
+        Assert.False(shown.enabled);
         EngineHost.Steps(5);
-        Assert.True(follower.GetComponent<SpriteRenderer>().enabled);
+        Assert.True(shown.enabled);
 
         var mover = Make<moveGameY>("Mover");
         mover.ui = huangdi.transform;

@@ -2,7 +2,8 @@ using TMPro;
 
 public class ObjectActionTests : GameSceneTest
 {
-    // J29: a node's object actions run at once, the node ends after the slowest; a second run takes the other branches.
+    // J29: a node's object actions (ADTestShower's interstitial too) run at once, the node ends after the slowest; a second
+    // run takes the other branches.
     [Fact]
     public void Node_runs_object_actions_and_ends_after_the_timed_ones()
     {
@@ -11,12 +12,13 @@ public class ObjectActionTests : GameSceneTest
         GameObject shown = null, hidden = null;
         CQHideComponet hide = null; CQChageUiColor color = null; CQPlayStopAni pause = null;
         int invoked = 0;
+        MainActivity.Current = new MainActivity();
+        StartAds();
         LoadGameScene(() =>
         {
             (ani, img, target, text, tmp) = (Make<Animator>("A"), Make<Image>("I"), Make<Transform>("T"), Make<Text>("X"), Make<TMP_Text>("P"));
             text.text = tmp.text = "123";
-            (shown, hidden) = (Go("Shown"), Go("Hidden"));
-            shown.SetActive(false);
+            (shown, hidden) = (Marker("Shown"), Go("Hidden"));
             var go = (node = Counter("Node", () => invoked++)).gameObject;
             (hide = go.AddComponent<CQHideComponet>()).hideAni = new[] { ani };
             var pos = go.AddComponent<CQSetPos>(); (pos.target, pos.pos) = (target, new Vector3(5, 6, 0));
@@ -26,6 +28,7 @@ public class ObjectActionTests : GameSceneTest
             var clear = go.AddComponent<ClearTextAction>(); (clear.text, clear.tmpText) = (new List<Text> { text }, new List<TMP_Text> { tmp });
             var on = go.AddComponent<TempActiveAction>(); (on.gos, on.InactiveDelay) = (new[] { shown }, 300);
             var off = go.AddComponent<TempDisableAction>(); (off.gos, off.InactiveDelay) = (new[] { hidden }, 100);
+            go.AddComponent<ADTestShower>();
         });
         var clock = System.Diagnostics.Stopwatch.StartNew();
         node.CheckCompletion();
@@ -37,6 +40,7 @@ public class ObjectActionTests : GameSceneTest
         Assert.True(EngineHost.StepUntil(() => !node.IsActing));
         Assert.InRange(clock.ElapsedMilliseconds, 295, 3000);
         Assert.True(hidden.activeSelf && !shown.activeSelf);
+        Assert.Contains("showInterAD", MainActivity.Current.Calls);
 
         img.color = Color.white;
         (color.on, pause.on, hide.hideAni, hide.showAni) = (false, true, null, new[] { ani });
@@ -56,23 +60,18 @@ public class ObjectActionTests : GameSceneTest
         LoadGameScene(() =>
         {
             (setBtn, tipBtn) = (Make<NodeController>("SetBtn"), Make<NodeController>("TipBtn"));
-            lockNode = Make<NodeController>("Lock");
-            lockNode.gameObject.AddComponent<DisableMenuClickEvent>().EnableOrDisable = false;
-            lockNode.gameObject.AddComponent<CqConOff>();
-            unlockNode = Make<NodeController>("Unlock");
-            unlockNode.gameObject.AddComponent<DisableMenuClickEvent>().EnableOrDisable = true;
-            unlockNode.gameObject.AddComponent<CqConOn>();
+            lockNode = Node("Lock", typeof(DisableMenuClickEvent), typeof(CqConOff));
+            unlockNode = Node("Unlock", typeof(DisableMenuClickEvent), typeof(CqConOn));
+            unlockNode.GetComponent<DisableMenuClickEvent>().EnableOrDisable = true;
             Make<RemoveAdsAction>("RemoveAds").AdsTrControl = (ads = Go("NoAds")).transform;
         });
         EngineHost.Steps(30);
         Assert.False(ads.activeSelf);
 
-        lockNode.CheckCompletion();
-        EngineHost.Steps(3);
+        Run(lockNode);
         MoveCon.MoveBtn(1);
         Assert.False(setBtn.enabled || tipBtn.enabled || Bag.ismove || MoveCon.nowMoveIndex != 1);
-        unlockNode.CheckCompletion();
-        EngineHost.Steps(3);
+        Run(unlockNode);
         MoveCon.MoveBtn(1);
         Assert.True(setBtn.enabled && tipBtn.enabled && Bag.ismove && MoveCon.nowMoveIndex == 2);
     }

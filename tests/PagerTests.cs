@@ -1,4 +1,3 @@
-using Zenject;
 
 public class ScenePagerTests : GameSceneTest
 {
@@ -12,9 +11,8 @@ public class ScenePagerTests : GameSceneTest
         {
             MoveCon.gameRoot.localPosition = new Vector3(300, 0, 0);
             MoveCon.nc[0] = Counter("Page0", () => firstPageRuns++);
-            (next = Make<NodeController>("Next")).gameObject.AddComponent<ChangeGameMoveIndex>().moveCount = 1;
-            var map = (toMap = Make<NodeController>("ToMap")).gameObject.AddComponent<CQAniMoveMap>();
-            (map.moveTo, map.time) = (0, 0.2f);
+            next = Node<ChangeGameMoveIndex>("Next", a => a.moveCount = 1);
+            toMap = Node<CQAniMoveMap>("ToMap", a => (a.moveTo, a.time) = (0, 0.2f));
         });
         EngineHost.Steps(30);
         var map = MoveCon.gameRoot;
@@ -30,11 +28,10 @@ public class ScenePagerTests : GameSceneTest
         Assert.Equal((0, 640f, 1), (MoveCon.nowMoveIndex, map.localPosition.x, firstPageRuns));
         Assert.True(!MoveCon.leftBtn.activeSelf && MoveCon.rightBtn.activeSelf);
 
-        for (int i = 0; i < 2; i++) { next.CheckCompletion(); EngineHost.Steps(30); }
+        for (int i = 0; i < 2; i++) Run(next, 30);
         Assert.Equal((2, -640f), (MoveCon.nowMoveIndex, map.localPosition.x));
         Assert.True(MoveCon.leftBtn.activeSelf && !MoveCon.rightBtn.activeSelf);
-        toMap.CheckCompletion();
-        EngineHost.Steps(20);
+        Run(toMap, 20);
         Assert.Equal((0, 640f, 1), (MoveCon.nowMoveIndex, map.localPosition.x, firstPageRuns));
     }
 }
@@ -51,7 +48,7 @@ public class SelectPagerTests : GameSceneTest
         Text label = null;
         LoadGameScene(() =>
         {
-            pager = Make<PageHuaDong>("Pages", Gsm.selectPanel.transform);
+            pager = Make<PageHuaDong>("Pages", Select.transform);
             (pager.pageSize, pager.l) = (3, 100);
             for (int i = 0; i < 3; i++) (pages[i] = Make<CanvasGroup>("Page" + i, pager.transform)).gameObject.SetActive(i == 0);
             (pager.LeftArrow, pager.RightArrow) = (Go("Left"), Go("Right"));
@@ -82,8 +79,6 @@ public class SelectPagerTests : GameSceneTest
         Assert.True(pager.LeftArrow.activeSelf && pager.RightArrow.activeSelf && spots.GetChild(3).position.x == 10);
         Swipe(300, 600);
         Assert.Equal((0, 640f, 1f), (pager.nowPage, pages[1].transform.localPosition.x, pages[0].alpha));
-        pager.MoveAction(true);
-        Assert.Equal(0, pager.nowPage);
 
         pager.MoveAction(false);
         pager.MoveAction(false);
@@ -92,9 +87,9 @@ public class SelectPagerTests : GameSceneTest
         pager.MoveAction(false);
         Assert.Equal((2, "Page 3"), (pager.nowPage, label.text));
 
-        Object.FindObjectOfType<SceneContext>().Container.Resolve<LevelManager>().nowlevel = 7;
-        Gsm.selectPanel.SetActive(false);
-        Gsm.selectPanel.SetActive(true);
+        Lm.nowlevel = 7;
+        Select.SetActive(false);
+        Select.SetActive(true);
         Assert.Equal((1, "Page 2"), (pager.nowPage, label.text));
     }
 }

@@ -10,7 +10,7 @@ public class ProgressTests : GameSceneTest
 
     bool Playing(int clip) => Sound.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip == Sound.acs[clip]);
 
-    // J18: CQLevelUnLock on enable: locked, open, cleared (all stars), new; level 25 with its image; 25 opens all.
+    // J18: CQLevelUnLock on enable: locked, open, cleared (all stars), new; unlock-all opens 25 with its image.
     [Fact]
     public void Level_buttons_show_locked_open_cleared_and_new()
     {
@@ -18,8 +18,7 @@ public class ProgressTests : GameSceneTest
         var image25 = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
         CQLevelUnLock Group(int start, int end)
         {
-            var g = new GameObject("Levels" + start);
-            g.SetActive(false);
+            var g = Marker("Levels" + start);
             for (int i = start; i <= end; i++)
             {
                 var button = Go("Level" + i, g.transform, typeof(Image));
@@ -51,9 +50,10 @@ public class ProgressTests : GameSceneTest
         Assert.True(Button(first, 2).raycastTarget);
         Assert.Equal(new Color(0.7f, 0.7f, 0.7f, 1), Button(first, 3).color);
 
-        CQ.SaveGameDic("nowlockLevel", 24);
-        last.gameObject.SetActive(true);
-        Assert.True(Button(last, 4).raycastTarget);
+        var unlockAll = Go("UnlockAll").AddComponent<UnLockAllLevel>();
+        unlockAll.SelectRoot = last.gameObject;
+        unlockAll.OnLockAllLevel();
+        Assert.True(Button(last, 3).raycastTarget && !Mark(last, 3, 1) && Button(last, 4).raycastTarget);
         Assert.Same(image25, Button(last, 4).sprite);
 
         CQ.SaveGameDic("nowlockLevel", 25);

@@ -1,16 +1,17 @@
 
 public class SoundTests : GameSceneTest
 {
-    // J14: looping music, AudioChanger, PlaySoundAction; finished sources reused; EffectSoundVolume; fading stop.
+    // J14: looping music, AudioChanger, PlaySoundAction; sources reused; EffectSoundVolume; fading stop; CQPlayAudioClip.
     [Fact]
     public void Music_effects_pool_volume_and_fading_stop()
     {
         AudioClip music = Clip("music", 3), click = Clip("click");
-        NodeController node = null;
+        NodeController node = null, door = null;
         LoadGameScene(() =>
         {
             (Sound.StartBackgroundMusicAudioClip, Sound.acs) = (music, new[] { music, click });
             node = Node<PlaySoundAction>("Node", a => a.SoundIndexNumber = 1);
+            door = Node<CQPlayAudioClip>("Door", a => a.ac = click);
         });
         var sc = Sound;
         var bgm = sc.GetComponent<AudioSource>();
@@ -35,5 +36,9 @@ public class SoundTests : GameSceneTest
         Assert.True(looping.isPlaying && looping.volume > 0.1f && looping.volume < 0.2f);
         EngineHost.Steps(20);
         Assert.True(!looping.isPlaying && looping.volume == 0 && bgm.isPlaying);
+
+        Run(door);
+        var own = door.GetComponent<AudioSource>();
+        Assert.True(own.isPlaying && own.clip == click);
     }
 }
