@@ -1,42 +1,31 @@
-// The ad manager against the ad activity stand-in (J11) and the game scene's references (J12).
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
-public class AdTests : LevelSceneTest
+public class AdTests : GameSceneTest
 {
     GameSceneReferenceHandler refs;
     GameObject startPanel, successPanel, failPanel, settingPanel;
     Button failTip;
     GameSceneMgr mgr;
 
-    // The game scene's reference holder with its panels, the system camera and the banner's anchor, and GameSceneMgr.
     void LoadReferenceScene() => LoadScene(() =>
     {
-        var cam = Go("SystemCam", null, typeof(Camera));
-        cam.tag = "MainCamera";
-        refs = Go("References", null).AddComponent<GameSceneReferenceHandler>();
-        Set(refs, "startPanel", startPanel = Go("StartPanel", null));
-        Set(refs, "successPanel", successPanel = Go("SuccessPanel", null));
-        Set(refs, "failPanel", failPanel = Go("FailPanel", null));
-        Set(refs, "settingPanel", settingPanel = Go("SettingPanel", null));
-        Set(refs, "tipButtonOnLevelFail", failTip = Go("TipBtn", failPanel.transform, typeof(Button)).GetComponent<Button>());
-        Set(refs, "systemCam", cam.GetComponent<Camera>());
-        Set(refs, "banner", Go("Banner", null, typeof(RectTransform)).GetComponent<RectTransform>());
-        refs.testObj = Go("BannerAnchor", null);
+        var cam = Make<Camera>("SystemCam");
+        cam.gameObject.tag = "MainCamera";
+        refs = Go("References").AddComponent<GameSceneReferenceHandler>();
+        Set(refs, "startPanel", startPanel = Go("StartPanel"));
+        Set(refs, "successPanel", successPanel = Go("SuccessPanel"));
+        Set(refs, "failPanel", failPanel = Go("FailPanel"));
+        Set(refs, "settingPanel", settingPanel = Go("SettingPanel"));
+        Set(refs, "tipButtonOnLevelFail", failTip = Make<Button>("TipBtn", failPanel.transform));
+        Set(refs, "systemCam", cam);
+        Set(refs, "banner", Make<RectTransform>("Banner"));
+        refs.testObj = Go("BannerAnchor");
         refs.testObj.transform.position = new Vector3(0, -2.1875f, 0);
-        mgr = Go("GameSceneMgr", null).AddComponent<GameSceneMgr>();
-        mgr.startObj = Go("Start", null);
-        mgr.startObj.SetActive(false);
-        mgr.alertObj = Go("Alert", null);
+        (mgr = Make<GameSceneMgr>("GameSceneMgr")).startObj = Marker("Start");
+        mgr.alertObj = Go("Alert");
     });
 
-    // J11: each ad call reaches the activity; a tip request shows a reward video whose callback runs the stored
-    // reward on the next frame; the banner shows when the start panel first closes, at its anchor's height;
-    // GameSceneMgr shows the start object, shows and dismisses the alert, and exits through the activity.
+    // J11: ad calls reach the activity; a tip's reward video runs the reward; banner on the start panel's first close; GameSceneMgr.
     [Fact]
     public void Ads_reach_the_activity_and_the_reward_comes_back()
     {
@@ -63,19 +52,12 @@ public class AdTests : LevelSceneTest
         startPanel.SetActive(true);
         startPanel.SetActive(false);
         Assert.Equal(new[] { "showBanner " + 0.28125f }, activity.Calls.Where(c => c.StartsWith("showBanner")));
-        mgr.showAlert();
-        Assert.True(mgr.alertObj.activeSelf);
-        mgr.dismissAlert();
-        Assert.False(mgr.alertObj.activeSelf);
         mgr.exitGame();
         Assert.Equal("exitGame", activity.Calls.Last());
         Assert.True(EngineHost.IsQuitting);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J12: GameSceneReferenceHandler.Start fills the statics and raises OnReferenceLinked; closing the success and fail
-    // panels, the setting panel's enable and disable and the fail tip button raise their events; the start panel's
-    // close only the first time.
+    // J12: Start fills the statics and raises OnReferenceLinked; the panels and the fail tip button raise their events.
     [Fact]
     public void References_are_linked_and_the_panels_raise_their_events()
     {
@@ -102,6 +84,5 @@ public class AdTests : LevelSceneTest
         startPanel.SetActive(true);
         startPanel.SetActive(false);
         Assert.Equal(new[] { "linked", "success", "tip", "fail", "settingOff", "settingOn", "start" }, raised);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

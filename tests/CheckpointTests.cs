@@ -1,7 +1,4 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
-using Xunit;
 
 public class CheckpointTests : GameSceneTest
 {
@@ -41,11 +38,10 @@ public class CheckpointTests : GameSceneTest
     [Fact]
     public void Checkpoint_actions_and_steps()
     {
-        StartProject();
         Checkpoint first = Cp("first"), second = Cp("second");
         GameObject end = Marker("end");
         NodeController uncheck = null, steps = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
             NodeController Checks(string name, bool un, params Checkpoint[] cps)
             {
@@ -80,14 +76,12 @@ public class CheckpointTests : GameSceneTest
         Assert.Equal((false, false), (first.IsComplete, second.IsComplete));
         Next();
         Assert.Equal((true, false), (first.IsComplete, second.IsComplete));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J28: recorders restore saved activation with pair/adverse objects; actions, keys and the clears change it.
     [Fact]
     public void Saved_activation()
     {
-        StartProject();
         var lit = Cp("lit");
         ActivationRecorder door = null, box = null, lamp = null;
         GameObject pair = null, adverse = null;
@@ -102,7 +96,7 @@ public class CheckpointTests : GameSceneTest
                 return r;
             }
             door = Recorder<ActivationRecorder>("door", "SceneRoot", Id("door"), false);
-            door.PairGos = new[] { pair = new GameObject("pair") };
+            door.PairGos = new[] { pair = Go("pair") };
             door.AdverseGos = new[] { adverse = Marker("adverse") };
             box = Recorder<ActivationRecorder>("box", "FeatureRoot", Id("box", 1), true);
             lamp = Recorder<ActivationRecorderWithCheckpoint>("lamp", "UIRoot", null, false);
@@ -137,6 +131,5 @@ public class CheckpointTests : GameSceneTest
         Assert.True(door.gameObject.activeSelf);
         GameSceneManager.instance.ReSetActivation();
         Assert.False(door.gameObject.activeSelf);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -1,23 +1,16 @@
-using System.Linq;
-using UnityEngine;
 using UnityEngine.EventSystems;
-using Xunit;
 
 public class DragTests : GameSceneTest
 {
     GameObject target;
     NodeController node;
 
-    /// <summary>The game scene with its scene camera, and a node that shows target once its check completes.</summary>
-    void LoadDragScene(System.Action build)
+    /// <summary>The game scene with a node that shows target once its check completes.</summary>
+    void LoadDragScene(System.Action build) => LoadGameScene(() =>
     {
-        StartProject();
-        LoadGameScene(() =>
-        {
-            node = Shows("Node", target = Marker("Target"));
-            build();
-        });
-    }
+        node = Shows("Node", target = Marker("Target"));
+        build();
+    });
 
     static void PointAt(Vector3 world) => Input.mousePosition = Object.FindObjectOfType<Camera>().WorldToScreenPoint(world);
     static PointerEventData Pointer() => new PointerEventData(EventSystem.current);
@@ -46,7 +39,6 @@ public class DragTests : GameSceneTest
         Assert.False(target.activeSelf);
         DropAt(new Vector3(2.25f, -2.125f, 0));
         Assert.True(target.activeSelf);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J39: a trace starts only while targetisSelf shows, follows the pointer and completes the node at toPoint.
@@ -90,7 +82,7 @@ public class DragTests : GameSceneTest
             Make<Camera>("MainCamera").gameObject.tag = "MainCamera";
             (mover = Make<moveItem>("Handle")).item = Make<Transform>("Item");
             mover.item.position = new Vector3(0, 0, 5);
-            (clicker = Make<GameMouseClick>("Clicker")).clickgo = new GameObject("Spark");
+            (clicker = Make<GameMouseClick>("Clicker")).clickgo = Go("Spark");
             clicker.transform.position = new Vector3(0, 0, 2);
         });
         PointAt(new Vector3(1.5f, -2, 0));

@@ -1,14 +1,9 @@
-// The inventory manager of the game scene, behind the item nodes.
-using UnityEngine;
-using Xunit;
-using static FlowActionTests;
 
-public class InventoryTests : EngineTest
+public class InventoryTests : GameSceneTest
 {
     public class Item : ItemInfoBase { }
 
-    // J34: GetItemAction keeps an item once and hides its picture, FocusItemCheck passes on the last item
-    // got that is still held (on any item when it names none), DeleteItemAction drops items.
+    // J34: GetItemAction keeps an item and hides its picture, FocusItemCheck on the last held item, DeleteItemAction drops.
     [Fact]
     public void Items_got_and_deleted_by_nodes_move_the_focus()
     {
@@ -18,13 +13,13 @@ public class InventoryTests : EngineTest
         NodeController getKey = null, getMap = null, dropKey = null, dropMap = null, keyInFocus = null, anyInFocus = null;
         LoadGameScene(() =>
         {
-            picture = new GameObject("KeyPicture");
+            picture = Go("KeyPicture");
             getKey = Node<GetItemAction>("GetKey", a => (a.item, a.getItemImage) = (key, picture.transform));
             getMap = Node<GetItemAction>("GetMap", a => a.item = map);
             dropKey = Node<DeleteItemAction>("DropKey", a => a.items = new ItemInfoBase[] { key });
             dropMap = Node<DeleteItemAction>("DropMap", a => a.items = new ItemInfoBase[] { map });
             keyInFocus = Node<FocusItemCheck>("KeyInFocus", c => c.Item = key);
-            anyInFocus = Node<FocusItemCheck>("AnyInFocus", c => { });
+            anyInFocus = Node<FocusItemCheck>("AnyInFocus");
         });
         Assert.False(anyInFocus.IsComplete);
 

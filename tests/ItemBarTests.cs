@@ -1,6 +1,3 @@
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class ItemBarTests : GameSceneTest
 {
@@ -29,7 +26,6 @@ public class ItemBarTests : GameSceneTest
     public void Items_are_got_once_unless_super_until_the_bag_is_full()
     {
         NodeController key = null, star = null;
-        StartProject();
         LoadGameScene(() => (key, star) = (Pickup("Key", 3, false), Pickup("Star", 7, true)));
         key.OnPointerClick(null);
         EngineHost.Steps(3);
@@ -42,7 +38,6 @@ public class ItemBarTests : GameSceneTest
         Bag.GetItem(5);
         Assert.Equal(new[] { 3, 7, 7, 7 }, Bag.items);
         Assert.Equal("item5", Bag.getRoot.GetChild(0).GetChild(1).GetComponent<Image>().sprite.name);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J32: the selected item is used on release in the target's trigger on its page, counting down; forced use too.
@@ -51,7 +46,6 @@ public class ItemBarTests : GameSceneTest
     {
         CQUseItem door = null;
         int knocks = 0, opened = 0;
-        StartProject();
         LoadGameScene(() =>
         {
             door = Make<NodeController>("Door").gameObject.AddComponent<CQUseItem>();
@@ -76,7 +70,6 @@ public class ItemBarTests : GameSceneTest
         door.GetComponent<NodeController>().CheckCompletion();
         EngineHost.Steps(5);
         Assert.Equal((1, 1, false), (knocks, opened, Bag.IsHaveItem(3)));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J33: an item goes into the empty combine slot, a recipe (hecheng2) combines, a dragged-out item comes back.
@@ -84,7 +77,6 @@ public class ItemBarTests : GameSceneTest
     public void Items_go_into_the_combine_slot_combine_and_come_back()
     {
         CQBagHeCheng zone = null;
-        StartProject();
         LoadGameScene(() => { (zone = Make<CQBagHeCheng>("Zone")).isHCItem = true; Bag.hecheng2 = new[] { 3, 5, 8 }; });
         EngineHost.Steps(30);
         foreach (var item in new[] { 3, 6, 5 }) Bag.GetItem(item);
@@ -102,6 +94,5 @@ public class ItemBarTests : GameSceneTest
         Assert.Equal(1, CQ.LoadGameData("itemislock8"));
         DropInZone(1, 6, 8);
         DropInZone(0, 999, 8, 6);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -1,28 +1,24 @@
-using System.Collections.Generic;
 using TMPro;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 public class ObjectActionTests : GameSceneTest
 {
-    // J29: a node runs its object actions at once and ends after the slowest (the timed show, in ms); a second
-    // run takes each switch's other branch.
+    // J29: a node's object actions (ADTestShower's interstitial too) run at once, the node ends after the slowest; a second
+    // run takes the other branches.
     [Fact]
     public void Node_runs_object_actions_and_ends_after_the_timed_ones()
     {
-        RunProject();
         NodeController node = null;
         Animator ani = null; Image img = null; Text text = null; TMP_Text tmp = null; Transform target = null;
         GameObject shown = null, hidden = null;
         CQHideComponet hide = null; CQChageUiColor color = null; CQPlayStopAni pause = null;
         int invoked = 0;
-        LoadScene(() =>
+        MainActivity.Current = new MainActivity();
+        StartAds();
+        LoadGameScene(() =>
         {
             (ani, img, target, text, tmp) = (Make<Animator>("A"), Make<Image>("I"), Make<Transform>("T"), Make<Text>("X"), Make<TMP_Text>("P"));
             text.text = tmp.text = "123";
-            (shown, hidden) = (new GameObject("Shown"), new GameObject("Hidden"));
-            shown.SetActive(false);
+            (shown, hidden) = (Marker("Shown"), Go("Hidden"));
             var go = (node = Counter("Node", () => invoked++)).gameObject;
             (hide = go.AddComponent<CQHideComponet>()).hideAni = new[] { ani };
             var pos = go.AddComponent<CQSetPos>(); (pos.target, pos.pos) = (target, new Vector3(5, 6, 0));
@@ -32,8 +28,8 @@ public class ObjectActionTests : GameSceneTest
             var clear = go.AddComponent<ClearTextAction>(); (clear.text, clear.tmpText) = (new List<Text> { text }, new List<TMP_Text> { tmp });
             var on = go.AddComponent<TempActiveAction>(); (on.gos, on.InactiveDelay) = (new[] { shown }, 300);
             var off = go.AddComponent<TempDisableAction>(); (off.gos, off.InactiveDelay) = (new[] { hidden }, 100);
+            go.AddComponent<ADTestShower>();
         });
-        EngineHost.Step();
         var clock = System.Diagnostics.Stopwatch.StartNew();
         node.CheckCompletion();
         EngineHost.Steps(2);
@@ -44,13 +40,13 @@ public class ObjectActionTests : GameSceneTest
         Assert.True(EngineHost.StepUntil(() => !node.IsActing));
         Assert.InRange(clock.ElapsedMilliseconds, 295, 3000);
         Assert.True(hidden.activeSelf && !shown.activeSelf);
+        Assert.Contains("showInterAD", MainActivity.Current.Calls);
 
         img.color = Color.white;
         (color.on, pause.on, hide.hideAni, hide.showAni) = (false, true, null, new[] { ani });
         node.CheckCompletion();
         Assert.True(EngineHost.StepUntil(() => invoked == 2 && !node.IsActing));
         Assert.True(img.color == Color.white && !img.raycastTarget && ani.enabled && ani.speed == 1);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J29: DisableMenuClickEvent, CqConOff/On stop and allow clicks and paging; RemoveAdsAction hides its button.
@@ -64,25 +60,19 @@ public class ObjectActionTests : GameSceneTest
         LoadGameScene(() =>
         {
             (setBtn, tipBtn) = (Make<NodeController>("SetBtn"), Make<NodeController>("TipBtn"));
-            lockNode = Make<NodeController>("Lock");
-            lockNode.gameObject.AddComponent<DisableMenuClickEvent>().EnableOrDisable = false;
-            lockNode.gameObject.AddComponent<CqConOff>();
-            unlockNode = Make<NodeController>("Unlock");
-            unlockNode.gameObject.AddComponent<DisableMenuClickEvent>().EnableOrDisable = true;
-            unlockNode.gameObject.AddComponent<CqConOn>();
-            Make<RemoveAdsAction>("RemoveAds").AdsTrControl = (ads = new GameObject("NoAds")).transform;
+            lockNode = Node("Lock", typeof(DisableMenuClickEvent), typeof(CqConOff));
+            unlockNode = Node("Unlock", typeof(DisableMenuClickEvent), typeof(CqConOn));
+            unlockNode.GetComponent<DisableMenuClickEvent>().EnableOrDisable = true;
+            Make<RemoveAdsAction>("RemoveAds").AdsTrControl = (ads = Go("NoAds")).transform;
         });
         EngineHost.Steps(30);
         Assert.False(ads.activeSelf);
 
-        lockNode.CheckCompletion();
-        EngineHost.Steps(3);
+        Run(lockNode);
         MoveCon.MoveBtn(1);
         Assert.False(setBtn.enabled || tipBtn.enabled || Bag.ismove || MoveCon.nowMoveIndex != 1);
-        unlockNode.CheckCompletion();
-        EngineHost.Steps(3);
+        Run(unlockNode);
         MoveCon.MoveBtn(1);
         Assert.True(setBtn.enabled && tipBtn.enabled && Bag.ismove && MoveCon.nowMoveIndex == 2);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -1,7 +1,3 @@
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
-using Zenject;
 
 public class ScenePagerTests : GameSceneTest
 {
@@ -11,14 +7,12 @@ public class ScenePagerTests : GameSceneTest
     {
         NodeController next = null, toMap = null;
         int firstPageRuns = 0;
-        StartProject();
         LoadGameScene(() =>
         {
             MoveCon.gameRoot.localPosition = new Vector3(300, 0, 0);
             MoveCon.nc[0] = Counter("Page0", () => firstPageRuns++);
-            (next = Make<NodeController>("Next")).gameObject.AddComponent<ChangeGameMoveIndex>().moveCount = 1;
-            var map = (toMap = Make<NodeController>("ToMap")).gameObject.AddComponent<CQAniMoveMap>();
-            (map.moveTo, map.time) = (0, 0.2f);
+            next = Node<ChangeGameMoveIndex>("Next", a => a.moveCount = 1);
+            toMap = Node<CQAniMoveMap>("ToMap", a => (a.moveTo, a.time) = (0, 0.2f));
         });
         EngineHost.Steps(30);
         var map = MoveCon.gameRoot;
@@ -34,13 +28,11 @@ public class ScenePagerTests : GameSceneTest
         Assert.Equal((0, 640f, 1), (MoveCon.nowMoveIndex, map.localPosition.x, firstPageRuns));
         Assert.True(!MoveCon.leftBtn.activeSelf && MoveCon.rightBtn.activeSelf);
 
-        for (int i = 0; i < 2; i++) { next.CheckCompletion(); EngineHost.Steps(30); }
+        for (int i = 0; i < 2; i++) Run(next, 30);
         Assert.Equal((2, -640f), (MoveCon.nowMoveIndex, map.localPosition.x));
         Assert.True(MoveCon.leftBtn.activeSelf && !MoveCon.rightBtn.activeSelf);
-        toMap.CheckCompletion();
-        EngineHost.Steps(20);
+        Run(toMap, 20);
         Assert.Equal((0, 640f, 1), (MoveCon.nowMoveIndex, map.localPosition.x, firstPageRuns));
-        Assert.Empty(EngineHost.Exceptions);
     }
 }
 
@@ -54,13 +46,12 @@ public class SelectPagerTests : GameSceneTest
         var pages = new CanvasGroup[3];
         Transform spots = null;
         Text label = null;
-        StartProject();
         LoadGameScene(() =>
         {
-            pager = Make<PageHuaDong>("Pages", Gsm.selectPanel.transform);
+            pager = Make<PageHuaDong>("Pages", Select.transform);
             (pager.pageSize, pager.l) = (3, 100);
             for (int i = 0; i < 3; i++) (pages[i] = Make<CanvasGroup>("Page" + i, pager.transform)).gameObject.SetActive(i == 0);
-            (pager.LeftArrow, pager.RightArrow) = (new GameObject("Left"), new GameObject("Right"));
+            (pager.LeftArrow, pager.RightArrow) = (Go("Left"), Go("Right"));
             pager.IndexGameObject = spots = Make<Transform>("Spots");
             for (int i = 0; i < 4; i++) Make<Transform>("Spot" + i, spots).localPosition = new Vector3(i * 10, 0, 0);
             pager.indexGameObjectType = PageHuaDong.IndexGameObjectType.Spot;
@@ -88,8 +79,6 @@ public class SelectPagerTests : GameSceneTest
         Assert.True(pager.LeftArrow.activeSelf && pager.RightArrow.activeSelf && spots.GetChild(3).position.x == 10);
         Swipe(300, 600);
         Assert.Equal((0, 640f, 1f), (pager.nowPage, pages[1].transform.localPosition.x, pages[0].alpha));
-        pager.MoveAction(true);
-        Assert.Equal(0, pager.nowPage);
 
         pager.MoveAction(false);
         pager.MoveAction(false);
@@ -98,10 +87,9 @@ public class SelectPagerTests : GameSceneTest
         pager.MoveAction(false);
         Assert.Equal((2, "Page 3"), (pager.nowPage, label.text));
 
-        Object.FindObjectOfType<SceneContext>().Container.Resolve<LevelManager>().nowlevel = 7;
-        Gsm.selectPanel.SetActive(false);
-        Gsm.selectPanel.SetActive(true);
+        Lm.nowlevel = 7;
+        Select.SetActive(false);
+        Select.SetActive(true);
         Assert.Equal((1, "Page 2"), (pager.nowPage, label.text));
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -1,26 +1,6 @@
-// Progress: the level buttons (J18), winning (J19) and failing (J20) a level of the game scene.
-using System.Linq;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
-public class ProgressTests : LevelSceneTest
+public class ProgressTests : GameSceneTest
 {
-    // A level's item bar as the level prefab holds it: BagCon beside its page mover.
-    static void Bag(Transform l)
-    {
-        var move = Go("MoveCon", l).AddComponent<GameMoveCon>();
-        move.gameRoot = Go("Pages", l).transform;
-        move.leftBtn = Go("Left", l);
-        move.rightBtn = Go("Right", l);
-        move.nc = new NodeController[3];
-        var bag = Go("Bag", l).AddComponent<BagCon>();
-        bag.bagRoot = Go("Items", bag.transform).transform;
-        foreach (var n in new[] { "i1", "i2", "i3", "i4", "i5" }) Go(n, bag.bagRoot);
-        bag.moveConRoot = move.gameObject;
-        bag.Bag = bag.gameObject;
-    }
-
     Transform Play(int level)
     {
         Lm.LoadLevel(level);
@@ -30,18 +10,15 @@ public class ProgressTests : LevelSceneTest
 
     bool Playing(int clip) => Sound.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip == Sound.acs[clip]);
 
-    // J18: CQLevelUnLock on enable: a first run saves progress 0; levels up to the progress are open (all stars, or the
-    // new mark first), the next one open, later ones grey and locked; the end level opens only as the next one, with
-    // level 25's image; progress 25 opens every level.
+    // J18: CQLevelUnLock on enable: locked, open, cleared (all stars), new; unlock-all opens 25 with its image.
     [Fact]
     public void Level_buttons_show_locked_open_cleared_and_new()
     {
-        new GameObject("CQ").AddComponent<CQ>();
+        Go("CQ").AddComponent<CQ>();
         var image25 = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
         CQLevelUnLock Group(int start, int end)
         {
-            var g = new GameObject("Levels" + start);
-            g.SetActive(false);
+            var g = Marker("Levels" + start);
             for (int i = start; i <= end; i++)
             {
                 var button = Go("Level" + i, g.transform, typeof(Image));
@@ -73,41 +50,36 @@ public class ProgressTests : LevelSceneTest
         Assert.True(Button(first, 2).raycastTarget);
         Assert.Equal(new Color(0.7f, 0.7f, 0.7f, 1), Button(first, 3).color);
 
-        CQ.SaveGameDic("nowlockLevel", 24);
-        last.gameObject.SetActive(true);
-        Assert.True(Button(last, 4).raycastTarget);
+        var unlockAll = Go("UnlockAll").AddComponent<UnLockAllLevel>();
+        unlockAll.SelectRoot = last.gameObject;
+        unlockAll.OnLockAllLevel();
+        Assert.True(Button(last, 3).raycastTarget && !Mark(last, 3, 1) && Button(last, 4).raycastTarget);
         Assert.Same(image25, Button(last, 4).sprite);
 
         CQ.SaveGameDic("nowlockLevel", 25);
         first.gameObject.SetActive(false);
         first.gameObject.SetActive(true);
         Assert.True(Enumerable.Range(0, 4).All(i => Button(first, i).raycastTarget && Mark(first, i, 2) && !Mark(first, i, 3)));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J19: CQWin plays the win sound, saves ending and star, hides the bar and shows the win screen; the first clear
-    // from a fresh save opens 2-4, a later first clear the next level (marked new), a replay nothing; at 23, level 25
-    // waits for all stars; while CQDuSeDieOrWin holds, the win waits and comes once released.
+    // J19: CQWin: sound, ending and star saved, win screen; first clear unlocks (0 -> 3, +1, 24 only with all stars); held.
     [Fact]
     public void Win_saves_the_star_and_the_first_clear_unlocks()
     {
+        StartAds();
         LoadGameScene();
         foreach (var n in new[] { 1, 5, 23, 24 })
             AddLevel(n, l =>
             {
-                Bag(l);
-                var win = Node<CQWin>("Win", l);
-                win.tujianIndex = 7;
-                win.starIndex = n;
-                Node<CQDuSeDieOrWin>("Hold", l).isOn = true;
-                Node<CQDuSeDieOrWin>("Free", l);
+                Node<CQWin>("Win", w => (w.tujianIndex, w.starIndex) = (7, n), l);
+                Node<CQDuSeDieOrWin>("Hold", h => h.isOn = true, l);
+                Node<CQDuSeDieOrWin>("Free", null, l);
             });
 
         var level = Play(1);
-        var bar = level.Find("Bag").gameObject;
         Run(level, "Win");
         Assert.True(Playing(2));
-        Assert.False(bar.activeSelf);
+        Assert.False(Bag.gameObject.activeSelf);
         Assert.True(WinOrDie.transform.Find("Win").gameObject.activeSelf);
         Assert.Equal(1, CQ.LoadGameData("endislock7"));
         Assert.Equal(1, CQ.LoadGameData("starislock1"));
@@ -133,37 +105,32 @@ public class ProgressTests : LevelSceneTest
         Assert.True(WinOrDie.activeSelf);
         Assert.Equal(24, CQ.LoadGameData("nowlockLevel"));
         Assert.Equal(1, CQ.LoadGameData("LevelNewCheck25"));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J20: CQDie plays the fail sound, saves ending and star, marks level 25 new, hides the bar and fades the die
-    // screen in; at 23 with all stars it opens 24; CQduseNode holds the node after it while CQDuSeDieOrWin holds.
+    // J20: CQDie: sound, ending saved, die screen fades in; at 23 with all stars 24 opens; CQduseNode waits behind a hold.
     [Fact]
     public void Die_saves_the_star_and_waits_behind_a_hold()
     {
+        StartAds();
         LoadGameScene();
         AddLevel(9, l =>
         {
-            Bag(l);
-            var die = Node<CQDie>("Die", l);
-            die.tujianIndex = 3;
-            die.starIndex = 66;
-            Node<CQDuSeDieOrWin>("Hold", l).isOn = true;
-            Node<CQDuSeDieOrWin>("Free", l);
-            Node<CQduseNode>("Gate", l).ActionAfterFinish = die.GetComponent<NodeController>();
+            var die = Node<CQDie>("Die", d => (d.tujianIndex, d.starIndex) = (3, 66), l);
+            Node<CQDuSeDieOrWin>("Hold", h => h.isOn = true, l);
+            Node<CQDuSeDieOrWin>("Free", null, l);
+            Node<CQduseNode>("Gate", g => g.ActionAfterFinish = die, l);
         });
         CQ.SaveGameDic("nowlockLevel", 23);
         for (int i = 0; i < 66; i++) CQ.SaveGameDic("starislock" + i, 1);
 
         var level = Play(9);
-        var bar = level.Find("Bag").gameObject;
         Run(level, "Hold");
         Run(level, "Gate");
         Assert.False(WinOrDie.activeSelf);
         Run(level, "Free");
         EngineHost.Steps(3);
         Assert.True(Playing(3));
-        Assert.False(bar.activeSelf);
+        Assert.False(Bag.gameObject.activeSelf);
         Assert.True(WinOrDie.transform.Find("Die").gameObject.activeSelf);
         Assert.False(WinOrDie.transform.Find("Win").gameObject.activeSelf);
         Assert.Equal(1, CQ.LoadGameData("endislock3"));
@@ -173,6 +140,5 @@ public class ProgressTests : LevelSceneTest
         Assert.True(fade.alpha < 0.5f);
         EngineHost.Steps(70);
         Assert.Equal(1, fade.alpha, 3);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

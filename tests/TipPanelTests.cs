@@ -1,42 +1,32 @@
-// The tip panel of the current level (J23) in the game scene.
-using System.Linq;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
-public class TipPanelTests : LevelSceneTest
+public class TipPanelTests : GameSceneTest
 {
-    // J23: TipNotFound without a TipInfo; with one, the tip under its lock and the strategy label "获得攻略"; the
-    // strategy asks for the tip first; with no video an alert; the tip, then the strategy, bought with reward videos
-    // (the label then "查看攻略"); closing shows an interstitial unless the tip was watched.
+    // J23: TipNotFound; tip and strategy under their locks, bought with reward videos, else prompt or alert; closing ads.
     [Fact]
     public void Tip_and_strategy_are_bought_with_reward_videos()
     {
         CQTipPanelManager tips = null;
         GameObject alert = null;
+        StartAds();
         LoadGameScene(() =>
         {
-            var mgr = Go("GameSceneMgr", null).AddComponent<GameSceneMgr>();
-            mgr.startObj = Go("Start", null);
-            mgr.alertObj = alert = Go("Alert", null);
-            var panel = Go("TipPanel", null);
-            panel.SetActive(false);
-            tips = panel.AddComponent<CQTipPanelManager>();
-            tips.root = Go("Root", panel.transform);
-            var tip = Go("tip", tips.root.transform);
-            Go("Text", tip.transform, typeof(Text));
-            Go("Lock", tip.transform);
-            Go("Frame", tips.root.transform);
-            var strategy = Go("strategy", tips.root.transform);
-            Go("Icon", strategy.transform);
-            var button = Go("Button", strategy.transform);
-            Go("Lock", button.transform);
-            Go("Label", button.transform, typeof(Text)).AddComponent<MultiLanguageTextController>();
-            Go("TipNotFound", panel.transform);
-            Go("PromptPanel", panel.transform).SetActive(false);
-            tips.StrategyPanel = Go("Strategy", panel.transform);
-            Go("tipText", tips.StrategyPanel.transform, typeof(Text));
-            Go("tipImage", Go("Frame", tips.StrategyPanel.transform).transform, typeof(Image));
+            var mgr = Make<GameSceneMgr>("GameSceneMgr");
+            (mgr.startObj, mgr.alertObj) = (Go("Start"), alert = Go("Alert"));
+            tips = Marker("TipPanel").AddComponent<CQTipPanelManager>();
+            var root = (tips.root = Go("Root", tips.transform)).transform;
+            Make<Text>("Text", Go("tip", root).transform);
+            Go("Lock", root.Find("tip"));
+            Go("Frame", root);
+            var strategy = Go("strategy", root).transform;
+            Go("Icon", strategy);
+            var button = Go("Button", strategy).transform;
+            Go("Lock", button);
+            Make<Text>("Label", button).gameObject.AddComponent<MultiLanguageTextController>();
+            Go("TipNotFound", tips.transform);
+            Marker("PromptPanel").transform.SetParent(tips.transform);
+            tips.StrategyPanel = Go("Strategy", tips.transform);
+            Make<Text>("tipText", tips.StrategyPanel.transform);
+            Make<Image>("tipImage", Make<Transform>("Frame", tips.StrategyPanel.transform));
         });
         AddLevel(2, l => { });
         Lm.LoadLevel(2);
@@ -53,9 +43,8 @@ public class TipPanelTests : LevelSceneTest
         tips.closeTips();
         Assert.Equal(before + 1, interstitials());
 
-        MultiLanguageText Text(string en) => Asset<MultiLanguageText>(t => t.EN_Text = en);
         var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-        Resources.Add("Tips/2", Asset<TipInfo>(t => { t.tips.Add(Text("Look up")); t.tips.Add(Text("Step one")); t.sprites = sprite; }));
+        Resources.Add("Tips/2", Asset<TipInfo>(t => { t.tips.Add(Words("Look up")); t.tips.Add(Words("Step one")); t.sprites = sprite; }));
         alert.SetActive(true);
         tips.gameObject.SetActive(true);
         Assert.False(alert.activeSelf);
@@ -88,6 +77,5 @@ public class TipPanelTests : LevelSceneTest
         tips.closeTips();
         Assert.Equal(before, interstitials());
         Assert.Equal(2, calls.Count(c => c == "showRewardVideo"));
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

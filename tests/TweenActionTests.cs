@@ -1,6 +1,4 @@
 using DG.Tweening;
-using UnityEngine;
-using Xunit;
 using Mode = PlayDoTweenAnimationAction.Type;
 
 public class TweenActionTests : GameSceneTest
@@ -9,13 +7,12 @@ public class TweenActionTests : GameSceneTest
     [Fact]
     public void Dotween_animation_modes_and_the_wait()
     {
-        RunProject();
         NodeController node = null, killer = null;
         PlayDoTweenAnimationAction play = null;
         DOTweenAnimation slow = null, fast = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
-            var go = new GameObject("Door");
+            var go = Go("Door");
             (slow = go.AddComponent<DOTweenAnimation>()).delay = 0.1f;
             slow.duration = 0.3f;
             (fast = go.AddComponent<DOTweenAnimation>()).duration = 0.05f;
@@ -24,7 +21,6 @@ public class TweenActionTests : GameSceneTest
             var kill = killer.gameObject.AddComponent<PlayDoTweenAnimationAction>();
             (kill.Go, kill.PlayType) = (go, Mode.Kill);
         });
-        EngineHost.Step();
         long Run(Mode mode)
         {
             play.PlayType = mode;
@@ -53,25 +49,22 @@ public class TweenActionTests : GameSceneTest
         Run(Mode.Forward);
         EngineHost.Steps(30);
         Assert.True(slow.Position == stoppedAt && stoppedAt < 1);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     // J31: DorvorioScreenVibrate shakes the camera and puts it back; stopDotweenAction stops g6_fly's loop where it is.
     [Fact]
     public void Screen_shake_and_fly_loop_stopped()
     {
-        RunProject();
         Transform cam = null, rocket = null;
         NodeController shake = null, stop = null;
-        LoadScene(() =>
+        LoadGameScene(() =>
         {
-            (cam = Make<Camera>("SceneCamera", Make<Transform>("SceneCanvas")).transform).localPosition = new Vector3(0, 0, -10);
+            (cam = Object.FindObjectOfType<Camera>().transform).localPosition = new Vector3(0, 0, -10);
             var fly = Make<g6_fly>("Rocket");
             (rocket = fly.transform).localPosition = new Vector3(306, 0, 0);
             (shake = Make<NodeController>("Shake")).gameObject.AddComponent<DorvorioScreenVibrate>().druation = 0.5f;
             (stop = Make<NodeController>("Stop")).gameObject.AddComponent<stopDotweenAction>().fly = fly;
         });
-        EngineHost.Step();
         shake.CheckCompletion();
         EngineHost.Steps(10);
         Assert.True(cam.localPosition != new Vector3(0, 0, -10) && cam.localPosition.z == -10);
@@ -88,6 +81,5 @@ public class TweenActionTests : GameSceneTest
         var stoppedAt = rocket.localPosition;
         EngineHost.Steps(60);
         Assert.Equal(stoppedAt, rocket.localPosition);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }
