@@ -42,7 +42,6 @@ namespace UnityEngine
         public static MainActivity Current { get; set; } = new MainActivity();
         public List<string> Calls { get; } = new List<string>();
         public bool RewardVideoReady { get; set; } = true;
-        public bool BannerShown { get; private set; }
         public bool NativeAdShown { get; private set; }
 
         void Log(string call) { Calls.Add(call); Debug.Log("[MainActivity] " + call); }
@@ -50,8 +49,8 @@ namespace UnityEngine
         public void showFullScreenVedioAd() => Log("showFullScreenVedioAd");
         public void showNativeAd() { Log("showNativeAd"); NativeAdShown = true; }
         public bool hiddenNativeAd() { Log("hiddenNativeAd"); var was = NativeAdShown; NativeAdShown = false; return was; }
-        public void showBanner(string ratio) { Log("showBanner " + ratio); BannerShown = true; }
-        public void hideBanner() { Log("hideBanner"); BannerShown = false; }
+        public void showBanner(string ratio) => Log("showBanner " + ratio);
+        public void hideBanner() => Log("hideBanner");
         public bool isRewardVideoReady() { Log("isRewardVideoReady"); return RewardVideoReady; }
         public void exitGame() { Log("exitGame"); Application.Quit(); }
 

@@ -24,10 +24,12 @@ namespace DG.Tweening
             elapsed = t;
             int loop = duration <= 0 ? 0 : (int)(t / duration);
             bool done = loops >= 0 && (duration <= 0 || loop >= loops);
-            float local = done ? duration : t - loop * duration;
-            apply?.Invoke(duration <= 0 ? 1 : local / duration);
+            Apply(done ? duration : t - loop * duration);
             return done;
         }
+
+        // Sets the values for a point in time inside one loop.
+        internal virtual void Apply(float local) => apply?.Invoke(duration <= 0 ? 1 : local / duration);
 
         internal void Advance(float dt)
         {
@@ -50,16 +52,17 @@ namespace DG.Tweening
         {
             // A loop that has passed ends all its tweens first, as DOTween completes a loop before the next.
             if (duration > 0 && (int)(t / duration) > (int)(elapsed / duration)) foreach (var i in items) i.Goto(i.duration);
-            elapsed = t;
-            int loop = duration <= 0 ? 0 : (int)(t / duration);
-            bool done = loops >= 0 && (duration <= 0 || loop >= loops);
-            float local = done ? duration : t - loop * duration, start = 0;
+            return base.Goto(t);
+        }
+
+        internal override void Apply(float local)
+        {
+            float start = 0;
             foreach (var i in items)
             {
                 if (local >= start) i.Goto(Math.Min(local - start, i.duration));
                 start += i.duration;
             }
-            return done;
         }
     }
 

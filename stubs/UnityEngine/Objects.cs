@@ -215,7 +215,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator routine;
         internal object waitFor;
         internal float waitUntil;
         internal int resumeFrame;

@@ -11,10 +11,7 @@ using UnityEngine;
 namespace Zenject
 {
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Constructor | AttributeTargets.Parameter)]
-    public sealed class InjectAttribute : Attribute
-    {
-        public bool Optional { get; set; }
-    }
+    public sealed class InjectAttribute : Attribute { }
 
     public interface IInitializable { void Initialize(); }
 
@@ -98,9 +95,9 @@ namespace Zenject
             foreach (var t in levels)
             {
                 foreach (var f in t.GetFields(flags))
-                    if (f.GetCustomAttribute<InjectAttribute>() is InjectAttribute a) f.SetValue(target, Resolve(f.FieldType, a.Optional));
+                    if (f.IsDefined(typeof(InjectAttribute))) f.SetValue(target, Resolve(f.FieldType));
                 foreach (var p in t.GetProperties(flags))
-                    if (p.GetCustomAttribute<InjectAttribute>() is InjectAttribute a) p.SetValue(target, Resolve(p.PropertyType, a.Optional));
+                    if (p.IsDefined(typeof(InjectAttribute))) p.SetValue(target, Resolve(p.PropertyType));
                 foreach (var m in t.GetMethods(flags))
                     if (m.IsDefined(typeof(InjectAttribute)))
                         m.Invoke(target, m.GetParameters().Select(p => Resolve(p.ParameterType, p.IsOptional)).ToArray());
