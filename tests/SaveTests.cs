@@ -59,7 +59,8 @@ public class SaveTests : GameSceneTest
         Assert.Equal(2, cq.GetEndIndexSpriteIndex(0));
     }
 
-    // J16: the tutorial level until CompleteTutorialLevel saves the key and re-initializes to the normal level.
+    // J16: the tutorial level until CompleteTutorialLevel saves the key and re-initializes to the normal level;
+    // a relaunch on that save picks the normal level.
     [Fact]
     public void Tutorial_level_until_it_is_completed()
     {
@@ -76,6 +77,14 @@ public class SaveTests : GameSceneTest
         Click(done);
         EngineHost.Steps(5);
         Assert.Equal(1, CQ.LoadGameData("TutorialLevelComplete"));
+        Assert.Same(Installer.NomalLevel, Installer.LevelInfo.SceneGo);
+
+        // A relaunch: CQ's table starts empty and is read from the save file before the choice.
+        Application.persistentDataPath = Path.Combine(SaveFolder, "other");
+        LoadGameScene();
+        Assert.Same(Installer.TutorialLevel, Installer.LevelInfo.SceneGo);
+        Application.persistentDataPath = SaveFolder;
+        LoadGameScene();
         Assert.Same(Installer.NomalLevel, Installer.LevelInfo.SceneGo);
     }
 

@@ -1,7 +1,8 @@
 // Stand-in for Zenject: a DI container with the binder calls the game makes, [Inject] on fields,
 // properties and methods (private included), a project context run once by the host (parent of every
-// scene container) and scene contexts that install, inject their scene before Awake, resolve NonLazy
-// bindings and call IInitializable.Initialize in binding order.
+// scene container) and scene contexts that install, inject their scene and resolve NonLazy bindings
+// before Awake, then call IInitializable.Initialize in binding order from their Start, after the scene's
+// Awake/OnEnable.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -112,9 +113,13 @@ namespace Zenject
             foreach (var mb in root.GetComponentsInChildren<MonoBehaviour>(true)) Inject(mb);
         }
 
-        internal void Start()
+        internal void ResolveNonLazy()
         {
             foreach (var b in bindings.Where(b => b.nonLazy).ToList()) Instance(b);
+        }
+
+        internal void Initialize()
+        {
             foreach (var b in bindings.Where(b => b.contracts.Contains(typeof(IInitializable))).ToList())
                 ((IInitializable)Instance(b)).Initialize();
         }
@@ -138,7 +143,8 @@ namespace Zenject
         {
             Container = new DiContainer();
             foreach (var i in installers) i.Install(Container);
-            Container.Start();
+            Container.ResolveNonLazy();
+            Container.Initialize();
         }
     }
 
@@ -152,7 +158,9 @@ namespace Zenject
             Container = new DiContainer(ProjectContext.Container) { scene = gameObject.scene };
             foreach (var i in ScriptableObjectInstallers) i.Install(Container);
             foreach (var g in EngineHost.AllObjectsInScene(gameObject.scene).Where(g => g.transform.parent == null)) Container.InjectGameObject(g);
-            Container.Start();
+            Container.ResolveNonLazy();
         }
+
+        void Start() => Container.Initialize();
     }
 }
