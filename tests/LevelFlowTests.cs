@@ -90,14 +90,15 @@ public class LevelFlowTests : GameSceneTest
         Assert.Equal(0, CQ.LoadGameData("LevelNewCheck8", 1));
     }
 
-    // J21: the level banner shows the number; leaving level 5 asks for a rating unless that is done.
+    // J21: the level banner shows the number; leaving level 5 (won, or for another level from the select
+    // panel) asks for a rating unless that is done; leaving level 4 for level 5 does not.
     [Fact]
     public void Level_banner_shows_the_number_and_leaving_level_5_asks_for_a_rating()
     {
         StartAds();
         LoadGameScene();
         void Banner(Transform l) { Go("Text", Go("BackImage", Go("LevelImage", l).transform).transform, typeof(Text)); Go("Text", l); }
-        AddLevel(5, l => { l.gameObject.AddComponent<InitLevelDataManager>(); Banner(l); });
+        foreach (var i in new[] { 4, 5 }) AddLevel(i, l => { l.gameObject.AddComponent<InitLevelDataManager>(); Banner(l); });
         AddLevel(1, l => { l.gameObject.AddComponent<InitTeachLevelDataManager>(); Banner(l); });
         string Shown() => SceneRoot.transform.GetChild(0).Find("LevelImage/BackImage/Text").GetComponent<Text>().text;
 
@@ -106,6 +107,18 @@ public class LevelFlowTests : GameSceneTest
         Assert.Equal("Level 5", Shown());
         Assert.False(SceneRoot.transform.GetChild(0).Find("Text").gameObject.activeSelf);
         Gsm.Win(0);
+        EngineHost.Step();
+        Assert.True(PinJia.activeSelf);
+
+        PinJia.SetActive(false);
+        Lm.LoadLevel(4);
+        EngineHost.Step();
+        Gsm.ShowSelectPanel();
+        Lm.LoadLevel(5);
+        EngineHost.Step();
+        Assert.False(PinJia.activeSelf);
+        Gsm.ShowSelectPanel();
+        Lm.LoadLevel(4);
         EngineHost.Step();
         Assert.True(PinJia.activeSelf);
 

@@ -12,12 +12,14 @@ public class InitLevelDataManager : MonoBehaviour
     [Inject] LevelManager _lm;
     [Inject] GameSceneManager _gsm;
     float startTime;
+    int shownLevel;
     GameObject SelectLevel;
     GameObject WinOrDiePanel;
 
     private void OnEnable()
     {
         string str = Resources.Load<MultiLanguageText>("Materials/MultiMat/Others/第几关").Text;
+        shownLevel = _lm.nowlevel;
         str = str.Replace("*", _lm.nowlevel.ToString());
         transform.Find("LevelImage").Find("BackImage").Find("Text").GetComponent<Text>().text = str;
         transform.Find("Text")?.gameObject.SetActive(false);
@@ -35,9 +37,9 @@ public class InitLevelDataManager : MonoBehaviour
     }
     private void OnDisable()
     {
-        if (_lm.nowlevel == 5 || _lm.nowlevel == 10 || _lm.nowlevel == 15)
+        if (shownLevel == 5 || shownLevel == 10 || shownLevel == 15)
             GameSceneManager.instance.showPJ();
-        if (_lm.nowlevel == 8 || _lm.nowlevel == 18)
+        if (shownLevel == 8 || shownLevel == 18)
             GameSceneManager.instance.showRemoveAdsCheap();
     }
 }
