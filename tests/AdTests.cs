@@ -6,6 +6,10 @@ public class AdTests : GameSceneTest
     GameObject startPanel, successPanel, failPanel, settingPanel;
     Button failTip;
     GameSceneMgr mgr;
+    static int inits;
+
+    [AdMethod(AdMethodAttribute.MethodType.AdInit, "Test"), AdMethod(AdMethodAttribute.MethodType.RewardVideoInit, "Test")]
+    static void Init() => inits++;
 
     void LoadReferenceScene() => LoadScene(() =>
     {
@@ -25,11 +29,14 @@ public class AdTests : GameSceneTest
         mgr.alertObj = Go("Alert");
     });
 
-    // J11: ad calls reach the activity; a tip's reward video runs the reward; banner on the start panel's first close; GameSceneMgr.
+    // J11: a method runs for each ad kind it is tagged for; ad calls reach the activity; a tip's reward video runs the
+    // reward; banner on the start panel's first close, its height with a point in any locale; GameSceneMgr.
     [Fact]
     public void Ads_reach_the_activity_and_the_reward_comes_back()
     {
+        var before = inits;
         StartAds();
+        Assert.Equal(before + 2, inits);
         var activity = MainActivity.Current;
         Ads.showInterAD();
         Ads.showFullScreenAD();
@@ -48,10 +55,11 @@ public class AdTests : GameSceneTest
         LoadReferenceScene();
         EngineHost.Step();
         Assert.True(mgr.startObj.activeSelf);
+        System.Globalization.CultureInfo.CurrentCulture = new("de-DE");
         startPanel.SetActive(false);
         startPanel.SetActive(true);
         startPanel.SetActive(false);
-        Assert.Equal(new[] { "showBanner " + 0.28125f }, activity.Calls.Where(c => c.StartsWith("showBanner")));
+        Assert.Equal(new[] { "showBanner 0.28125" }, activity.Calls.Where(c => c.StartsWith("showBanner")));
         mgr.exitGame();
         Assert.Equal("exitGame", activity.Calls.Last());
         Assert.True(EngineHost.IsQuitting);

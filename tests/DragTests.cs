@@ -71,7 +71,8 @@ public class DragTests : GameSceneTest
         Assert.Equal(2, trace.line.clearCount);
     }
 
-    // J40: a drag moves the item to the pointer; a left-button release clones clickgo at the clicked point.
+    // J40: a drag moves the item to the pointer (by the main camera when the scene camera is missing); a left-button
+    // release clones clickgo at the clicked point.
     [Fact]
     public void Drag_moves_item_and_release_spawns_a_clone_at_the_click()
     {
@@ -80,6 +81,8 @@ public class DragTests : GameSceneTest
         LoadDragScene(() =>
         {
             Make<Camera>("MainCamera").gameObject.tag = "MainCamera";
+            GameObject.Find("SceneCanvas/SceneCamera").name = "Camera";
+            Make<CQtuozhuangToPoint>("Piece");
             (mover = Make<moveItem>("Handle")).item = Make<Transform>("Item");
             mover.item.position = new Vector3(0, 0, 5);
             (clicker = Make<GameMouseClick>("Clicker")).clickgo = Go("Spark");

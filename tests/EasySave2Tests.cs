@@ -48,6 +48,7 @@ public class EasySave2Tests : EngineTest
 
             var t = r.Read<Texture2D>();
             Assert.Equal(pixels, t.GetRawTextureData());
+            Assert.Equal((2, 2), (t.width, t.height));
             Assert.Equal((FilterMode.Point, 4, TextureWrapMode.Clamp, -0.5f), (t.filterMode, t.anisoLevel, t.wrapMode, t.mipMapBias));
 
             var start = r.reader.BaseStream.Position;

@@ -1,7 +1,9 @@
 // Shared by the tests: each test starts a fresh run of the engine stand-in with its own save folder,
 // and the game server's address points at this machine, where nothing listens unless a test starts it.
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using MyServerClient;
 using UniRx;
 using UnityEngine;
@@ -52,8 +54,14 @@ public abstract class EngineTest : IDisposable
         EngineHost.LoadScene(7);
     }
 
+    // ClientController's state outlives a run of the engine, and its connect waits for the ping over frames:
+    // each test ends with the client idle.
+    static object Client(string name) => typeof(ClientController).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+    static bool ClientIdle() => !(bool)Client("requesting") && !(bool)Client("startConnect") && ((ICollection)Client("RequestLine")).Count == 0;
+
     public virtual void Dispose()
     {
+        EngineHost.StepUntil(ClientIdle, 15);
         EngineHost.Reset();
         if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
     }

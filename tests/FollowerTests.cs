@@ -49,7 +49,7 @@ public class FollowerTests : GameSceneTest
         Assert.Equal(new Vector3(2, 1, 1), follower.transform.localScale);
         Assert.Equal(Vector2.zero, huangdi.anchoredPosition);
         Assert.Equal(0.5f, image.alphaHitTestMinimumThreshold);
-        Assert.Equal(("Arial", 50), (text.font.name, text.fontSize));
+        Assert.Equal((Resources.GetBuiltinResource<Font>("Arial.ttf"), "Arial", 50), (text.font, text.font.name, text.fontSize));
         Assert.False(shown.enabled);
         EngineHost.Steps(5);
         Assert.True(shown.enabled);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -12,18 +11,6 @@ using Zenject;
 public class NetworkTests : EngineTest
 {
     static readonly string ShippedData = Path.Combine(AppContext.BaseDirectory, "GameServerData.json");
-
-    // ClientController's state outlives a run of the engine: each test starts and ends with the client idle.
-    static object Client(string name) => typeof(ClientController).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-    static bool ClientIdle() => !(bool)Client("requesting") && !(bool)Client("startConnect") && ((ICollection)Client("RequestLine")).Count == 0;
-
-    public NetworkTests() => EngineHost.StepUntil(ClientIdle, 15);
-
-    public override void Dispose()
-    {
-        EngineHost.StepUntil(ClientIdle, 15);
-        base.Dispose();
-    }
 
     const string Dead = "http://127.0.0.1:1/";
 
@@ -70,33 +57,42 @@ public class NetworkTests : EngineTest
         Assert.True(EngineHost.IsQuitting);
     }
 
-    // J09: signed requests sent in turn, verified replies back; a reply failing verification goes to onRequestFail.
+    // J09: signed requests sent in turn, verified replies back (one whose end marker falls across two
+    // reads of 1024 bytes); a reply failing verification goes to onRequestFail.
     [Fact]
     public void Requests_are_signed_sent_in_turn_and_replies_verified()
     {
-        using var server = new GameServer(0, ShippedData);
+        var data = JObject.Parse(File.ReadAllText(ShippedData));
+        var empty = JsonConvert.SerializeObject(new MySocketResponse { RESPONSE_ID = 1, RESPONSE_CONTENT = "", NOISE = new string('0', 32), SIGN = new string('0', 64) });
+        var split = new string('x', 1022 - empty.Length);
+        data["SPLIT"] = split;
+        var file = Path.Combine(Directory.CreateDirectory(SaveFolder).FullName, "data.json");
+        File.WriteAllText(file, data.ToString());
+        using var server = new GameServer(0, file);
         ClientController.ServerPort = server.Port;
         var got = new List<string>();
-        foreach (var name in new[] { "HSQLB_ADPROB_IOS", "HSQLB_CROSSPROMOTION_IOS", "UNKNOWN" })
+        foreach (var name in new[] { "HSQLB_ADPROB_IOS", "HSQLB_CROSSPROMOTION_IOS", "UNKNOWN", "SPLIT" })
             Ask(name, r => got.Add(r.RESPONSE_ID + r.RESPONSE_CONTENT), () => got.Add("fail"));
-        Assert.True(EngineHost.StepUntil(() => got.Count == 3, 15));
-        Assert.Equal(new[] { "1" + Shipped("HSQLB_ADPROB_IOS"), "1" + Shipped("HSQLB_CROSSPROMOTION_IOS"), "0" }, got);
+        Assert.True(EngineHost.StepUntil(() => got.Count == 4, 15));
+        Assert.Equal(new[] { "1" + Shipped("HSQLB_ADPROB_IOS"), "1" + Shipped("HSQLB_CROSSPROMOTION_IOS"), "0", "1" + split }, got);
 
         typeof(ClientController).Assembly.GetType("MyServerClient.NetworkController")
             .GetField("MD5Key", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "0");
         Ask("HSQLB_ADPROB_IOS", r => got.Add("verified"), () => got.Add("fail"));
-        Assert.True(EngineHost.StepUntil(() => got.Count == 4));
-        Assert.Equal("fail", got[3]);
+        Assert.True(EngineHost.StepUntil(() => got.Count == 5));
+        Assert.Equal("fail", got[4]);
     }
 
-    // J09: with nothing listening the request ends in onConnectionFail.
-    [Fact]
-    public void No_server_gives_connection_fail()
+    // J09: with nothing listening the request ends in onConnectionFail; closed by the server, in onRequestFail.
+    [Theory, InlineData(false, "connection"), InlineData(true, "fail")]
+    public void No_server_or_a_closed_connection_fails_the_request(bool up, string expected)
     {
+        using var server = up ? new GameServer(0, "none.json") : null;
+        if (up) ClientController.ServerPort = server.Port;
         string got = null;
         Ask("HSQLB_ADPROB_IOS", _ => got = "success", () => got = "fail", () => got = "connection");
         Assert.True(EngineHost.StepUntil(() => got != null, 15));
-        Assert.Equal("connection", got);
+        Assert.Equal(expected, got);
     }
 
     // J10: ad weights from the server into the maps and the "AdProb" cache, and cross-promotion; else the cache.

@@ -38,7 +38,8 @@ public class ScenePagerTests : GameSceneTest
 
 public class SelectPagerTests : GameSceneTest
 {
-    // J37: a swipe longer than l, arrows, spot and text index; on enable the played level's page (five a page).
+    // J37: a swipe longer than l, arrows, spot and text index; on enable the played level's page (five a page);
+    // with two pages one arrow each; a move past the end keeps the page in place.
     [Fact]
     public void Swipes_arrows_index_and_the_played_levels_page()
     {
@@ -50,6 +51,7 @@ public class SelectPagerTests : GameSceneTest
         {
             pager = Make<PageHuaDong>("Pages", Select.transform);
             (pager.pageSize, pager.l) = (3, 100);
+            pager.transform.localPosition = new Vector3(100, 0, 0);
             for (int i = 0; i < 3; i++) (pages[i] = Make<CanvasGroup>("Page" + i, pager.transform)).gameObject.SetActive(i == 0);
             (pager.LeftArrow, pager.RightArrow) = (Go("Left"), Go("Right"));
             pager.IndexGameObject = spots = Make<Transform>("Spots");
@@ -91,5 +93,15 @@ public class SelectPagerTests : GameSceneTest
         Select.SetActive(false);
         Select.SetActive(true);
         Assert.Equal((1, "Page 2"), (pager.nowPage, label.text));
+
+        pager.pageSize = 2;
+        pager.MoveAction(true);
+        pager.MoveAction(false);
+        EngineHost.Steps(30);
+        pager.MoveAction(false);
+        EngineHost.Step();
+        Assert.True(pager.LeftArrow.activeSelf && !pager.RightArrow.activeSelf && pages[1].transform.localPosition.x == 0);
+        pager.MoveAction(true);
+        Assert.True(!pager.LeftArrow.activeSelf && pager.RightArrow.activeSelf);
     }
 }

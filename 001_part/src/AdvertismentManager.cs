@@ -46,19 +46,19 @@ public class AdvertismentManager : MonoBehaviour {
         var activityClass = new AndroidJavaClass("com.qk.game.MainActivity");
         jo = activityClass.GetStatic<AndroidJavaObject>("activity");
 
-        // Only the first attribute on each method becomes a key, so a second tag on the same
-        // method is ignored. Keys compare by attribute value, so two methods with the same type,
-        // brand and index throw on build.
+        // Every attribute on a method becomes a key, so one method may serve several ad kinds.
+        // Keys compare by attribute value, so two methods with the same type, brand and index
+        // throw on build.
         adMethodsDic = AppDomain.CurrentDomain.GetAssemblies()
             .SelectMany(n => n.GetTypes()).Where(n => n.IsClass)
             .SelectMany(n => n.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            .Where(n => n.GetCustomAttributes(typeof(AdMethodAttribute), false).FirstOrDefault() != null)
-            .ToDictionary(n => n.GetCustomAttributes(typeof(AdMethodAttribute), false).FirstOrDefault() as AdMethodAttribute, n => n);
+            .SelectMany(n => n.GetCustomAttributes(typeof(AdMethodAttribute), false), (n, a) => new { n, a })
+            .ToDictionary(p => p.a as AdMethodAttribute, p => p.n);
         adPropertiesDic = AppDomain.CurrentDomain.GetAssemblies()
             .SelectMany(n => n.GetTypes()).Where(n => n.IsClass)
             .SelectMany(n => n.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            .Where(n => n.GetCustomAttributes(typeof(AdPropertyAttribute), false).FirstOrDefault() != null)
-            .ToDictionary(n => n.GetCustomAttributes(typeof(AdPropertyAttribute), false).FirstOrDefault() as AdPropertyAttribute, n => n);
+            .SelectMany(n => n.GetCustomAttributes(typeof(AdPropertyAttribute), false), (n, a) => new { n, a })
+            .ToDictionary(p => p.a as AdPropertyAttribute, p => p.n);
 
         // Network SDK set-up runs before any banner, feed or video initialiser below.
         foreach (var item in this.adMethodsDic.Where(n => n.Key.Type == AdMethodAttribute.MethodType.AdInit)) {
@@ -207,8 +207,7 @@ public class AdvertismentManager : MonoBehaviour {
     private void showBanner() {
         var vpPos = Camera.main.WorldToScreenPoint(GameSceneReferenceHandler.Instance.testObj.transform.position);
         // Height fraction of the anchor's screen point, measured from the bottom; 540 on a
-        // 1920-pixel screen gives 0.28125. ToString uses the current culture, so some locales send
-        // a comma.
+        // 1920-pixel screen gives 0.28125, sent with a decimal point whatever the locale.
         var ratio = vpPos.y / Screen.height;
         Debug.Log($"Adver.showBanner.worldPos.x = {vpPos.x}");
         Debug.Log($"Adver.showBanner.worldPos.y = {vpPos.y}");
@@ -216,7 +215,7 @@ public class AdvertismentManager : MonoBehaviour {
         Debug.Log($"Adver.showBanner.Screen.height = {Screen.height}");
         Debug.Log($"Adver.showBanner.ssss = {ratio}");
         Debug.Log($"GameSceneReferenceHandler.Banner.rect.yMin = {GameSceneReferenceHandler.Banner.rect.yMin}");
-        jo.Call("showBanner", ratio.ToString());
+        jo.Call("showBanner", ratio.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     private void hideBanner() {

@@ -21,10 +21,8 @@ public class BagItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         startpos = transform.position;
         if (cam==null)
         {
-            // GameObject.Find returns null when the path is missing, and calling GetComponent on
-            // that throws, so the Camera.main fallback is reached only when the object exists
-            // without a Camera.
-            cam = GameObject.Find("SceneCanvas/SceneCamera").GetComponent<Camera>();
+            // Uses the scene camera found by path, or else the main camera.
+            cam = GameObject.Find("SceneCanvas/SceneCamera")?.GetComponent<Camera>();
             if (cam==null)
             {
                 cam = Camera.main;

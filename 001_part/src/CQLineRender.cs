@@ -37,9 +37,9 @@ public class CQLineRender : MonoBehaviour,IPointerDownHandler,IPointerUpHandler
         startlocapos=transform.localPosition;
         if (cam == null)
         {
-             // Prefers the scene camera under SceneCanvas; Camera.main is used only when that
-             // object has no Camera component.
-             cam = GameObject.Find("SceneCanvas/SceneCamera").GetComponent<Camera>();
+             // Prefers the scene camera under SceneCanvas; Camera.main is used when that object
+             // or its Camera component is missing.
+             cam = GameObject.Find("SceneCanvas/SceneCamera")?.GetComponent<Camera>();
               if(cam == null){
                   cam = Camera.main;
               }

@@ -23,7 +23,7 @@ public class CQtuozhuangToPoint : MonoBehaviour,IPointerDownHandler,IPointerUpHa
         startpos = transform.position;
         startlocapos = transform.localPosition;
         if(cam == null){
-            cam = GameObject.Find("SceneCanvas/SceneCamera").GetComponent<Camera>();
+            cam = GameObject.Find("SceneCanvas/SceneCamera")?.GetComponent<Camera>();
             if(cam == null){
                 cam = Camera.main;
             }

@@ -17,8 +17,7 @@ public class CheckCheckpointAction : NodeCompleteAction
         {
             if (Uncheck)
             {
-                // Unlike the Check branch, this has no null guard, so an empty slot throws.
-                checkpoint[i].UnCheck(Key);
+                checkpoint[i]?.UnCheck(Key);
                 continue;
             }
             checkpoint[i]?.Check(Key);

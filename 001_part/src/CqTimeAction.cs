@@ -7,6 +7,7 @@ public class CqTimeAction : NodeCompleteAction
 {
     public float time;
     bool isStart;
+    float leftTime;
     public NodeController ActionAfterFinish;
 
     public override string GetTypeName()
@@ -15,6 +16,7 @@ public class CqTimeAction : NodeCompleteAction
     }
     public override void OnComplete()
     {
+        if (!isStart) leftTime = time;
         isStart = true;
         // Finishes at once; the countdown keeps running in Update afterwards.
         FinishActing = true;
@@ -23,9 +25,9 @@ public class CqTimeAction : NodeCompleteAction
     private void Update()
     {
         if(isStart){
-            // time is used up in place, so triggering again after expiry fires on the next frame.
-            time-=Time.deltaTime;
-            if(time<= 0){
+            // Each countdown starts again from time, so a trigger after expiry waits in full too.
+            leftTime-=Time.deltaTime;
+            if(leftTime<= 0){
                 isStart = false;
                 if(ActionAfterFinish != null){
                     ActionAfterFinish.CheckCompletion();

@@ -1,6 +1,7 @@
 /*
- * Saves a Texture2D's raw pixel bytes with a length prefix, then its filter mode, aniso level,
- * wrap mode and mip bias, and restores them onto an existing or fresh texture. The leading byte is
+ * Saves a Texture2D's size, format and mipmap flag and its raw pixel bytes with a length prefix,
+ * then its filter mode, aniso level, wrap mode and mip bias, and restores them onto an existing or
+ * fresh texture, resized to the saved size and format. The leading byte is
  * read as a property count, and reading stops at the first index past the five known cases.
  */
 using UnityEngine;
@@ -17,6 +18,10 @@ public sealed class ES2_RawTexture2D : ES2Type
 		Texture2D tex = (Texture2D) data;				
 		writer.writer.Write( (byte) 6 );
 		
+		writer.writer.Write( tex.width );
+		writer.writer.Write( tex.height );
+		writer.writer.Write( (int) tex.format );
+		writer.writer.Write( tex.mipmapCount > 1 );
 		byte[] _data = tex.GetRawTextureData();
 		writer.writer.Write(_data.Length);
 		writer.writer.Write(_data);
@@ -43,9 +48,9 @@ public sealed class ES2_RawTexture2D : ES2Type
 		{
 			switch( i ) 
 			{
-				// The length prefix tells how many bytes to read; Apply uploads the loaded pixels
-				// to the GPU.
-				case 0: tex.LoadRawTextureData(reader.reader.ReadBytes(reader.reader.ReadInt32())); tex.Apply(); break;			
+				// The texture takes the saved size and format first; the length prefix tells how
+				// many bytes to read; Apply uploads the loaded pixels to the GPU.
+				case 0: tex.Resize(reader.reader.ReadInt32(), reader.reader.ReadInt32(), (TextureFormat) reader.reader.ReadInt32(), reader.reader.ReadBoolean()); tex.LoadRawTextureData(reader.reader.ReadBytes(reader.reader.ReadInt32())); tex.Apply(); break;			
 				case 1: tex.filterMode = (FilterMode) reader.reader.ReadInt32(); break;
 				case 2: tex.anisoLevel = (int) reader.reader.ReadInt32(); break;
 				case 3: tex.wrapMode = (TextureWrapMode) reader.reader.ReadInt32(); break;				

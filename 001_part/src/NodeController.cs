@@ -216,11 +216,11 @@ public class NodeController : MonoBehaviour, IPointerClickHandler
         {
             if(GetComponent<CQGetItem>() != null)
             {
-                if(BagCon.instance.items.Count < 4)
+                if(BagCon.instance?.items.Count < 4)
                 {
                     if(checkPage == true)
                     {
-                        if(BagCon.instance.gmc.nowMoveIndex == usePageIndex)
+                        if(BagCon.instance?.gmc.nowMoveIndex == usePageIndex)
                         {
                             CheckCompletion();
                         }
@@ -233,7 +233,7 @@ public class NodeController : MonoBehaviour, IPointerClickHandler
             {
                 if(checkPage == true)
                 {
-                    if(BagCon.instance.gmc.nowMoveIndex == usePageIndex)
+                    if(BagCon.instance?.gmc.nowMoveIndex == usePageIndex)
                     {
                         CheckCompletion();
                     }

@@ -154,13 +154,16 @@ public class PageHuaDong : MonoBehaviour
             default:
                 break;
         }
-        // Arrows are shown or hidden by page; only pages 0 and pageSize-1 hide one arrow.
+        // Arrows are shown or hidden by page: page 0 hides the left arrow and page pageSize-1 the
+        // right one, showing the other.
         if (nowPage == 0)
         {
             LeftArrow.SetActive(false);
+            RightArrow.SetActive(true);
         }
         else if (nowPage == pageSize - 1)
         {
+            LeftArrow.SetActive(true);
             RightArrow.SetActive(false);
         }
         else
@@ -213,7 +216,7 @@ public class PageHuaDong : MonoBehaviour
             transform.GetChild(nowPage).GetComponent<CanvasGroup>().DOFade(1, .3f);
             return true;
         }
-        transform.GetChild(nowPage).DOLocalMoveX(-transform.GetChild(nowPage).position.x, 0);
+        transform.GetChild(nowPage).DOLocalMoveX(0, 0);
         return false;
     }
 
@@ -234,7 +237,7 @@ public class PageHuaDong : MonoBehaviour
             transform.GetChild(nowPage).GetComponent<CanvasGroup>().DOFade(1, .3f);
             return true;
         }
-        transform.GetChild(nowPage).DOLocalMoveX(-transform.GetChild(nowPage).position.x, 0);
+        transform.GetChild(nowPage).DOLocalMoveX(0, 0);
         return false;
     }
 }

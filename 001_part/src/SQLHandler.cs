@@ -62,10 +62,10 @@ public class SQLHandler : IInitializable
                 .DoOnCompleted(() =>
                 {
                     Debug.Log("SaveHandler Init Done");
-                    OnInitDone?.Invoke();
-                    // OnInitDone is raised before InitDone becomes true, so handlers that check
-                    // InitDone still see false.
+                    // InitDone is true before OnInitDone is raised, so handlers that check it see
+                    // the tables ready.
                     InitDone = true;
+                    OnInitDone?.Invoke();
                 }).AsObservable(),
             CommandHandler.ExecuteType.AddToQueue);
     }

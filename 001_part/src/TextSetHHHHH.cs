@@ -7,8 +7,8 @@ public class TextSetHHHHH : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-            // Forces Arial at size 50 on this object's Text when it starts.
-            GetComponent<Text>().font = new Font("Arial");
+            // Forces the built-in Arial at size 50 on this object's Text when it starts.
+            GetComponent<Text>().font = Resources.GetBuiltinResource<Font>("Arial.ttf");
         GetComponent<Text>().fontSize = 50;
     }
 

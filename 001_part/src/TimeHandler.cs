@@ -36,11 +36,13 @@ public class TimeHandler : IInitializable
             myHttpWebRequest.GetResponseAsObservable()
                 .Do(a =>
                 {
-                    // AssumeUniversal converts to local time, so GameStartTime is local.
-                    GameStartTime = DateTime.ParseExact(a.Headers["date"],
-                        "ddd, dd MMM yyyy HH:mm:ss 'GMT'",
-                        CultureInfo.InvariantCulture.DateTimeFormat,
-                        DateTimeStyles.AssumeUniversal);
+                    // AssumeUniversal converts to local time, so GameStartTime is local. The response
+                    // is disposed once its header is read.
+                    using (a)
+                        GameStartTime = DateTime.ParseExact(a.Headers["date"],
+                            "ddd, dd MMM yyyy HH:mm:ss 'GMT'",
+                            CultureInfo.InvariantCulture.DateTimeFormat,
+                            DateTimeStyles.AssumeUniversal);
                     Debug.Log(GameStartTime.ToLongTimeString());
                 })
                 .Timeout(TimeSpan.FromSeconds(10))

@@ -31,7 +31,7 @@ public class Xiajierxiedde : MonoBehaviour
     {
         scale.x = target.localScale.x;
         // Offset grows with the x scale: a scale of 2 gives x = 3.12.
-        pos.x = 1.56f * transform.localScale.x;
+        pos.x = 1.56f * scale.x;
         transform.localScale = scale;
         transform.localPosition = pos;
     }

@@ -19,7 +19,7 @@ public class moveItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         if (cam == null)
         {
             // Uses the scene camera found by path, or else the main camera.
-            cam = GameObject.Find("SceneCanvas/SceneCamera").GetComponent<Camera>();
+            cam = GameObject.Find("SceneCanvas/SceneCamera")?.GetComponent<Camera>();
             if (cam == null)
                 cam = Camera.main;//camera.main比较低效
         }

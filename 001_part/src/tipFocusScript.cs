@@ -2,7 +2,8 @@
  * Replays this object's DOTween animation as a hint after each minute of waiting. The timer starts
  * on Awake and restarts whenever this object is enabled, or when tipPanel is disabled while this
  * object is active. When it fires, the tween plays twice, 1.5 seconds apart, and a new timer is
- * armed. OnComplete clears the timer and sets FinishActing.
+ * armed unless the node has completed or the object is gone in between. OnComplete clears the
+ * timer and sets FinishActing; destroying the object ends the timer.
  */
 using System;
 using System.Threading.Tasks;
@@ -22,12 +23,12 @@ public class tipFocusScript : NodeCompleteAction
     private void Awake()
     {
         tw = this.GetComponent<DOTweenAnimation>();
-        cd=new CompositeDisposable();
+        cd=new CompositeDisposable().AddTo(this);
         this.gameObject.OnEnableAsObservable().Merge(tipPanel.OnDisableAsObservable().Where(_=>this.gameObject.activeSelf))//两个触发时间
             .Subscribe(_ =>                                 
             {
                 AddTimer();                                 //添加定时器
-            });
+            }).AddTo(this);
         AddTimer();   //初始化添加定时器
     }
 
@@ -41,6 +42,7 @@ public class tipFocusScript : NodeCompleteAction
                 tw?.DORewind();
                 tw?.DOPlay();
                 await Task.Delay(1500);
+                if (FinishActing || this == null) return;
                 tw?.DORewind();
                 tw?.DOPlay();
                 AddTimer();

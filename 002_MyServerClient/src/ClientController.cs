@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
@@ -152,17 +153,17 @@ namespace MyServerClient
                         socketState.DisconnectSocket();
                 }
 
-                ClientDispatcher.RunOnMainThread(ConnectToServer);
+                ClientDispatcher.RunOnMainThread(() => ClientDispatcher.instance.StartCoroutine(ConnectToServer()));
             }
         }
 
-        private static void ConnectToServer()
+        private static IEnumerator ConnectToServer()
         {
             MD5Key = null;
 
             Ping pg = new Ping(ServerAddress);
 
-            SpinWait.SpinUntil(()=>pg.isDone);
+            yield return new WaitUntil(() => pg.isDone);
 
             Debug.Log($"Server ping: {pg.time}");
 
@@ -170,7 +171,7 @@ namespace MyServerClient
             {
                 startConnect = false;
                 checkDone.Set();
-                return;
+                yield break;
             }
 
             Task.Run(() =>

@@ -88,6 +88,7 @@ namespace MyServerClient
             SocketState state = (SocketState)ar.AsyncState;
             if (!state.TheSocket.Connected)
             {
+                ReportFailure(state);
                 return;
             }
 
@@ -96,10 +97,11 @@ namespace MyServerClient
                 int bytesRead = state.TheSocket.EndReceive(ar);
                 if (bytesRead > 0)
                 {
-                    string message = Encoding.UTF8.GetString(state.MessageBuffer, 0, bytesRead);
+                    char[] chars = new char[Encoding.UTF8.GetMaxCharCount(bytesRead)];
+                    string message = new string(chars, 0, state.Decoder.GetChars(state.MessageBuffer, 0, bytesRead, chars, 0));
                     state.SB.Append(message);
 
-                    if (message.IndexOf(EOF) > -1)
+                    if (state.SB.ToString().IndexOf(EOF) > -1)
                     {
                         state.SB.Replace(EOF, string.Empty);
                         state.CallBackFunction?.Invoke(state);
@@ -107,13 +109,26 @@ namespace MyServerClient
                     else
                         StartReceive(state);
                 }
+                else
+                    ReportFailure(state);
             }
             catch (Exception e1)
             {
                 Debug.LogError(e1.Message);
                 state.TheSocket.Close();
+                ReportFailure(state);
                 return;
             }
+        }
+
+        /// <summary>
+        /// the connection closed or failed: the callback gets an empty message, which its caller
+        /// can't read, so it hears of the failure
+        /// </summary>
+        private static void ReportFailure(SocketState state)
+        {
+            state.SB.Clear();
+            state.CallBackFunction?.Invoke(state);
         }
 
         internal static void StartReceive(SocketState state)
@@ -132,6 +147,7 @@ namespace MyServerClient
             catch (Exception e)
             {
                 Debug.Log("Unable to get data. Error occured: " + e);
+                ReportFailure(state);
             }
         }
 
@@ -166,8 +182,15 @@ namespace MyServerClient
         private static void SendCallback(IAsyncResult ar)
         {
             SocketState state = (SocketState)ar.AsyncState;
-            state.TheSocket.EndSend(ar);
-            Debug.Log("Data has been sent.");
+            try
+            {
+                state.TheSocket.EndSend(ar);
+                Debug.Log("Data has been sent.");
+            }
+            catch (Exception e)
+            {
+                Debug.Log("Unable to send data. Error occured: " + e);
+            }
             Sending = false;
         }
         #endregion
@@ -282,6 +305,7 @@ namespace MyServerClient
         public Action<SocketState> CallBackFunction;
         public byte[] MessageBuffer = new byte[1024];
         public StringBuilder SB = new StringBuilder();
+        public Decoder Decoder = Encoding.UTF8.GetDecoder();
 
         public SocketState(Socket s)
         {

@@ -29,6 +29,7 @@ namespace UnityEngine
 
     public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+    public enum TextureFormat { RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -41,7 +42,17 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         byte[] data;
-        public Texture2D(int width, int height) { data = new byte[width * height * 4]; }
+        // Held as four bytes a pixel with no mip chain, whatever the format.
+        public Texture2D(int width, int height) { Resize(width, height, TextureFormat.RGBA32, false); }
+        public int width { get; private set; }
+        public int height { get; private set; }
+        public TextureFormat format { get; private set; }
+        public int mipmapCount => 1;
+        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
+        {
+            (this.width, this.height, this.format, data) = (width, height, format, new byte[width * height * 4]);
+            return true;
+        }
         public byte[] GetRawTextureData() => (byte[])data.Clone();
         public void LoadRawTextureData(byte[] raw) => data = (byte[])raw.Clone();
         public void Apply() { }

@@ -238,6 +238,16 @@ namespace UnityEngine
             return null;
         }
 
+        static readonly Dictionary<string, Object> builtin = new Dictionary<string, Object>();
+        /// <summary>The engine's own assets (its fonts): one for each path, named as the file.</summary>
+        public static T GetBuiltinResource<T>(string path) where T : Object
+        {
+            if (!builtin.TryGetValue(path, out var a))
+                builtin[path] = a = (T)Activator.CreateInstance(typeof(T));
+            a.name = Path.GetFileNameWithoutExtension(path);
+            return (T)a;
+        }
+
         public static T[] LoadAll<T>(string path) where T : Object =>
             assets.Where(p => p.Key == path || p.Key.StartsWith(path.TrimEnd('/') + "/")).Select(p => p.Value).OfType<T>().ToArray();
     }
