@@ -243,8 +243,10 @@ namespace UnityEngine
         public static T GetBuiltinResource<T>(string path) where T : Object
         {
             if (!builtin.TryGetValue(path, out var a))
+            {
                 builtin[path] = a = (T)Activator.CreateInstance(typeof(T));
-            a.name = Path.GetFileNameWithoutExtension(path);
+                a.name = Path.GetFileNameWithoutExtension(path);
+            }
             return (T)a;
         }
 
