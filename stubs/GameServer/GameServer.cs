@@ -1,4 +1,4 @@
-// Stand-in for the game server that MyServerClient (002_MyServerClient/src) talks to: a TCP server on a
+// Stand-in for the game server that MyServerClient talks to: a TCP server on a
 // port of this machine speaking the client's protocol. Each message is the JSON of a request or response
 // followed by "<EOF>". On connect it sends its timestamp (RESPONSE_ID int.MaxValue); the first request
 // carries the device id, and from then on every request must be signed as the client signs it
