@@ -50,7 +50,7 @@ public class BagCon : MonoBehaviour
     }
     void Init()
     {
-        int l = (int)Random.Range(0, gsm.color1.Length);
+        int l = Random.Range(0, gsm.color1.Length);
         // Hides the combine slot and the four item slots, so bagRoot needs at least five children.
         for (int i = 0; i < 5; i++)
         {

@@ -45,10 +45,10 @@ public sealed class ES2_AudioClip : ES2Type
 		{
 			switch( i ) 
 			{
-				case 0: clipName = (string) reader.reader.ReadString(); break;
-				case 1: samples = (int) reader.reader.ReadInt32(); break;
-				case 2: channels = (int) reader.reader.ReadInt32(); break;
-				case 3: frequency = (int) reader.reader.ReadInt32(); break;
+				case 0: clipName = reader.reader.ReadString(); break;
+				case 1: samples = reader.reader.ReadInt32(); break;
+				case 2: channels = reader.reader.ReadInt32(); break;
+				case 3: frequency = reader.reader.ReadInt32(); break;
 				
 				case 4:
 				

@@ -52,9 +52,9 @@ public sealed class ES2_RawTexture2D : ES2Type
 				// many bytes to read; Apply uploads the loaded pixels to the GPU.
 				case 0: tex.Resize(reader.reader.ReadInt32(), reader.reader.ReadInt32(), (TextureFormat) reader.reader.ReadInt32(), reader.reader.ReadBoolean()); tex.LoadRawTextureData(reader.reader.ReadBytes(reader.reader.ReadInt32())); tex.Apply(); break;			
 				case 1: tex.filterMode = (FilterMode) reader.reader.ReadInt32(); break;
-				case 2: tex.anisoLevel = (int) reader.reader.ReadInt32(); break;
+				case 2: tex.anisoLevel = reader.reader.ReadInt32(); break;
 				case 3: tex.wrapMode = (TextureWrapMode) reader.reader.ReadInt32(); break;				
-				case 4: tex.mipMapBias = (float) reader.reader.ReadSingle(); break;		
+				case 4: tex.mipMapBias = reader.reader.ReadSingle(); break;		
 				
 				default: return;
 			}
