@@ -7,7 +7,7 @@ using Zenject;
 public class CQDie : NodeCompleteAction
 {
     [Inject]
-    SQLHandler _ch;
+    SQLHandler _sh;
     [Inject]
     GameSceneManager gsm;
     bool isOk = false;

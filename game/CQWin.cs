@@ -8,7 +8,7 @@ using Zenject;
 public class CQWin : NodeCompleteAction
 {
     [Inject]
-    private SQLHandler _ch;
+    private SQLHandler _sh;
 
 
     [Inject]

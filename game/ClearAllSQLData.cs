@@ -5,7 +5,7 @@ using Zenject;
 /// </summary>
 public class ClearAllSQLData : NodeCompleteAction
 {
-    [Inject] SQLHandler _ch;
+    [Inject] SQLHandler _sh;
     [Inject] GameSceneManager _gsm;
     public override string GetTypeName() => "数据相关/清除所有数据";
     /// <summary>
@@ -13,7 +13,7 @@ public class ClearAllSQLData : NodeCompleteAction
     /// </summary>
     public override void OnComplete()
     {
-        _ch.DeleteAllData();
+        _sh.DeleteAllData();
         _gsm.ReSetActivation();
         FinishActing = true;
     }

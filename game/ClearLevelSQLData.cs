@@ -5,7 +5,7 @@ using Zenject;
 /// </summary>
 public class ClearLevelSQLData : NodeCompleteAction
 {
-    [Inject] SQLHandler _ch;
+    [Inject] SQLHandler _sh;
     [Inject] GameSceneManager _gsm;
     public bool ClearAll;
     public int SaveSlotId;
@@ -18,11 +18,11 @@ public class ClearLevelSQLData : NodeCompleteAction
     {
         if (ClearAll)
         {
-            _ch.DeleteAllTempData();
+            _sh.DeleteAllTempData();
         }
         else
         {
-            _ch.DeleteTempData(SaveSlotId);
+            _sh.DeleteTempData(SaveSlotId);
         }
         _gsm.ReSetActivation();
         FinishActing = true;

@@ -4,11 +4,11 @@ using Zenject;
 public class ForceWinScript : MonoBehaviour
 {
     [Inject]
-    GameSceneManager _glm;
+    GameSceneManager _gsm;
 
     public void WinGame() {
 
-        _glm.Win(0);
+        _gsm.Win(0);
         CQ.SaveGameDic("nowlockLevel", 25);
     }
 }

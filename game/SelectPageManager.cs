@@ -59,11 +59,11 @@ public class SelectPageManager : MonoBehaviour
         {
             // Example: index 8 has four ids, so Stars4 is shown, and its children 0 to 3 read the
             // keys starislock20, starislock21, starislock22 and starislock65.
-            var tempTransform = transform.Find("Stars" + (LevelCollectionDic[levelIndex].Count)).gameObject;
-            tempTransform.SetActive(true);
+            var starsGroup = transform.Find("Stars" + (LevelCollectionDic[levelIndex].Count)).gameObject;
+            starsGroup.SetActive(true);
             for (int i = 0; i < LevelCollectionDic[levelIndex].Count; i++)
             {
-                tempTransform.transform.GetChild(i).GetChild(0).gameObject.SetActive(CQ.LoadGameData("starislock" + LevelCollectionDic[levelIndex][i]) == 1);
+                starsGroup.transform.GetChild(i).GetChild(0).gameObject.SetActive(CQ.LoadGameData("starislock" + LevelCollectionDic[levelIndex][i]) == 1);
             }
         }
     
