@@ -3,8 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Sound action: plays ac through an AudioSource of its own.
 /// </summary>
-public class 
-CQPlayAudioClip : NodeCompleteAction
+public class CQPlayAudioClip : NodeCompleteAction
 {
     public AudioClip ac;
     AudioSource a;
